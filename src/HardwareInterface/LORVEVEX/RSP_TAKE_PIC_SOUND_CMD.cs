@@ -1,0 +1,26 @@
+using HardwareInterface;
+using UnityEngine;
+
+namespace HardwareInterface.LORVEVEX
+{
+    /// <summary>
+    /// The reply is accepted and otherwise ignored.
+    /// </summary>
+    public class RSP_TAKE_PIC_SOUND_CMD : HardwareInterface.RSP_TAKE_PIC_SOUND_CMD
+    {
+        public RSP_TAKE_PIC_SOUND_CMD()
+            : base()
+        {
+        }
+        
+        
+
+        public override void ProcessRsp(object rawiomsg)
+        {
+            IOMsg msg = rawiomsg as IOMsg;
+            if (msg != null)
+            {
+            }
+        }
+    }
+}

@@ -1,0 +1,21 @@
+namespace HardwareInterface {
+    using CoreFramework;
+
+    /// <summary>
+    /// Response to the video exposure request; it carries a success flag for listeners, which
+    /// defaults to false.
+    /// </summary>
+    public class RSP_SET_VIDEO_EXPOSURE_CMD : HardwareCommandBase
+    {
+        public bool _Success;
+
+        public RSP_SET_VIDEO_EXPOSURE_CMD()
+        {
+        }
+
+        protected sealed override void SendMessage()
+        {
+            Message.Send<RSP_SET_VIDEO_EXPOSURE_CMD>(this);
+        }
+    }
+}

@@ -1,0 +1,14 @@
+namespace HardwareInterface 
+{
+    using CoreFramework;
+
+    /// <summary>
+    /// Response type that does not override SendMessage, so it relies on the base class behaviour.
+    /// </summary>
+    public class RSP_SET_WIFI_PWD_CMD : HardwareCommandBase
+    {
+        public RSP_SET_WIFI_PWD_CMD()
+        {
+        }
+    }
+}

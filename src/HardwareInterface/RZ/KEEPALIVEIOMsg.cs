@@ -1,0 +1,12 @@
+namespace HardwareInterface.RZ
+{
+    /// <summary>
+    /// Uses the base IOMsg behaviour unchanged.
+    /// </summary>
+    public class KEEPALIVEIOMsg : IOMsg
+    {
+        public KEEPALIVEIOMsg()
+        {
+        }
+    }
+}

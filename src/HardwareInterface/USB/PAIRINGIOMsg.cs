@@ -1,0 +1,11 @@
+using UnityEngine;
+
+namespace HardwareInterface.USB
+{
+    public class PAIRINGIOMsg : IOMsg
+    {
+        public PAIRINGIOMsg()
+        {
+        }
+    }
+}

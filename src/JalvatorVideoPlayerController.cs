@@ -1,0 +1,70 @@
+using HardwareInterface;
+using UnityEngine;
+
+public class JalvatorVideoPlayerController : PIVideoPlayerController
+{
+	public override void Play(RawFile file)
+	{
+		Debug.Log("JalvatorVideoPlayerController");
+		// The decoder is unloaded before the new URL is loaded so the previous video stops first.
+		_PlayerDecoder.UnLoad();
+		_PIPlayerView.UpdateUI(_Files, _CurFile, _LocationFlags);
+		_ThisView.UpdateUI(file);
+		LoadAndPlay(GetUrl(file));
+	}
+
+	public void setVideoPlayerPosition(float value)
+	{
+		_PlayerDecoder.SetSeekBarValue(value);
+	}
+
+	public void VideoPlayer()
+	{
+		_PlayerDecoder.Play();
+	}
+
+	public void VideoPause()
+	{
+		_PlayerDecoder.Pause();
+	}
+
+	/// <summary>
+	/// Null while no decoder exists; callers must allow for that.
+	/// </summary>
+	public string getCurTime()
+	{
+		if (_PlayerDecoder == null)
+		{
+			return null;
+		}
+		string text = stringForTime(_PlayerDecoder.GetSeekPosition());
+		return text;
+	}
+
+	public string getEndTime()
+	{
+		if (_PlayerDecoder == null)
+		{
+			return null;
+		}
+		string text = stringForTime(_PlayerDecoder.GetDuration());
+		return text;
+	}
+
+	/// <summary>
+	/// Takes milliseconds and drops the hours field when zero: 3723000 gives "1:02:03", 65000 gives
+	/// "01:05".
+	/// </summary>
+	private string stringForTime(int timeMs)
+	{
+		int num = timeMs / 1000;
+		int num2 = num % 60;
+		int num3 = num / 60 % 60;
+		int num4 = num / 3600;
+		if (num4 > 0)
+		{
+			return $"{num4}:{num3:D2}:{num2:D2}";
+		}
+		return $"{num3:D2}:{num2:D2}";
+	}
+}

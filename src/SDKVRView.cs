@@ -1,0 +1,13 @@
+using CoreFramework;
+using HardwareInterface;
+using UnityEngine;
+using UnityEngine.UI;
+using VRCore;
+
+/// <summary>
+/// VRView used for SDK mode with no added behavior.
+/// </summary>
+public class SDKVRView : VRView
+{
+
+}

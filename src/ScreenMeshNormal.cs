@@ -1,0 +1,8 @@
+using UnityEngine;
+
+/// <summary>
+/// Uses every base behaviour unchanged.
+/// </summary>
+public class ScreenMeshNormal : ScreenMeshBase {
+
+}

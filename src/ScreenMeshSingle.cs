@@ -1,0 +1,15 @@
+using UnityEngine;
+
+/// <summary>
+/// Uses base behaviour; the Start and Update hooks are empty.
+/// </summary>
+public class ScreenMeshSingle : ScreenMeshBase
+{
+    void Start(){
+    }
+
+    void Update()
+    {
+      
+    }
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+/// <summary>
+/// Uses base behaviour unchanged.
+/// </summary>
+public class ScreenMeshSingleLeft : ScreenMeshBase {
+
+}
