@@ -5,8 +5,6 @@ using UnityEngine;
 using CoreFramework;
 using CustomExtension;
 using HardwareInterface;
-using TimeScopeChache;
-using VRCore;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using DG.Tweening;

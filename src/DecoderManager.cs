@@ -12,6 +12,8 @@ public class DecoderManager : MonoSingleton<DecoderManager>
         EDS_NONE = -1,
         EDS_STREAM_FROM_DEVICE = 1 << 0,
         EDS_STREAM_FROM_FILE = 1 << 1,
+        EDS_STREAM_FROM_FILE_ANDCACHE = 1 << 3,
+        EDRS_CREATED = 1 << 4,
         EDS_PHOTO_FILE = 1 << 2
     }
 

@@ -3,7 +3,6 @@ using UnityEngine.UI;
 using UnityEngine.EventSystems;
 using UnityEngine.SceneManagement;
 
-using Pano;
 
 using System.Security.Cryptography;
 using DG.Tweening;

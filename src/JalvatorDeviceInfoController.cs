@@ -1,5 +1,4 @@
 using CoreFramework;
-using DeviceSetting;
 using HardwareInterface;
 using HardwareInterface.Jalvator;
 using UnityEngine;

@@ -1,5 +1,4 @@
 using CoreFramework;
-using CoreFramework.UI;
 using CustomExtension;
 using HardwareInterface;
 using HardwareInterface.Jalvator;

@@ -7,6 +7,7 @@ using CustomExtension;
 using DG.Tweening;
 using HardwareInterface;
 using HardwareInterface.Jalvator;
+using RSP_REQUEST_FILE_CMD = HardwareInterface.RSP_REQUEST_FILE_CMD;
 using UnityEngine;
 using UnityEngine.Assertions;
 using UnityEngine.EventSystems;

@@ -1,5 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
+using HardwareInterface;
 
 #pragma warning disable 0618
 

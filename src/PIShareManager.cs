@@ -2,7 +2,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using HardwareInterface;
-using Social;
 using UnityEngine;
 using UnityEngine.Networking;
 

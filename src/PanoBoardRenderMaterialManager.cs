@@ -22,6 +22,8 @@ public class PanoBoardRenderMaterialManager : MonoSingleton<PanoBoardRenderMater
         EPM_NONE,
         EPM_YUV,
         EMP_RGB,
+        EPM_ALPHA420,
+        EPM_ARGB,
         EMP_RGB_TWODEVICE
     }
 

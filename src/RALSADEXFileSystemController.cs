@@ -2,7 +2,6 @@ using System.Collections.Generic;
 
 using CoreFramework;
 using HardwareInterface;
-using TimeScopeChache;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;

@@ -2,7 +2,6 @@ using CoreFramework;
 using UnityEngine.UI;
 using UnityEngine;
 using HardwareInterface;
-using HardwareInterface.Process;
 
 public class RZFileSystemView : PIFileSystemView
 {    

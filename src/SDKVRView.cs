@@ -2,7 +2,6 @@ using CoreFramework;
 using HardwareInterface;
 using UnityEngine;
 using UnityEngine.UI;
-using VRCore;
 
 /// <summary>
 /// VRView used for SDK mode with no added behavior.

@@ -241,7 +241,7 @@ public class UNDLTool : MonoBehaviour,UNDLRunnableListener
 		
 		public WebRequest Create(System.Uri uri)  
 		{        
-			return new HttpWebRequest(uri);    
+			return WebRequest.CreateHttp(uri);
 		} 
 	} 
 }

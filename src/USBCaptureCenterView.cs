@@ -3,7 +3,6 @@ using UnityEngine.UI;
 using UnityEngine.Events;
 using DG.Tweening;
 using CoreFramework;
-using ClientController;
 using CustomExtension;
 using HardwareInterface;
 using HardwareInterface.USB;

@@ -48,6 +48,7 @@ public class USBCaptureView : UIView, ThumbnailListener
 		ECS_PHOTO = 0,
 		ECS_VIDEO,
 		ECS_RTSP,
+		ECS_IDEL,
 	};
 
 

@@ -32,7 +32,7 @@ public class USBDeviceStreamRawDecoder : DecoderBase
     public void RequestConnect()
     {
         RSP_SEARCH_DEVICE_CMD cmd= MonoSingleton<HardwareInterfaceManager>.Instance.GetRemoteDeviceService().GetCmd<RSP_SEARCH_DEVICE_CMD>();
-        cmd.ProcessRsp(new IOMsg());
+        cmd.ProcessRsp(new HardwareInterface.USB.IOMsg());
     }
 
     /// <summary>

@@ -5,7 +5,6 @@ using Plugin.XInput;
 using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.UI;
-using XUtliPoolLib;
 
 /// <summary>
 /// One option row in the pop-up for "OnlyImage" settings. Its sprite is picked from the localized

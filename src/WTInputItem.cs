@@ -5,7 +5,6 @@ using Plugin.XInput;
 using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.UI;
-using XUtliPoolLib;
 
 /// <summary>
 /// One option row for "InputTable" settings. It behaves the same as the audio row: sprite from the

@@ -4,7 +4,6 @@ using HardwareInterface;
 using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.UI;
-using XUtliPoolLib;
 using Plugin.XInput;
 
 /// <summary>

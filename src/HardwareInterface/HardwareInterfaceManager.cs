@@ -1,5 +1,4 @@
 using CoreFramework;
-using PTZ;
 using System.Collections;
 using System.Collections.Generic;
 using System.IO;

@@ -6,7 +6,7 @@ using System.Net.Sockets;
 namespace HardwareInterface
 {
     [Serializable]
-    public class RawDevice {
+    public partial class RawDevice {
 	   
 
 		public RawDevice()

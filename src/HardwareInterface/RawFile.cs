@@ -12,6 +12,9 @@ namespace HardwareInterface
 			TYPE_PHOTO = 1,
 			TYPE_VIDEO = 2,
 			TYPE_DYNAMIC = 4,
+			VideoAndPhoto = TYPE_PHOTO | TYPE_VIDEO,
+			TYPE_ALL = TYPE_PHOTO | TYPE_VIDEO | TYPE_DYNAMIC,
+			All = TYPE_ALL,
 		}
 
 		/// <summary>

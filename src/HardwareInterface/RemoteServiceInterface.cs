@@ -173,9 +173,9 @@ namespace HardwareInterface
         /// The search is requested only once per first-init cycle; passing true re-arms the flag so
         /// the search is sent again.
         /// </summary>
-        public virtual void DoFirstSearchDevice(bool noneedfirst = false)
+        public virtual void DoFirstSearchDevice(bool isneedpop = false)
         {
-            if (noneedfirst)
+            if (isneedpop)
             {
                 _bFirstInit = true;
             }

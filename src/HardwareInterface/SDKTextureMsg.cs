@@ -1,7 +1,6 @@
 using CoreFramework;
 using HardwareInterface;
 using UnityEngine;
-using VRCore;
 
 namespace HardwareInterface
 {

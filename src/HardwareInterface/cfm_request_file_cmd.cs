@@ -25,6 +25,7 @@ namespace HardwareInterface
             TAG_DOWNLOAD_PROGRESS,
             TAG_DOWNLOAD_SUCCESS_ALL,
             TAG_DOWNLOAD_WAITING_START,
+            TAG_DOWNLOAD_STOP,
         };
         public ENUM_DOWNLOAD_STATE _State;
         public RawFile _File;

@@ -21,7 +21,7 @@ namespace HardwareInterface
         public int _CountDown = 120;
         public int _CountValue = 120;
 
-        public enum ENUM_STATE{start,countStart,countEnd};
+        public enum ENUM_STATE{start,countStart,countEnd,countdown,countIn};
         public RSP_TIME_TAKE_VIDEO_CMD():base()
         {
 

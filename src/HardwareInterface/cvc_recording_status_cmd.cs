@@ -10,7 +10,7 @@ namespace HardwareInterface
     /// <summary>
     /// Response reporting the recording status.
     /// </summary>
-    public class RSP_RECORD_STATUS_CMD:HardwareCommandBase
+    public partial class RSP_RECORD_STATUS_CMD:HardwareCommandBase
     {
         public bool _Success;
         public RSP_RECORD_STATUS_CMD():base()

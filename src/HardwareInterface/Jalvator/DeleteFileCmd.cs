@@ -8,11 +8,11 @@ namespace HardwareInterface.Jalvator
     {
         public static RawFile currFile;
 
-        static Utils.CoroutineQueue _coroutineQueue;
-        public static Utils.CoroutineQueue coroutineQueue {
+        static global::Utils.CoroutineQueue _coroutineQueue;
+        public static global::Utils.CoroutineQueue coroutineQueue {
             get {
                 if (_coroutineQueue == null) {
-                    _coroutineQueue = new Utils.CoroutineQueue(MonoSingleton<TimerManager>.Instance);
+                    _coroutineQueue = new global::Utils.CoroutineQueue(MonoSingleton<TimerManager>.Instance);
                 }
                 return _coroutineQueue;
             }

@@ -16,6 +16,9 @@ namespace HardwareInterface.Jalvator
 	public enum SpecialVideoType
 	{
 		FixedTime,
+		Normal,
+		Alarm,
+		Monitor,
 		Event,
 		Parking
 	}

@@ -2,7 +2,6 @@ using UnityEngine;
 using System;
 using System.Collections;
 using CoreFramework;
-using Common;
 
 namespace HardwareInterface.LORVEVEX
 {

@@ -4,7 +4,6 @@ namespace HardwareInterface.LORVEVEX
     using System.Collections;
     using System.Text;
     using HardwareInterface;
-    using HardwareInterface.A9W;
 
     public class REQ_DELETE_FILE_CMD : HardwareInterface.REQ_DELETE_FILE_CMD
 	{

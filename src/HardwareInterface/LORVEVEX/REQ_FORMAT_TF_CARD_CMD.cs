@@ -4,7 +4,6 @@ namespace HardwareInterface.LORVEVEX
     using System.Collections;
     using HardwareInterface;
     using Newtonsoft.Json;
-    using HardwareInterface.A9W;
 
     public class REQ_FORMAT_TF_CARD_CMD : HardwareInterface.REQ_FORMAT_TF_CARD_CMD
 	{

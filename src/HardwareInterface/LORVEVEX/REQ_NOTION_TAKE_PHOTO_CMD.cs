@@ -1,6 +1,5 @@
 using CoreFramework;
 using HardwareInterface;
-using MiniJSON;
 using UnityEngine;
 
 namespace HardwareInterface.LORVEVEX

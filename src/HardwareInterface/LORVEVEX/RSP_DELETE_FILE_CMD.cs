@@ -2,7 +2,6 @@ namespace HardwareInterface.LORVEVEX
 {
     using UnityEngine;
     using HardwareInterface;
-    using HardwareInterface.A9W;
 
     public class RSP_DELETE_FILE_CMD : HardwareInterface.RSP_DELETE_FILE_CMD
 	{

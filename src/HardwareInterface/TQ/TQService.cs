@@ -8,11 +8,7 @@ using UnityEngine;
 using System.IO;
 using UnityEngine.SceneManagement;
 using TNet;
-using HardwareInterface.PririRia.Msg;
-using HardwareInterface.PririRia.Parser;
-using HardwareInterface.PririRia.SocketClient;
 using System.Globalization;
-using HardwareInterface.C2C;
 
 
 
@@ -83,7 +79,7 @@ namespace HardwareInterface.TQ
             {
                 // The native key check blocks, so it runs on its own thread. A return of 0 means
                 // success. The callback is queued back to the main thread through Loom.
-                int ret = HardwareInterface.TQ.UNJni.UnityCheckoutKey(ServerIP, 2325, 1);
+                int ret = UNJni.UnityCheckoutKey(ServerIP, 2325, 1);
                 bool isVerifySuc = (ret == 0);
 
                 Loom.QueueOnMainThread(() =>
@@ -263,7 +259,7 @@ namespace HardwareInterface.TQ
                      {
                          isSDK = 0;
                      }
-                     ret = HardwareInterface.TQ.UNJni.UnityStartIpcamStreamByURL(videoUrl, isSDK);
+                     ret = UNJni.UnityStartIpcamStreamByURL(videoUrl, isSDK);
 
                      UnityEngine.Debug.Log("TQ Start stream RET:" + ret);
                      // Only a return value of -2 is retried, once, after 500 ms.
@@ -273,7 +269,7 @@ namespace HardwareInterface.TQ
                          Thread.Sleep(500);
                          UnityEngine.Debug.Log("Wait 0.5s!");
 
-                         ret = HardwareInterface.TQ.UNJni.UnityStartIpcamStreamByURL(videoUrl, isSDK);
+                         ret = UNJni.UnityStartIpcamStreamByURL(videoUrl, isSDK);
                          UnityEngine.Debug.Log("TQ Start stream RET1:" + ret);
 
                      }
@@ -306,7 +302,7 @@ namespace HardwareInterface.TQ
             {
                 isSDK = 0;
             }
-            ret = HardwareInterface.TQ.UNJni.UnityStartIpcamStreamByURL(videoUrl, isSDK);
+            ret = UNJni.UnityStartIpcamStreamByURL(videoUrl, isSDK);
 
             UnityEngine.Debug.Log("TQ Start stream RET:" + ret);
             if (ret==-2)
@@ -314,7 +310,7 @@ namespace HardwareInterface.TQ
                 Thread.Sleep(500);
                 UnityEngine.Debug.Log("Wait 0.5s!");
 
-                ret = HardwareInterface.TQ.UNJni.UnityStartIpcamStreamByURL(videoUrl, isSDK);
+                ret = UNJni.UnityStartIpcamStreamByURL(videoUrl, isSDK);
                 UnityEngine.Debug.Log("TQ Start stream RET1:" + ret);
 
             }
@@ -334,7 +330,7 @@ namespace HardwareInterface.TQ
                     base.StopVideoStream();
                 }
 
-                HardwareInterface.TQ.UNJni.UnityStopIpcamStreamByURL();
+                UNJni.UnityStopIpcamStreamByURL();
                 isPlayingVideoStream = false;
             }
         }

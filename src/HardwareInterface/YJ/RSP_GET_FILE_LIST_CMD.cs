@@ -6,6 +6,7 @@ using System.IO;
 
 namespace HardwareInterface.YJ
 {
+    using HardwareInterface.USB;
     /// <summary>
     /// Turns the camera's file-name list into RawFile entries with HTTP URLs, sizes and thumbnail
     /// paths, and syncs the local Remote-location flags.

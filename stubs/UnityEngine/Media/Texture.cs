@@ -1,0 +1,269 @@
+// Stand-in for the Unity engine: textures. Texture2D keeps its pixels in memory (bottom row first, as in Unity); there is no GPU.
+// LoadImage reads only the size from a PNG/JPEG header and keeps the file bytes; it does not decode pixels.
+using System;
+using System.IO;
+using System.IO.Compression;
+
+namespace UnityEngine
+{
+    public enum TextureFormat { Alpha8 = 1, RGB24 = 3, RGBA32 = 4, ARGB32 = 5, BGRA32 = 14 }
+    public enum TextureWrapMode { Repeat = 0, Clamp = 1, Mirror = 2 }
+    public enum FilterMode { Point = 0, Bilinear = 1, Trilinear = 2 }
+    public enum RenderTextureFormat { ARGB32 = 0, Depth = 1, Default = 7 }
+    public enum RenderTextureReadWrite { Default = 0, Linear = 1, sRGB = 2 }
+
+    public class Texture : Object
+    {
+        protected int m_Width, m_Height;
+        public virtual int width { get => m_Width; set => m_Width = value; }
+        public virtual int height { get => m_Height; set => m_Height = value; }
+        public TextureWrapMode wrapMode { get; set; }
+        public FilterMode filterMode { get; set; } = FilterMode.Bilinear;
+        public int anisoLevel { get; set; } = 1;
+        // No graphics device: there is no native texture.
+        public IntPtr GetNativeTexturePtr() => IntPtr.Zero;
+    }
+
+    public class Texture2D : Texture
+    {
+        Color32[] m_Pixels;
+        bool m_Mips;
+        byte[] m_Encoded;
+
+        public TextureFormat format { get; private set; }
+
+        public Texture2D(int width, int height) : this(width, height, TextureFormat.RGBA32, true) { }
+        public Texture2D(int width, int height, TextureFormat textureFormat, bool mipChain) => Init(width, height, textureFormat, mipChain);
+
+        void Init(int w, int h, TextureFormat f, bool mips)
+        {
+            if (w < 0 || h < 0) throw new ArgumentException("Failed to create texture because of invalid parameters.");
+            m_Width = w; m_Height = h; format = f; m_Mips = mips;
+            m_Pixels = new Color32[w * h];
+            m_Encoded = null;
+        }
+
+        public int mipmapCount { get { if (!m_Mips) return 1; int n = 1, s = Math.Max(m_Width, m_Height); while (s > 1) { s >>= 1; n++; } return n; } }
+
+        public bool Resize(int width, int height) => Resize(width, height, format, m_Mips);
+        public bool Resize(int width, int height, TextureFormat format, bool hasMipMap) { Init(width, height, format, hasMipMap); return true; }
+
+        public void Apply(bool updateMipmaps = true, bool makeNoLongerReadable = false) { }
+
+        Color32 Fit(Color32 c) => format == TextureFormat.RGB24 ? new Color32(c.r, c.g, c.b, 255) : c;
+
+        public void SetPixels32(Color32[] colors, int miplevel = 0)
+        {
+            if (colors == null || colors.Length != m_Pixels.Length) throw new ArgumentException("SetPixels32 called with invalid number of pixels in the array");
+            for (int i = 0; i < colors.Length; i++) m_Pixels[i] = Fit(colors[i]);
+            m_Encoded = null;
+        }
+
+        public void SetPixels(Color[] colors, int miplevel = 0)
+        {
+            if (colors == null || colors.Length != m_Pixels.Length) throw new ArgumentException("SetPixels called with invalid number of pixels in the array");
+            for (int i = 0; i < colors.Length; i++) m_Pixels[i] = Fit(colors[i]);
+            m_Encoded = null;
+        }
+
+        public Color32[] GetPixels32(int miplevel = 0)
+        {
+            if (miplevel == 0) return (Color32[])m_Pixels.Clone();
+            if (miplevel < 0 || miplevel >= mipmapCount) throw new ArgumentException("Invalid mip level");
+            int w = Math.Max(1, m_Width >> miplevel), h = Math.Max(1, m_Height >> miplevel);
+            int bw = Math.Max(1, m_Width / w), bh = Math.Max(1, m_Height / h);
+            var r = new Color32[w * h];
+            for (int y = 0; y < h; y++)
+                for (int x = 0; x < w; x++)
+                {
+                    int sr = 0, sg = 0, sb = 0, sa = 0, n = 0;
+                    for (int j = y * bh; j < Math.Min(m_Height, (y + 1) * bh); j++)
+                        for (int i = x * bw; i < Math.Min(m_Width, (x + 1) * bw); i++)
+                        {
+                            var c = m_Pixels[j * m_Width + i];
+                            sr += c.r; sg += c.g; sb += c.b; sa += c.a; n++;
+                        }
+                    if (n > 0) r[y * w + x] = new Color32((byte)(sr / n), (byte)(sg / n), (byte)(sb / n), (byte)(sa / n));
+                }
+            return r;
+        }
+
+        public Color[] GetPixels(int miplevel = 0) => Array.ConvertAll(GetPixels32(miplevel), c => (Color)c);
+
+        // Nothing is rendered, so there is nothing to read back: the pixels stay as they are.
+        public void ReadPixels(Rect source, int destX, int destY, bool recalculateMipMaps = true) { }
+
+        public void LoadRawTextureData(byte[] data)
+        {
+            int bpp = format == TextureFormat.Alpha8 ? 1 : format == TextureFormat.RGB24 ? 3 : 4;
+            if (data == null || data.Length < m_Pixels.Length * bpp) throw new ArgumentException("LoadRawTextureData: not enough data provided (will result in overread).");
+            for (int i = 0, o = 0; i < m_Pixels.Length; i++, o += bpp)
+                m_Pixels[i] = format switch
+                {
+                    TextureFormat.Alpha8 => new Color32(255, 255, 255, data[o]),
+                    TextureFormat.RGB24 => new Color32(data[o], data[o + 1], data[o + 2], 255),
+                    TextureFormat.ARGB32 => new Color32(data[o + 1], data[o + 2], data[o + 3], data[o]),
+                    TextureFormat.BGRA32 => new Color32(data[o + 2], data[o + 1], data[o], data[o + 3]),
+                    _ => new Color32(data[o], data[o + 1], data[o + 2], data[o + 3]),
+                };
+            m_Encoded = null;
+        }
+
+        public bool LoadImage(byte[] data, bool markNonReadable = false)
+        {
+            if (!ReadImageSize(data, out int w, out int h, out bool png)) return false;
+            Init(w, h, png ? TextureFormat.ARGB32 : TextureFormat.RGB24, m_Mips);
+            m_Encoded = (byte[])data.Clone();
+            return true;
+        }
+
+        static int BE16(byte[] d, int o) => d[o] << 8 | d[o + 1];
+
+        static bool ReadImageSize(byte[] d, out int w, out int h, out bool png)
+        {
+            w = h = 0; png = false;
+            if (d == null || d.Length < 24) return false;
+            if (d[0] == 0x89 && d[1] == 'P' && d[2] == 'N' && d[3] == 'G' && d[12] == 'I' && d[13] == 'H' && d[14] == 'D' && d[15] == 'R')
+            {
+                w = BE16(d, 16) << 16 | BE16(d, 18);
+                h = BE16(d, 20) << 16 | BE16(d, 22);
+                png = true;
+                return w > 0 && h > 0;
+            }
+            if (d[0] != 0xFF || d[1] != 0xD8) return false;
+            int p = 2;
+            while (p + 9 < d.Length)
+            {
+                if (d[p] != 0xFF) return false;
+                byte m = d[p + 1];
+                if (m == 0xFF) { p++; continue; }
+                if (m == 0x01 || (m >= 0xD0 && m <= 0xD7)) { p += 2; continue; }
+                if (m >= 0xC0 && m <= 0xCF && m != 0xC4 && m != 0xC8 && m != 0xCC)
+                {
+                    h = BE16(d, p + 5);
+                    w = BE16(d, p + 7);
+                    return w > 0 && h > 0;
+                }
+                if (m == 0xDA || m == 0xD9) return false;
+                p += 2 + BE16(d, p + 2);
+            }
+            return false;
+        }
+
+        // Pixels of a loaded image are not decoded, so the file given to LoadImage is returned as it was (PNG or JPEG).
+        public byte[] EncodeToPNG() => m_Encoded != null ? (byte[])m_Encoded.Clone() : EncodePng();
+
+        // There is no JPEG encoder here: without a loaded file this returns a PNG of the pixels.
+        public byte[] EncodeToJPG(int quality = 75) => EncodeToPNG();
+
+        byte[] EncodePng()
+        {
+            var raw = new MemoryStream();
+            using (var z = new ZLibStream(raw, CompressionLevel.Fastest, true))
+            {
+                var row = new byte[1 + m_Width * 4];
+                for (int y = m_Height - 1; y >= 0; y--)
+                {
+                    for (int x = 0; x < m_Width; x++)
+                    {
+                        var c = m_Pixels[y * m_Width + x];
+                        int o = 1 + x * 4;
+                        row[o] = c.r; row[o + 1] = c.g; row[o + 2] = c.b; row[o + 3] = c.a;
+                    }
+                    z.Write(row, 0, row.Length);
+                }
+            }
+            var png = new MemoryStream();
+            png.Write(new byte[] { 0x89, 0x50, 0x4E, 0x47, 0x0D, 0x0A, 0x1A, 0x0A });
+            var ihdr = new byte[13];
+            WriteBE(ihdr, 0, m_Width); WriteBE(ihdr, 4, m_Height);
+            ihdr[8] = 8; ihdr[9] = 6;
+            Chunk(png, "IHDR", ihdr);
+            Chunk(png, "IDAT", raw.ToArray());
+            Chunk(png, "IEND", Array.Empty<byte>());
+            return png.ToArray();
+        }
+
+        static void WriteBE(byte[] b, int o, int v) { b[o] = (byte)(v >> 24); b[o + 1] = (byte)(v >> 16); b[o + 2] = (byte)(v >> 8); b[o + 3] = (byte)v; }
+
+        static readonly uint[] CrcTable = MakeCrcTable();
+        static uint[] MakeCrcTable()
+        {
+            var t = new uint[256];
+            for (uint n = 0; n < 256; n++) { uint c = n; for (int k = 0; k < 8; k++) c = (c & 1) != 0 ? 0xEDB88320u ^ (c >> 1) : c >> 1; t[n] = c; }
+            return t;
+        }
+
+        static void Chunk(Stream s, string type, byte[] data)
+        {
+            var head = new byte[8];
+            WriteBE(head, 0, data.Length);
+            for (int i = 0; i < 4; i++) head[4 + i] = (byte)type[i];
+            uint crc = 0xFFFFFFFF;
+            for (int i = 4; i < 8; i++) crc = CrcTable[(crc ^ head[i]) & 0xFF] ^ (crc >> 8);
+            foreach (var b in data) crc = CrcTable[(crc ^ b) & 0xFF] ^ (crc >> 8);
+            var tail = new byte[4];
+            WriteBE(tail, 0, (int)~crc);
+            s.Write(head); s.Write(data); s.Write(tail);
+        }
+    }
+
+    public class RenderTexture : Texture
+    {
+        public static RenderTexture active { get; set; }
+        public int depth { get; set; }
+        public RenderTextureFormat format { get; set; }
+        public RenderTexture(int width, int height, int depth) : this(width, height, depth, RenderTextureFormat.Default) { }
+        public RenderTexture(int width, int height, int depth, RenderTextureFormat format)
+        {
+            m_Width = width; m_Height = height; this.depth = depth; this.format = format;
+        }
+        public static RenderTexture GetTemporary(int width, int height, int depthBuffer = 0, RenderTextureFormat format = RenderTextureFormat.Default,
+            RenderTextureReadWrite readWrite = RenderTextureReadWrite.Default, int antiAliasing = 1) => new RenderTexture(width, height, depthBuffer, format);
+        public static void ReleaseTemporary(RenderTexture temp) => temp?.Release();
+        public bool Create() => true;
+        public void Release() { }
+    }
+
+    public struct WebCamDevice
+    {
+        public WebCamDevice(string name, bool isFrontFacing = false) { this.name = name; this.isFrontFacing = isFrontFacing; }
+        public string name { get; }
+        public bool isFrontFacing { get; }
+    }
+
+    // There is no camera hardware here. A host lists devices in TestDevices and gives each one's current frame in TestFrames.
+    public class WebCamTexture : Texture
+    {
+        public static readonly System.Collections.Generic.List<WebCamDevice> TestDevices = new System.Collections.Generic.List<WebCamDevice>();
+        public static readonly System.Collections.Generic.Dictionary<string, Texture2D> TestFrames = new System.Collections.Generic.Dictionary<string, Texture2D>();
+        public static WebCamDevice[] devices => TestDevices.ToArray();
+
+        public string deviceName { get; set; }
+        public bool isPlaying { get; private set; }
+
+        public WebCamTexture() : this(TestDevices.Count > 0 ? TestDevices[0].name : "", 640, 480) { }
+        public WebCamTexture(string deviceName) : this(deviceName, 640, 480) { }
+        public WebCamTexture(string deviceName, int requestedWidth, int requestedHeight)
+        {
+            this.deviceName = deviceName; m_Width = requestedWidth; m_Height = requestedHeight;
+        }
+
+        Texture2D Frame => TestFrames.TryGetValue(deviceName ?? "", out var t) ? t : null;
+        public override int width { get => Frame?.width ?? m_Width; set => m_Width = value; }
+        public override int height { get => Frame?.height ?? m_Height; set => m_Height = value; }
+
+        public void Play() => isPlaying = true;
+        public void Stop() => isPlaying = false;
+        public Color32[] GetPixels32() => Frame?.GetPixels32() ?? new Color32[width * height];
+        public Color[] GetPixels() => Frame?.GetPixels() ?? new Color[width * height];
+    }
+
+    public class Sprite : Object
+    {
+        public Texture2D texture { get; private set; }
+        public Rect rect { get; private set; }
+        public Vector2 pivot { get; private set; }
+        public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot) => new Sprite { texture = texture, rect = rect, pivot = pivot };
+    }
+}
