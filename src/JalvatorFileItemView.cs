@@ -4,7 +4,7 @@ using System.Collections.Generic;
 using System.IO;
 using HardwareInterface;
 using HardwareInterface.Jalvator;
-using HardwareInterface.Jalvator.Utils;
+using static HardwareInterface.Jalvator.Utils;
 using UnityEngine;
 using UnityEngine.UI;
 

@@ -34,7 +34,7 @@ public class JalvatorMapDownloadItemView : PIDeviceInfoItemSubTableView
         var startTime = Time.time;
         // Any request that ends in an error counts as offline; using disposes the request once the
         // callback has run.
-        using (UnityWebRequest www = UnityWebRequest.Get("http://baidu.com"))
+        using (UnityWebRequest www = UnityWebRequest.Get(AppSettings.Get("InternetCheckUrl", "http://baidu.com")))
         {
             // The coroutine waits here until the request finishes.
             yield return www.Send();

@@ -184,9 +184,9 @@ public class PIConfirmMessageViewManager : MonoSingleton<PIConfirmMessageViewMan
         }
     }
 
-    public void Show(string str, PIConfirmMessageView.OK ok = null, PIConfirmMessageView.OK cancel = null, float timeout = -1.0f, ENUM_CONFIRM_MESSAGE_VIEW type = ENUM_CONFIRM_MESSAGE_VIEW.ECMV_NONE, ENUM_SWITCH_PREFAB typeP = ENUM_SWITCH_PREFAB.ONE)
+    public void Show(string str, PIConfirmMessageView.OK okCallback = null, PIConfirmMessageView.OK cancelCallback = null, float time = -1.0f, ENUM_CONFIRM_MESSAGE_VIEW type = ENUM_CONFIRM_MESSAGE_VIEW.ECMV_NONE, ENUM_SWITCH_PREFAB switchPrefab = ENUM_SWITCH_PREFAB.ONE)
 	{
-		Show (str, string.Empty, string.Empty, ok, cancel, null, timeout, type, typeP);
+		Show (str, string.Empty, string.Empty, okCallback, cancelCallback, null, time, type, switchPrefab);
 	}
     
     void Show(string str, string desc, string tip, PIConfirmMessageView.OK ok = null, PIConfirmMessageView.OK cancel = null, PIConfirmMessageView.TG tg = null, float timeout = -1.0f, ENUM_CONFIRM_MESSAGE_VIEW type = ENUM_CONFIRM_MESSAGE_VIEW.ECMV_NONE, ENUM_SWITCH_PREFAB typeP = ENUM_SWITCH_PREFAB.ONE)

@@ -68,7 +68,7 @@ public class PIItemOptionView : UIView
         mBackBtn.onClick.RemoveAllListeners();
     }
 
-    public virtual void Show(SettingPageConfig.SettingItem item, PIDeviceInfoItemBaseView parentbaseview)
+    public virtual void Show(SettingPageConfig.SettingItem item, PIDeviceInfoItemBaseView parentbaseview = null)
     {
         gameObject.SetActive(true);
         // Clears rows from a previous Show; the child named "Top" is kept as a fixed header.

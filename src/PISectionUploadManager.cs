@@ -46,9 +46,9 @@ public class PISectionUploadManager : MonoSingleton<PISectionUploadManager>
         _Server = Singleton<AppInfoConfig>.Instance.GetValueByKey("SHARE_SERVER");
         // If the config returns the key itself, the entry is treated as missing and the built-in
         // server address is used.
-        if (_Server == "SHARE_SERVER")
+        if (string.IsNullOrEmpty(_Server) || _Server == "SHARE_SERVER")
         {
-            _Server = "http://media-upload.example";
+            _Server = AppSettings.Get("ShareServer", "http://media-upload.example");
         }
     }
 

@@ -428,7 +428,7 @@ public class PIShareManager : MonoSingleton<PIShareManager>, HardwareInterface.T
     public IEnumerator CheckInternetConnection(Action<float, bool> onDone)
     {
         var startTime = Time.time;
-        using (var www = UnityWebRequest.Get("http://baidu.com"))
+        using (var www = UnityWebRequest.Get(AppSettings.Get("InternetCheckUrl", "http://baidu.com")))
         {
             yield return www.Send();
             if (www.isError)

@@ -4,7 +4,7 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
-using VRView;
+using static VRView;
 
 public class RALSADEXPlayerView : PIPlayerView
 {

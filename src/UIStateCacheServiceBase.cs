@@ -1,6 +1,6 @@
 using UnityEngine;
 using System;
-using VRView;
+using static VRView;
 
 /// <summary>
 /// Holds the user's current view mode, capture and record settings, and the recording or

@@ -78,6 +78,8 @@ public class ViewModeView : UIViewSingleton<ViewModeView>
 
     protected bool isActive = false;
 
+    public VRView.ENUM_SHOWMESH_MODE _CurrentMeshMode { get { return HardwareInterface.HardwareInterfaceManager.Instance.GetUIStateCacheService().GetShowMeshMode(); } }
+
     protected override void Awake()
     {
         base.Awake();

@@ -92,7 +92,7 @@ public class WTPIItemOptionView : UIView
 
     #region Public Methods
 
-    public void Show(SettingPageConfig.SettingItem item,PIDeviceInfoItemBaseView parentbaseview)
+    public void Show(SettingPageConfig.SettingItem item,PIDeviceInfoItemBaseView parentbaseview = null)
     {
         ENUM_COMMAND_DEF cmd = item._EnumCmdReq;
         int itemIntValueFromCmd = PISettingDeviceParser.GetIntValueByCmd(cmd);

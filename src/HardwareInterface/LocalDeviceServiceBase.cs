@@ -36,7 +36,7 @@ public class LocalDeviceServiceBase : ServiceBase
 
     protected string DL_TMP_TAG = "_DLTMP";
 
-    protected string DEVICE_IPADDR = "http://192.168.100.1:80";
+    protected string DEVICE_IPADDR = AppSettings.Get("device_ipaddr", "http://192.168.100.1:80");
 
     protected string SELECT_MEDIAPATH = string.Empty;
 

@@ -135,12 +135,12 @@ namespace HardwareInterface.LORVEVEX
                     {
                         // The thumbnail URL is built from the file name without its extension. For
                         // "a.mp4" it points to .../video/.thumb/a.bmp.
-                        string url = "http://192.168.100.1:80/mnt/extsd/video/.thumb/" + MiscHelper.getFileNameNoEx(file.getName()) + ".bmp";
+                        string url = MonoSingleton<HardwareInterfaceManager>.Instance.GetLocalDeviceService().GetDownloadServerUrl("/mnt/extsd/video/.thumb/" + MiscHelper.getFileNameNoEx(file.getName()) + ".bmp");
                         file.setThumbUrl(url);
                     }
                     else if (file.getType() == RawFile.FileType.TYPE_PHOTO)
                     {
-                        string url = "http://192.168.100.1:80/mnt/extsd/photo/.thumb/" + MiscHelper.getFileNameNoEx(file.getName()) + ".bmp";
+                        string url = MonoSingleton<HardwareInterfaceManager>.Instance.GetLocalDeviceService().GetDownloadServerUrl("/mnt/extsd/photo/.thumb/" + MiscHelper.getFileNameNoEx(file.getName()) + ".bmp");
                         file.setThumbUrl(url);
                     }
                     remote_file_list.Add(file);

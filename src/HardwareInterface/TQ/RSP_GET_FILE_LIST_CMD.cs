@@ -101,7 +101,7 @@ namespace HardwareInterface.TQ
 
         private string baseUrl
         {
-            get { return "http://" + TQService.Instance.ServerIP + ":80"; }
+            get { return AppSettings.Get("tq_file_base_url", "http://" + TQService.Instance.ServerIP + ":80"); }
         }
 
         /// <summary>

@@ -50,7 +50,7 @@ namespace HardwareInterface.TQ
         private int TCPListenerPort = 8866;
         private int TCPFirmwareProt = 18890;
 
-        private string UDPRadioIp = "192.168.100.255";
+        private string UDPRadioIp = AppSettings.Get("tq_udp_radio_ip", "192.168.100.255");
         private bool isPlayingVideoStream;
         private bool _HasDisconnect = false;
         /// <summary>
@@ -242,7 +242,7 @@ namespace HardwareInterface.TQ
 
             // This URL replaces videoUrl on every start, so defaultVideoUrl serves only as the
             // initial value.
-            videoUrl = "rtsp://192.168.100.1/stream0";
+            videoUrl = AppSettings.Get("tq_video_url", "rtsp://192.168.100.1/stream0");
 
             MonoSingleton<DecoderManager>.Instance.StartDeviceDecoder();
 
@@ -293,7 +293,7 @@ namespace HardwareInterface.TQ
         {
             Thread.Sleep(1500);
             int ret = -10;
-            string videoUrl = "rtsp://192.168.100.1/stream0";
+            string videoUrl = AppSettings.Get("tq_video_url", "rtsp://192.168.100.1/stream0");
 
             int isSDK = 1;
 

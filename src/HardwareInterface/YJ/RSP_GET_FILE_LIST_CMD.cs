@@ -13,7 +13,7 @@ namespace HardwareInterface.YJ
     /// </summary>
     public class RSP_GET_FILE_LIST_CMD : HardwareInterface.RSP_GET_FILE_LIST_CMD
     {
-        private string baseUrl = "http://192.168.0.1:80";
+        private string baseUrl = AppSettings.Get("yj_base_url", "http://192.168.0.1:80");
         public override void ProcessRsp(object rawiomsg)
         {
             IOMsg iomsg = rawiomsg as IOMsg;
