@@ -48,3 +48,17 @@ public class FrameworkTests : EngineTest
         Assert.Empty(new XmlConfigReader("Xml/missing", false).GetMainKeys());
     }
 }
+
+public class BootTests : EngineTest
+{
+    [Fact]
+    public void BootRegistersTheBrandCommandsAndLoadsItsMainScene()
+    {
+        Boot("LORVEVEX");
+        Frames(3);
+        var service = MonoSingleton<HardwareInterfaceManager>.Instance.GetRemoteDeviceService();
+        Assert.IsType<HardwareInterface.LORVEVEX.LORVEVEXService>(service);
+        Assert.IsType<HardwareInterface.LORVEVEX.REQ_TAKE_PHOTO_CMD>(service.GetCmd<REQ_TAKE_PHOTO_CMD>());
+        Assert.Equal("AppMain_LORVEVEX", LoadedScene);
+    }
+}

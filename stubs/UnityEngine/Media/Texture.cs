@@ -1,5 +1,5 @@
 // Stand-in for the Unity engine: textures. Texture2D keeps its pixels in memory (bottom row first, as in Unity); there is no GPU.
-// LoadImage reads only the size from a PNG/JPEG header and keeps the file bytes; it does not decode pixels.
+// LoadImage reads only the size from a PNG/JPEG header and keeps the file bytes; it does not decode pixels. EncodeToJPG has a small baseline JPEG encoder.
 using System;
 using System.IO;
 using System.IO.Compression;
@@ -153,8 +153,141 @@ namespace UnityEngine
         // Pixels of a loaded image are not decoded, so the file given to LoadImage is returned as it was (PNG or JPEG).
         public byte[] EncodeToPNG() => m_Encoded != null ? (byte[])m_Encoded.Clone() : EncodePng();
 
-        // There is no JPEG encoder here: without a loaded file this returns a PNG of the pixels.
-        public byte[] EncodeToJPG(int quality = 75) => EncodeToPNG();
+        // A loaded JPEG is returned as it was; otherwise the pixels are encoded as a baseline JFIF JPEG (4:4:4 YCbCr,
+        // the standard tables of the JPEG specification, Annex K, scaled by quality). A loaded PNG's pixels are not decoded.
+        public byte[] EncodeToJPG(int quality = 75) => m_Encoded != null && m_Encoded[0] == 0xFF ? (byte[])m_Encoded.Clone() : EncodeJpg(quality);
+
+        static readonly byte[] StdQ = {
+            16, 11, 10, 16, 24, 40, 51, 61, 12, 12, 14, 19, 26, 58, 60, 55, 14, 13, 16, 24, 40, 57, 69, 56, 14, 17, 22, 29, 51, 87, 80, 62,
+            18, 22, 37, 56, 68, 109, 103, 77, 24, 35, 55, 64, 81, 104, 113, 92, 49, 64, 78, 87, 103, 121, 120, 101, 72, 92, 95, 98, 112, 100, 103, 99,
+            17, 18, 24, 47, 99, 99, 99, 99, 18, 21, 26, 66, 99, 99, 99, 99, 24, 26, 56, 99, 99, 99, 99, 99, 47, 66, 99, 99, 99, 99, 99, 99 }; // the rest of the chroma table is 99
+        // Huffman tables: code counts per length 1..16, then the symbols. The AC lists give the symbols of the shorter codes;
+        // the 16-bit codes take every other (run, size) symbol in ascending order.
+        static readonly byte[][] HuffBits = {
+            new byte[] { 0, 1, 5, 1, 1, 1, 1, 1, 1, 0, 0, 0, 0, 0, 0, 0 }, new byte[] { 0, 2, 1, 3, 3, 2, 4, 3, 5, 5, 4, 4, 0, 0, 1, 125 },
+            new byte[] { 0, 3, 1, 1, 1, 1, 1, 1, 1, 1, 1, 0, 0, 0, 0, 0 }, new byte[] { 0, 2, 1, 2, 4, 4, 3, 4, 7, 5, 4, 4, 0, 1, 2, 119 } };
+        static readonly byte[][] HuffHead = {
+            null, new byte[] { 0x01, 0x02, 0x03, 0x00, 0x04, 0x11, 0x05, 0x12, 0x21, 0x31, 0x41, 0x06, 0x13, 0x51, 0x61, 0x07, 0x22, 0x71, 0x14,
+                0x32, 0x81, 0x91, 0xA1, 0x08, 0x23, 0x42, 0xB1, 0xC1, 0x15, 0x52, 0xD1, 0xF0, 0x24, 0x33, 0x62, 0x72, 0x82 },
+            null, new byte[] { 0x00, 0x01, 0x02, 0x03, 0x11, 0x04, 0x05, 0x21, 0x31, 0x06, 0x12, 0x41, 0x51, 0x07, 0x61, 0x71, 0x13, 0x22, 0x32,
+                0x81, 0x08, 0x14, 0x42, 0x91, 0xA1, 0xB1, 0xC1, 0x09, 0x23, 0x33, 0x52, 0xF0, 0x15, 0x62, 0x72, 0xD1, 0x0A, 0x16, 0x24, 0x34, 0xE1, 0x25, 0xF1 } };
+
+        static byte[] HuffVals(int t)
+        {
+            if (HuffHead[t] == null) return new byte[] { 0, 1, 2, 3, 4, 5, 6, 7, 8, 9, 10, 11 };
+            var v = new System.Collections.Generic.List<byte>(HuffHead[t]);
+            for (int r = 0; r < 16; r++)
+                for (int sz = 1; sz <= 10; sz++)
+                    if (!v.Contains((byte)(r << 4 | sz))) v.Add((byte)(r << 4 | sz));
+            return v.ToArray();
+        }
+
+        static int[] ZigZag()
+        {
+            var z = new int[64];
+            for (int s = 0, n = 0; s < 15; s++)
+                for (int i = 0; i <= s; i++)
+                {
+                    int r = s % 2 == 0 ? s - i : i, c = s - r;
+                    if (r < 8 && c < 8) z[n++] = r * 8 + c;
+                }
+            return z;
+        }
+
+        byte[] EncodeJpg(int quality)
+        {
+            quality = Math.Clamp(quality, 1, 100);
+            int scale = quality < 50 ? 5000 / quality : 200 - quality * 2;
+            int[] zig = ZigZag();
+            var o = new MemoryStream();
+            // SOI and a JFIF APP0 segment (version 1.1, 1:1 aspect, no thumbnail).
+            o.Write(new byte[] { 0xFF, 0xD8, 0xFF, 0xE0, 0, 16, 0x4A, 0x46, 0x49, 0x46, 0, 1, 1, 0, 0, 1, 0, 1, 0, 0 });
+            var q = new int[2, 64];
+            for (int t = 0; t < 2; t++)
+            {
+                o.Write(new byte[] { 0xFF, 0xDB, 0, 67, (byte)t });
+                for (int i = 0; i < 64; i++) { int std = t * 64 + zig[i] < StdQ.Length ? StdQ[t * 64 + zig[i]] : 99; q[t, zig[i]] = Math.Clamp((std * scale + 50) / 100, 1, 255); o.WriteByte((byte)q[t, zig[i]]); }
+            }
+            o.Write(new byte[] { 0xFF, 0xC0, 0, 17, 8, (byte)(m_Height >> 8), (byte)m_Height, (byte)(m_Width >> 8), (byte)m_Width, 3, 1, 0x11, 0, 2, 0x11, 1, 3, 0x11, 1 });
+            var code = new int[4, 256];
+            var size = new int[4, 256];
+            for (int t = 0; t < 4; t++)
+            {
+                byte[] vals = HuffVals(t);
+                o.Write(new byte[] { 0xFF, 0xC4, (byte)((19 + vals.Length) >> 8), (byte)(19 + vals.Length), (byte)((t & 1) << 4 | t >> 1) });
+                o.Write(HuffBits[t]); o.Write(vals);
+                for (int len = 1, k = 0, c = 0; len <= 16; len++, c <<= 1)
+                    for (int i = 0; i < HuffBits[t][len - 1]; i++, k++, c++) { code[t, vals[k]] = c; size[t, vals[k]] = len; }
+            }
+            o.Write(new byte[] { 0xFF, 0xDA, 0, 12, 3, 1, 0x00, 2, 0x11, 3, 0x11, 0, 63, 0 });
+
+            int bitBuf = 0, bitCnt = 0;
+            void Put(int bits, int n)
+            {
+                for (int i = n - 1; i >= 0; i--)
+                {
+                    bitBuf = bitBuf << 1 | (bits >> i & 1);
+                    if (++bitCnt == 8) { o.WriteByte((byte)bitBuf); if (bitBuf == 0xFF) o.WriteByte(0); bitBuf = 0; bitCnt = 0; }
+                }
+            }
+            void PutValue(int t, int run, int v)
+            {
+                int a = Math.Abs(v), n = 0;
+                while (a >> n != 0) n++;
+                int sym = run << 4 | n;
+                Put(code[t, sym], size[t, sym]);
+                if (n > 0) Put(v < 0 ? v + (1 << n) - 1 : v, n);
+            }
+
+            var cosT = new double[64];
+            for (int x = 0; x < 8; x++)
+                for (int u = 0; u < 8; u++) cosT[x * 8 + u] = Math.Cos((2 * x + 1) * u * Math.PI / 16) * (u == 0 ? Math.Sqrt(0.5) : 1) / 2;
+            var blk = new double[3, 64];
+            var tmp = new double[64];
+            var dc = new int[3];
+            for (int by = 0; by < m_Height; by += 8)
+                for (int bx = 0; bx < m_Width; bx += 8)
+                {
+                    for (int y = 0; y < 8; y++)
+                        for (int x = 0; x < 8; x++)
+                        {
+                            // Rows are stored bottom first; JPEG rows run top down. Edge pixels fill partial blocks.
+                            var c = m_Pixels[(m_Height - 1 - Math.Min(by + y, m_Height - 1)) * m_Width + Math.Min(bx + x, m_Width - 1)];
+                            blk[0, y * 8 + x] = 0.299 * c.r + 0.587 * c.g + 0.114 * c.b - 128;
+                            blk[1, y * 8 + x] = -0.168736 * c.r - 0.331264 * c.g + 0.5 * c.b;
+                            blk[2, y * 8 + x] = 0.5 * c.r - 0.418688 * c.g - 0.081312 * c.b;
+                        }
+                    for (int ch = 0; ch < 3; ch++)
+                    {
+                        int t = ch == 0 ? 0 : 1;
+                        for (int y = 0; y < 8; y++)
+                            for (int u = 0; u < 8; u++) { double s = 0; for (int x = 0; x < 8; x++) s += blk[ch, y * 8 + x] * cosT[x * 8 + u]; tmp[y * 8 + u] = s; }
+                        var zz = new int[64];
+                        for (int v = 0; v < 8; v++)
+                            for (int u = 0; u < 8; u++)
+                            {
+                                double s = 0;
+                                for (int y = 0; y < 8; y++) s += tmp[y * 8 + u] * cosT[y * 8 + v];
+                                blk[ch, v * 8 + u] = Math.Round(s / q[t, v * 8 + u]);
+                            }
+                        for (int i = 0; i < 64; i++) zz[i] = (int)blk[ch, zig[i]];
+                        PutValue(t * 2, 0, zz[0] - dc[ch]);
+                        dc[ch] = zz[0];
+                        int run = 0;
+                        for (int i = 1; i < 64; i++)
+                        {
+                            if (zz[i] == 0) { run++; continue; }
+                            while (run > 15) { Put(code[t * 2 + 1, 0xF0], size[t * 2 + 1, 0xF0]); run -= 16; }
+                            PutValue(t * 2 + 1, run, zz[i]);
+                            run = 0;
+                        }
+                        if (run > 0) Put(code[t * 2 + 1, 0], size[t * 2 + 1, 0]);
+                    }
+                }
+            if (bitCnt > 0) Put(0x7F, 8 - bitCnt);
+            o.Write(new byte[] { 0xFF, 0xD9 });
+            return o.ToArray();
+        }
 
         byte[] EncodePng()
         {
