@@ -1,47 +1,20 @@
 // Host example: does the part of the Unity engine and of the scene files that is not here. It
 // writes the brand where DeviceServiceSelector reads it, builds the boot scene and, when the app
-// loads a main scene, that scene's root views and controllers, runs the frame loop until the app
-// quits, and delivers each line "<GameObject> <method> [argument]" of its standard input as
-// SendMessage on the main thread, as the native plugins and a tap would.
+// loads a main scene, that scene's objects, runs the frame loop until the app quits, and delivers
+// each line "<GameObject> <method> [argument]" of its standard input as SendMessage on the main
+// thread, as the native plugins and a tap (`<object> OnPointerClick`) would.
 using System;
-using System.Collections;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Reflection;
 using System.Text;
 using System.Threading;
 using UnityEngine;
+using UnityEngine.EventSystems;
 
-public static class Program
+public static partial class Program
 {
-    static readonly string[] Brands = { "LORVEVEX", "TQ", "RZ", "USB", "YJ", "Jalvator" };
-
-    // Each scene: "<path under the scene root>:<component>,<component>"; a brand's own screens,
-    // else the PI ones.
-    static readonly string[] PIScene =
-    {
-        "VRView:VRView,VRViewController", "ViewModeView:ViewModeView", "Toast:PIToastView",
-        "Confirm:PIConfirmMessageViewManager",
-        "Nav:PIMainNavView,PIMainNavController", "Nav/Capture:PICaptureCenterView,PICaptureCenterController",
-        "Nav/Capture/Bar:PICaptureView", "Nav/Connect:PIConnectionView,PIConnectionController",
-        "Nav/Files:PIFileSystemView,PIFileSystemController", "Nav/Device:PIDeviceInfoView,PIDeviceInfoController",
-        "Player:PIPlayerView,PIPlayerController",
-    };
-
-    static readonly Dictionary<string, string[]> Scenes = new Dictionary<string, string[]>
-    {
-        { "AppMain_PI", PIScene },
-        { "AppMain_LORVEVEX", Replace(PIScene, ("PICaptureCenterController", "LORVEVEXCaptureCenterController"),
-            ("PICaptureView", "LORVEVEXCaptureView"), ("PIFileSystemView", "LORVEVEXFileSystemView")) },
-        { "AppMain_TQ", PIScene },
-        { "AppMain_RZ", Replace(PIScene, ("PICaptureCenterView", "RZCaptureCenterView"), ("PICaptureView", "RZCaptureView"),
-            ("PIConnectionView", "RZConnectionView"), ("PIFileSystemView", "RZFileSystemView"),
-            ("PIFileSystemController", "RZFileSystemController"), ("PIPlayerView", "RZPlayerView")) },
-        { "AppMain_USB", Replace(PIScene, ("PICaptureCenterView", "USBCaptureCenterView"), ("PICaptureView", "USBCaptureView"),
-            ("PIConnectionView", "USBConnectionView"), ("PIFileSystemView", "USBFileSystemView"),
-            ("PIFileSystemController", "USBFileSystemController")) },
-    };
-
     static readonly Assembly App = Assembly.Load("Assembly-CSharp");
 
     public static int Main(string[] args)
@@ -50,6 +23,11 @@ public static class Program
         Directory.CreateDirectory(Application.streamingAssetsPath);
         File.WriteAllBytes(Application.streamingAssetsPath + "/deviceservice.bytes", Encoding.Unicode.GetBytes(brand));
         Engine.SceneLoader = LoadScene;
+        // The platform the app believes it runs on (the Wi-Fi name is read only on some).
+        if (Enum.TryParse(Environment.GetEnvironmentVariable("APP_PLATFORM"), out RuntimePlatform platform))
+        {
+            Engine.Platform = platform;
+        }
         BuildBootScene();
         new Thread(ReadInput) { IsBackground = true }.Start();
         Engine.Run();
@@ -58,23 +36,11 @@ public static class Program
 
     public static void BuildBootScene()
     {
-        GameObject root = new GameObject("Boot");
-        root.SetActive(false);
-        GameObject appMain = Build(root.transform, "AppMain:AppMain");
-        Build(appMain.transform, "VRView/Renderers/spherein:");
-        GameObject manager = Build(root.transform,
-            "HardwareInterfaceManager:HardwareInterface.HardwareInterfaceManager,HardwareInterface.LocalDeviceServiceBase,UIStateCacheServiceBase");
-        foreach (string brand in Brands)
+        foreach (GameObject root in Build(BootScene))
         {
-            Build(manager.transform, brand + "Service:HardwareInterface." + brand + "." + brand + "Service").SetActive(false);
+            UnityEngine.Object.DontDestroyOnLoad(root);
+            root.SetActive(true);
         }
-        appMain.transform.SetParent(null);
-        manager.transform.SetParent(null);
-        UnityEngine.Object.DontDestroyOnLoad(appMain);
-        UnityEngine.Object.DontDestroyOnLoad(manager);
-        UnityEngine.Object.Destroy(root);
-        appMain.SetActive(true);
-        manager.SetActive(true);
     }
 
     public static bool LoadScene(string name)
@@ -83,51 +49,192 @@ public static class Program
         {
             return false;
         }
-        GameObject root = new GameObject(name);
-        root.SetActive(false);
-        foreach (string entry in entries)
+        foreach (GameObject root in Build(entries))
         {
-            Build(root.transform, entry);
+            root.SetActive(true);
         }
-        root.SetActive(true);
         Debug.Log("Host: scene " + name + " loaded");
         return true;
     }
 
-    // Creates the object at the path (and any missing parent on the way) with the components named.
-    static GameObject Build(Transform root, string entry)
+    // Builds a scene as its file would: every object of the entries (roots inactive), their
+    // components and the values set on them, then the serialized fields left empty; returns the roots.
+    static List<GameObject> Build(string[] entries)
     {
-        string[] parts = entry.Split(':');
-        Transform parent = root;
-        foreach (string name in parts[0].Split('/'))
+        var roots = new List<GameObject>();
+        var built = new List<(GameObject go, string[] sets)>();
+        foreach (string entry in entries)
         {
-            Transform child = parent.Find(name);
-            parent = child != null ? child : new GameObject(name).transform.Also(t => t.SetParent(parent, false));
-        }
-        foreach (string typeName in parts[1].Split(',', StringSplitOptions.RemoveEmptyEntries))
-        {
-            Type type = App.GetType(typeName);
-            if (type == null)
+            string[] words = entry.Split(' ', StringSplitOptions.RemoveEmptyEntries);
+            string[] head = words[0].Split(':');
+            GameObject go = Path(head[0], roots);
+            foreach (string typeName in head.Length > 1 ? head[1].Split(',', StringSplitOptions.RemoveEmptyEntries) : new string[0])
             {
-                Debug.LogWarning("Host: no class " + typeName + " in this build");
-                continue;
+                Add(go, TypeOf(typeName));
             }
-            Fill(parent.gameObject.GetComponent(type) ?? parent.gameObject.AddComponent(type), 0);
+            built.Add((go, words.Skip(1).ToArray()));
+            if (words.Contains("inactive"))
+            {
+                go.SetActive(false);
+            }
+            if (head[0].StartsWith("~"))
+            {
+                Engine.Prefabs[head[0].Substring(1)] = go;
+            }
         }
-        return parent.gameObject;
+        var listed = built.SelectMany(b => Components(b.go)).Distinct().ToList();
+        foreach (var (go, sets) in built)
+        {
+            foreach (string[] kv in sets.Where(s => s.Contains('=')).Select(s => s.Split('=', 2)))
+            {
+                if (kv[0] == "tag")
+                {
+                    go.tag = kv[1];
+                }
+                foreach (Component c in Components(go))
+                {
+                    FieldInfo f = c.GetType().GetField(kv[0]);
+                    f?.SetValue(c, Value(f.FieldType, kv[1], go, roots));
+                }
+            }
+        }
+        foreach (var entry in built.GroupBy(b => b.go))
+        {
+            string[] set = entry.SelectMany(b => b.sets).Select(s => s.Split('=')[0]).ToArray();
+            foreach (Component c in Components(entry.Key))
+            {
+                Fill(c, listed, set, 0);
+            }
+        }
+        return roots;
     }
 
-    // What the scene file would hold: each empty serialized field of the app's classes gets a
-    // fresh child with that component (or a fresh [Serializable] object, or an empty array).
-    static void Fill(object target, int depth)
+    static IEnumerable<Component> Components(GameObject go)
     {
-        Transform owner = (target as Component)?.transform;
+        return go.GetComponentsInChildren<Component>(true).Where(c => c.gameObject == go);
+    }
+
+    // The object at a path ("a/b/c" from a scene root, "~name" a prefab), made with its parents if missing.
+    static GameObject Path(string path, List<GameObject> roots)
+    {
+        bool prefab = path.StartsWith("~");
+        string[] names = path.TrimStart('~').Split('/', 2);
+        GameObject root = prefab ? Engine.PrefabRoot.Find(names[0])?.gameObject : roots.FirstOrDefault(r => r.name == names[0]);
+        if (root == null)
+        {
+            root = NewObject(names[0], prefab ? Engine.PrefabRoot : null);
+            if (!prefab)
+            {
+                root.SetActive(false);
+                roots.Add(root);
+            }
+        }
+        return names.Length > 1 ? Path(root, names[1]) : root;
+    }
+
+    static GameObject Path(GameObject parent, string path)
+    {
+        Transform t = parent.transform;
+        foreach (string name in path.Split('/'))
+        {
+            t = t.Find(name) ?? NewObject(name, t).transform;
+        }
+        return t.gameObject;
+    }
+
+    static Transform FindDeep(Transform t, string name)
+    {
+        return t.Cast<Transform>().Select(c => c.name == name ? c : FindDeep(c, name)).FirstOrDefault(c => c != null);
+    }
+
+    // UI objects (under a RectTransform, and prefabs) get a RectTransform as in the editor.
+    static GameObject NewObject(string name, Transform parent)
+    {
+        GameObject go = new GameObject(name);
+        if (parent != null)
+        {
+            if (parent is RectTransform || parent == Engine.PrefabRoot)
+            {
+                go.AddComponent<RectTransform>();
+            }
+            go.transform.SetParent(parent, false);
+        }
+        return go;
+    }
+
+    static Type TypeOf(string name)
+    {
+        return App.GetType(name) ?? typeof(GameObject).Assembly.GetType("UnityEngine." + name)
+            ?? typeof(GameObject).Assembly.GetType("UnityEngine.UI." + name) ?? throw new ArgumentException("Host: no class " + name);
+    }
+
+    // The component with the ones the scene keeps next to it (Companions).
+    static Component Add(GameObject go, Type type)
+    {
+        for (Type t = type; t != null && t != typeof(MonoBehaviour); t = t.BaseType)
+        {
+            if (Companions.TryGetValue(t.Name, out string[] others))
+            {
+                foreach (string other in others)
+                {
+                    Type o = TypeOf(other);
+                    if (go.GetComponent(o) == null)
+                    {
+                        go.AddComponent(o);
+                    }
+                }
+            }
+        }
+        Component added = go.GetComponent(type) ?? go.AddComponent(type);
+        // A scene's renderer holds a material.
+        if (go.GetComponent<Renderer>() is Renderer renderer && renderer.sharedMaterial == null)
+        {
+            renderer.sharedMaterial = new Material(Shader.Find("Standard"));
+        }
+        if (go.GetComponent<UnityEngine.UI.ScrollRect>() is UnityEngine.UI.ScrollRect scroll && scroll.content == null)
+        {
+            scroll.content = (RectTransform)Path(go, "Content").transform;
+        }
+        return added;
+    }
+
+    // A value written in a scene entry: "@path" an object (";" between array items), else text.
+    static object Value(Type type, string text, GameObject self, List<GameObject> roots)
+    {
+        if (text == "null")
+        {
+            return null;
+        }
+        if (type.IsArray || type.IsGenericType && type.GetGenericTypeDefinition() == typeof(List<>))
+        {
+            Type item = type.IsArray ? type.GetElementType() : type.GetGenericArguments()[0];
+            Array a = Array.CreateInstance(item, text.Split(';').Length);
+            foreach (var (s, i) in text.Split(';').Select((s, i) => (s, i)))
+            {
+                a.SetValue(Value(item, s, self, roots), i);
+            }
+            return type.IsArray ? a : Activator.CreateInstance(type, a);
+        }
+        if (text.StartsWith("@"))
+        {
+            GameObject go = text.StartsWith("@./") ? Path(self, text.Substring(3)) : Path(text.Substring(1), roots);
+            return type == typeof(GameObject) ? go : go.GetComponent(type) ?? Add(go, type);
+        }
+        return type.IsEnum ? Enum.Parse(type, text) : Convert.ChangeType(text, type, System.Globalization.CultureInfo.InvariantCulture);
+    }
+
+    // What the scene file would hold in each serialized field left empty: a scene object of that
+    // class listed once in the scene, a prefab registered as "<Class>.<field>", the child named
+    // like the field, else a fresh child (fresh prefab) with that component; a fresh
+    // [Serializable] object or list, a blank Texture2D; an empty array.
+    static void Fill(Component target, List<Component> listed, string[] set, int depth)
+    {
         for (Type t = target.GetType(); t != null && t.Assembly == App; t = t.BaseType)
         {
             foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.DeclaredOnly))
             {
                 object value = f.GetValue(target);
-                if (f.IsInitOnly || f.IsNotSerialized || (value != null && !(value is UnityEngine.Object o && o == null)))
+                if (f.IsInitOnly || f.IsNotSerialized || set.Contains(f.Name) || f.IsDefined(typeof(HideInInspector)) || (value != null && !(value is UnityEngine.Object o && o == null)))
                 {
                     continue;
                 }
@@ -136,21 +243,38 @@ public static class Program
                 {
                     f.SetValue(target, Array.CreateInstance(ft.GetElementType(), 0));
                 }
-                else if (owner != null && (ft == typeof(GameObject) || (typeof(Component).IsAssignableFrom(ft) && !ft.IsAbstract)) && depth < 2)
+                else if (ft == typeof(GameObject) || (typeof(Component).IsAssignableFrom(ft) && !ft.IsAbstract))
                 {
-                    GameObject child = new GameObject(f.Name);
-                    child.transform.SetParent(f.Name.Contains("Prefab") ? Engine.PrefabRoot : owner, false);
-                    if (ft == typeof(GameObject))
+                    if (depth > 3)
                     {
-                        f.SetValue(target, child);
                         continue;
                     }
-                    Component c = typeof(Transform).IsAssignableFrom(ft) ? child.GetComponent(ft) ?? child.AddComponent(ft) : child.AddComponent(ft);
-                    f.SetValue(target, c);
-                    if (ft.Assembly == App)
+                    Component[] same = listed.Where(c => ft.IsInstanceOfType(c)).ToArray();
+                    if (ft.Assembly == App && same.Length == 1)
                     {
-                        Fill(c, depth + 1);
+                        f.SetValue(target, same[0]);
+                        continue;
                     }
+                    GameObject go = Prefab(target.GetType(), f.Name);
+                    bool prefab = go != null || f.Name.Contains("Prefab");
+                    go = go ?? FindDeep(target.transform, f.Name)?.gameObject ?? NewObject(f.Name, prefab ? Engine.PrefabRoot : target.transform);
+                    if (ft == typeof(GameObject))
+                    {
+                        f.SetValue(target, go);
+                        continue;
+                    }
+                    Component c = go.GetComponent(ft);
+                    bool fresh = c == null;
+                    c = c ?? Add(go, ft);
+                    f.SetValue(target, c);
+                    if (fresh && ft.Assembly == App)
+                    {
+                        Fill(c, listed, new string[0], depth + 1);
+                    }
+                }
+                else if (ft == typeof(Texture2D))
+                {
+                    f.SetValue(target, new Texture2D(2, 2));
                 }
                 else if (ft.IsClass && !typeof(UnityEngine.Object).IsAssignableFrom(ft) && ft.IsSerializable && ft.GetConstructor(Type.EmptyTypes) != null)
                 {
@@ -158,6 +282,18 @@ public static class Program
                 }
             }
         }
+    }
+
+    static GameObject Prefab(Type owner, string field)
+    {
+        for (Type t = owner; t != null && t.Assembly == App; t = t.BaseType)
+        {
+            if (Engine.Prefabs.TryGetValue(t.Name + "." + field, out GameObject go))
+            {
+                return go;
+            }
+        }
+        return null;
     }
 
     static void ReadInput()
@@ -177,39 +313,16 @@ public static class Program
                 {
                     Debug.LogError("Host: no GameObject " + parts[0]);
                 }
-                else if (parts.Length > 2)
+                else if (parts[1] == "OnPointerClick")
                 {
-                    go.SendMessage(parts[1], parts[2]);
+                    go.SendMessage(parts[1], new PointerEventData(EventSystem.current));
                 }
                 else
                 {
-                    go.SendMessage(parts[1]);
+                    go.SendMessage(parts[1], parts.Length > 2 ? parts[2] : null);
                 }
             });
         }
         Engine.Post(Application.Quit);
-    }
-
-    static string[] Replace(string[] scene, params (string from, string to)[] pairs)
-    {
-        string[] result = (string[])scene.Clone();
-        for (int i = 0; i < result.Length; i++)
-        {
-            foreach (var (from, to) in pairs)
-            {
-                result[i] = result[i].Replace(":" + from + ",", ":" + to + ",").Replace("," + from + ",", "," + to + ",");
-                if (result[i].EndsWith(":" + from) || result[i].EndsWith("," + from))
-                {
-                    result[i] = result[i].Substring(0, result[i].Length - from.Length) + to;
-                }
-            }
-        }
-        return result;
-    }
-
-    static T Also<T>(this T value, Action<T> action)
-    {
-        action(value);
-        return value;
     }
 }

@@ -354,9 +354,9 @@ public class PIShareManager : MonoSingleton<PIShareManager>, HardwareInterface.T
             return;
         }
 
-        // Only the panel is hidden here; the share itself is not sent from this method.
         _instanceView.Hide();
         Debug.LogFormat("ShareManager pathname:{0} timeStamp:{1}", file.getLocation(), Time.time);
+        SharePlatformEntity(platform);
     }
 
     private void SharePlatformEntity(Platform platform)

@@ -154,7 +154,7 @@ public class TNSocket : MonoBehaviour
 
             var clientSocket = new Socket(AddressFamily.InterNetwork, mSocketType, mProtocolType);
 
-            clientSocket.Connect(mServerIP, mPort);
+            try { clientSocket.Connect(mServerIP, mPort); } catch (SocketException ex) { UnityLogError("TCPSend: " + ex.Message); clientSocket.Close(); return; }
             clientSocket.Send(str.ToByte());
 
             var recvData = string.Empty;

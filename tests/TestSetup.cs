@@ -8,11 +8,18 @@ using Xunit;
 
 public abstract class EngineTest : IDisposable
 {
+    static readonly string ResourcesRoot = Engine.ResourcesRoot;
     protected readonly string Root = Path.Combine(Path.GetTempPath(), "apptest-" + Guid.NewGuid().ToString("N"));
 
     protected EngineTest()
     {
         Engine.Reset();
+        // Process-wide state of the app that outlives a scene: the listeners of objects destroyed by
+        // earlier tests (some never remove their own) and the device value store.
+        Clear(typeof(CoreFramework.Message), "_Listeners");
+        Clear(typeof(HardwareInterface.RawDevice), "_DataStoreDictionary");
+        // The engine's resource folder, which a test may point elsewhere and Engine.Reset keeps.
+        Engine.ResourcesRoot = ResourcesRoot;
         Directory.CreateDirectory(Root);
         Environment.SetEnvironmentVariable("APP_DATA_ROOT", Root);
     }
@@ -32,13 +39,25 @@ public abstract class EngineTest : IDisposable
         LoadedScene = null;
         Engine.SceneLoader = name => { LoadedScene = name; return !withScene || Program.LoadScene(name); };
         Program.BuildBootScene();
-        for (int i = 0; i < 30 && !ready; i++)
+        // The brand file is read by WWW on a background task, so frames go on until it is in.
+        for (var clock = System.Diagnostics.Stopwatch.StartNew(); !ready && clock.Elapsed.TotalSeconds < 10; System.Threading.Thread.Sleep(1))
         {
             Engine.Step();
         }
         CoreFramework.Message.RemoveListener(onReady);
         Assert.True(ready, brand + " service did not report ready");
     }
+
+    static void Clear(Type type, string field)
+    {
+        ((System.Collections.IDictionary)type.GetField(field, System.Reflection.BindingFlags.NonPublic
+            | System.Reflection.BindingFlags.Static).GetValue(null)).Clear();
+    }
+
+    // The native stand-ins read the process environment through libc, which .NET's
+    // Environment.SetEnvironmentVariable does not reach on Linux.
+    [System.Runtime.InteropServices.DllImport("libc")]
+    protected static extern int setenv(string name, string value, int overwrite);
 
     protected static void Frames(int n = 1)
     {

@@ -3,7 +3,8 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.Events;
 
-// Timers keyed by a type: one pending timer per key, fired from Update once its seconds of Time.time have passed.
+// Timers keyed by a type, fired from Update once their seconds of Time.time have passed; CancelTimer drops every
+// pending timer of its key (so a request sent again before its reply still times out from the first send).
 public class TimerManager : MonoSingleton<TimerManager>
 {
     private class TimerItem
@@ -15,28 +16,25 @@ public class TimerManager : MonoSingleton<TimerManager>
 
     // Invoked every frame.
     public UnityEvent _TimerUpdateEvent = new UnityEvent();
-    private readonly Dictionary<Type, TimerItem> _Timers = new Dictionary<Type, TimerItem>();
+    private readonly List<KeyValuePair<Type, TimerItem>> _Timers = new List<KeyValuePair<Type, TimerItem>>();
 
-    // Replaces any pending timer of the same key.
     public void AddTimer<T>(float seconds, Action<object[]> onTimeout, params object[] args)
     {
-        _Timers[typeof(T)] = new TimerItem { _EndTime = Time.time + seconds, _OnTimeout = onTimeout, _Args = args };
+        _Timers.Add(new KeyValuePair<Type, TimerItem>(typeof(T), new TimerItem { _EndTime = Time.time + seconds, _OnTimeout = onTimeout, _Args = args }));
     }
 
     public void CancelTimer<T>()
     {
-        _Timers.Remove(typeof(T));
+        _Timers.RemoveAll(pair => pair.Key == typeof(T));
     }
 
     void Update()
     {
         _TimerUpdateEvent.Invoke();
-        foreach (KeyValuePair<Type, TimerItem> pair in new List<KeyValuePair<Type, TimerItem>>(_Timers))
+        foreach (KeyValuePair<Type, TimerItem> pair in _Timers.ToArray())
         {
-            TimerItem current;
-            if (Time.time >= pair.Value._EndTime && _Timers.TryGetValue(pair.Key, out current) && current == pair.Value)
+            if (Time.time >= pair.Value._EndTime && _Timers.Remove(pair))
             {
-                _Timers.Remove(pair.Key);
                 pair.Value._OnTimeout(pair.Value._Args);
             }
         }

@@ -24,7 +24,7 @@ public class UIItemBase : MonoBehaviour
 }
 
 // Shows one of its views at a time. Its views are the UIViews below it with no other UIView in between;
-// each toggle of _Toggles carries a UIViewSwitchToggle naming the view it shows.
+// each toggle of _Toggles carries a UIViewSwitchToggle naming the view it shows, and is on only while that view shows.
 public class UIViewSwitchCollection : UIView
 {
     public Toggle[] _Toggles = new Toggle[0];
@@ -89,10 +89,7 @@ public class UIViewSwitchCollection : UIView
         target.Show();
         foreach (Toggle toggle in _Toggles)
         {
-            if (toggle.GetComponent<UIViewSwitchToggle>()._View == target)
-            {
-                toggle.SetIsOnWithoutNotify(true);
-            }
+            toggle.SetIsOnWithoutNotify(toggle.GetComponent<UIViewSwitchToggle>()._View == target);
         }
     }
 }

@@ -24,15 +24,19 @@ namespace CoreFramework
             gameObject.SetActive(false);
         }
 
-        // The controller T on this object or a parent, else the first one in the scene.
+        // The controller T on this object or a parent (also while they are inactive, as in
+        // OnDisable), else the first one in the scene.
         public T ControllerInstance<T>() where T : Component
         {
-            T controller = GetComponentInParent<T>();
-            if (controller == null)
+            for (Transform t = transform; t != null; t = t.parent)
             {
-                controller = FindObjectOfType<T>();
+                T controller = t.GetComponent<T>();
+                if (controller != null)
+                {
+                    return controller;
+                }
             }
-            return controller;
+            return FindObjectOfType<T>();
         }
 
         // Puts child under parent with a zero local position and rotation and a unit scale.

@@ -102,6 +102,8 @@ namespace HardwareInterface
                     item.gameObject.SetActive(false);
                 }
             }
+            // Init activates the child of the selected service name, so the name follows the switch.
+            DeviceServiceSelector.CurrentDeviceServiceName = name.Substring(0, name.Length - "Service".Length);
             Init();
         }
 

@@ -1,6 +1,6 @@
 // Stand-in for AVPro Video's MediaPlayer (RenderHeads), customised with GetInstance/Init. It lives in src because
-// it uses ErrorCode and IMediaProducer from src/RenderHeads. It opens files and reports events (ReadyToPlay, or
-// Error when the file is missing) on the next frame, but decodes nothing: no frames, no texture, no duration.
+// it uses ErrorCode and IMediaProducer from src/RenderHeads. It opens files and reports events (ReadyToPlay, then
+// FirstFrameReady a frame later, or Error when the file is missing), but decodes nothing: no texture, no duration.
 using System.IO;
 using UnityEngine;
 using UnityEngine.Events;
@@ -127,7 +127,7 @@ namespace RenderHeads.Media.AVProVideo
             if (pendingEvent.HasValue)
             {
                 MediaPlayerEvent.EventType et = pendingEvent.Value;
-                pendingEvent = null;
+                pendingEvent = et == MediaPlayerEvent.EventType.ReadyToPlay ? MediaPlayerEvent.EventType.FirstFrameReady : (MediaPlayerEvent.EventType?)null;
                 events.Invoke(this, et, pendingError);
             }
         }

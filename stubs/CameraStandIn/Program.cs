@@ -24,7 +24,7 @@ using System.Threading;
 
 static class Program
 {
-    static string Folder;
+    internal static string Folder;
     static readonly Dictionary<string, int> Turns = new Dictionary<string, int>();
     static readonly List<Socket> EventClients = new List<Socket>();
 
@@ -40,27 +40,29 @@ static class Program
         switch (brand)
         {
             case "TQ":
-                ServeTcp(8888, TQRequests, false);
-                ServeTcp(8866, TQRequests, true);
+                ServeTcp(8888, new List<Socket>(), client => chunk => Answer(client, 8888, chunk));
+                ServeTcp(8866, EventClients, client =>
+                {
+                    PlayEvents(client);
+                    return chunk => Answer(client, 8866, chunk);
+                });
                 ServeUdp(18889, TQRequests);
-                break;
+                return ServeFiles("APP_" + brand + "_FILE_BASE_URL", line =>
+                {
+                    lock (EventClients)
+                    {
+                        foreach (Socket client in EventClients)
+                            SendEvent(client, line);
+                    }
+                });
+            case "JALVATOR":
+                return Jalvator.Run();
+            case "YJ":
+                return YJ.Run();
             default:
                 Console.Error.WriteLine("unknown brand " + args[0]);
                 return 2;
         }
-        ServeHttp(Environment.GetEnvironmentVariable("APP_" + brand + "_FILE_BASE_URL") ?? "http://127.0.0.1:80");
-        Console.WriteLine("ready");
-        string line;
-        while ((line = Console.ReadLine()) != null)
-        {
-            lock (EventClients)
-            {
-                foreach (Socket client in EventClients)
-                    SendEvent(client, line);
-            }
-        }
-        Thread.Sleep(Timeout.Infinite);
-        return 0;
     }
 
     static IEnumerable<string> TQRequests(byte[] chunk)
@@ -75,26 +77,29 @@ static class Program
         return string.Join(" ", bytes.Select(b => b.ToString("x2")));
     }
 
-    // The next reply for a request, or null when the tester gave none.
+    // The next TQ reply for a request, or null when the tester gave none.
     static byte[] Reply(string request)
     {
-        int colon = request.IndexOf(':');
-        string key = colon < 0 ? request : request.Substring(0, colon);
-        string path = Path.Combine(Folder, "replies", key + ".txt");
-        if (!File.Exists(path))
-            return null;
-        string[] lines = File.ReadAllLines(path).Where(l => l.Length > 0).ToArray();
+        string reply = NextReply(request.Split(':')[0], ".txt", false);
+        return reply == null ? null : Encoding.UTF8.GetBytes(reply);
+    }
+
+    // The next non-empty line of replies/<key><extension> (lines taken in turn per key), or null when there is none.
+    internal static string NextReply(string key, string extension, bool trim)
+    {
+        string path = Path.Combine(Folder, "replies", key + extension);
+        string[] lines = File.Exists(path) ? File.ReadAllLines(path).Select(l => trim ? l.Trim() : l).Where(l => l.Length > 0).ToArray() : new string[0];
         if (lines.Length == 0)
             return null;
         lock (Turns)
         {
             Turns.TryGetValue(key, out int turn);
             Turns[key] = turn + 1;
-            return Encoding.UTF8.GetBytes(lines[turn % lines.Length]);
+            return lines[turn % lines.Length];
         }
     }
 
-    static void ServeTcp(int port, Func<byte[], IEnumerable<string>> requests, bool events)
+    internal static void Accept(int port, Action<Socket> talk)
     {
         TcpListener listener = new TcpListener(IPAddress.Loopback, port);
         listener.Start();
@@ -103,60 +108,68 @@ static class Program
             while (true)
             {
                 Socket client = listener.AcceptSocket();
-                Background(() => Talk(client, port, requests, events));
+                Background(() => talk(client));
             }
         });
     }
 
-    static void Talk(Socket client, int port, Func<byte[], IEnumerable<string>> requests, bool events)
+    // Each client is kept in clients while connected; every chunk it sends goes to the handler that start gives for it.
+    internal static void ServeTcp(int port, List<Socket> clients, Func<Socket, Action<byte[]>> start)
     {
-        Console.WriteLine(port + " connected " + client.RemoteEndPoint);
-        if (events)
+        Accept(port, client =>
         {
-            lock (EventClients)
-                EventClients.Add(client);
-            string file = Path.Combine(Folder, "events.txt");
-            if (File.Exists(file))
+            Console.WriteLine(port + " connected " + client.RemoteEndPoint);
+            lock (clients)
+                clients.Add(client);
+            Action<byte[]> received = start(client);
+            try
             {
-                string[] lines = File.ReadAllLines(file).Where(l => l.Trim().Length > 0).ToArray();
-                Background(() =>
-                {
-                    foreach (string line in lines)
-                    {
-                        Thread.Sleep(1000);
-                        SendEvent(client, line);
-                    }
-                });
+                byte[] buffer = new byte[8192];
+                int n;
+                while ((n = client.Receive(buffer)) > 0)
+                    received(buffer.Take(n).ToArray());
+            }
+            catch (Exception e)
+            {
+                Console.WriteLine(port + " " + e.Message);
+            }
+            lock (clients)
+                clients.Remove(client);
+            client.Close();
+            Console.WriteLine(port + " closed");
+        });
+    }
+
+    static void PlayEvents(Socket client)
+    {
+        string file = Path.Combine(Folder, "events.txt");
+        if (!File.Exists(file))
+            return;
+        string[] lines = File.ReadAllLines(file).Where(l => l.Trim().Length > 0).ToArray();
+        Background(() =>
+        {
+            foreach (string line in lines)
+            {
+                Thread.Sleep(1000);
+                SendEvent(client, line);
+            }
+        });
+    }
+
+    static void Answer(Socket client, int port, byte[] chunk)
+    {
+        foreach (string request in TQRequests(chunk))
+        {
+            Console.WriteLine(port + " < " + request);
+            byte[] reply = Reply(request);
+            if (reply != null)
+            {
+                client.Send(reply);
+                Console.WriteLine(port + " > " + Encoding.UTF8.GetString(reply));
+                // The protocol has no delimiter either way: the pause lets each reply arrive on its own.
+                Thread.Sleep(50);
             }
         }
-        try
-        {
-            byte[] buffer = new byte[8192];
-            int n;
-            while ((n = client.Receive(buffer)) > 0)
-            {
-                foreach (string request in requests(buffer.Take(n).ToArray()))
-                {
-                    Console.WriteLine(port + " < " + request);
-                    byte[] reply = Reply(request);
-                    if (reply != null)
-                    {
-                        client.Send(reply);
-                        Console.WriteLine(port + " > " + Encoding.UTF8.GetString(reply));
-                        // The protocol has no delimiter either way: the pause lets each reply arrive on its own.
-                        Thread.Sleep(50);
-                    }
-                }
-            }
-        }
-        catch (Exception e)
-        {
-            Console.WriteLine(port + " " + e.Message);
-        }
-        lock (EventClients)
-            EventClients.Remove(client);
-        client.Close();
-        Console.WriteLine(port + " closed");
     }
 
     static void SendEvent(Socket client, string hexLine)
@@ -195,22 +208,30 @@ static class Program
         });
     }
 
-    static void ServeHttp(string baseUrl)
+    // Serves <folder>/files over HTTP at the address in the given setting, prints "ready", hands each line of standard
+    // input to input (if given), and then keeps running.
+    internal static int ServeFiles(string setting, Action<string> input)
     {
         HttpListener http = new HttpListener();
-        http.Prefixes.Add(baseUrl.TrimEnd('/') + "/");
+        http.Prefixes.Add((Environment.GetEnvironmentVariable(setting) ?? "http://127.0.0.1:80").TrimEnd('/') + "/");
         http.Start();
         Background(() =>
         {
             while (true)
             {
                 HttpListenerContext context = http.GetContext();
-                Background(() => Answer(context));
+                Background(() => ServeFile(context));
             }
         });
+        Console.WriteLine("ready");
+        string line;
+        while (input != null && (line = Console.ReadLine()) != null)
+            input(line);
+        Thread.Sleep(Timeout.Infinite);
+        return 0;
     }
 
-    static void Answer(HttpListenerContext context)
+    static void ServeFile(HttpListenerContext context)
     {
         HttpListenerResponse response = context.Response;
         string urlPath = Uri.UnescapeDataString(context.Request.Url.AbsolutePath);
@@ -239,7 +260,7 @@ static class Program
         response.Close();
     }
 
-    static void Background(Action action)
+    internal static void Background(Action action)
     {
         new Thread(() => action()) { IsBackground = true }.Start();
     }

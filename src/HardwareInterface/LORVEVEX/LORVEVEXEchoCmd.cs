@@ -831,7 +831,9 @@ namespace HardwareInterface.LORVEVEX
         {
             if (inputparams.Length == 1)
             {
-
+                Hashtable getConfig = MonoSingleton<HardwareInterfaceManager>.Instance.GetConnectDevice().GetValueByCmd<Hashtable>(ENUM_COMMAND_DEF.REQ_GET_CONFIG);
+                int sid = (int)getConfig["sid"];
+                return new IOMsg(sid, (IOTYPE)rawcmd, UNIOCtrlDefs.AW_cdr_set_cmd.combindContent((int)inputparams[0]), UNIOCtrlDefs.AW_cdr_set_cmd.getTotalSize());
             }
 
             return null;

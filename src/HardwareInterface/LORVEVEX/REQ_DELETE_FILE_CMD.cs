@@ -18,9 +18,9 @@ namespace HardwareInterface.LORVEVEX
         public override object CreateMsg(object rawCmd, params object[] inputparams)
 		{
 			RawFile inputfile = inputparams[0] as RawFile;
-            // Drops the first 23 characters of the file's URL so that only the device-side path is
-            // sent. This holds only while URLs keep a prefix of exactly that length.
-            byte[] filebytes = System.Text.Encoding.UTF8.GetBytes(inputfile.getUrl().Substring(23));
+            // Drops the device server prefix of the file's URL so that only the device-side path is
+            // sent.
+            byte[] filebytes = System.Text.Encoding.UTF8.GetBytes(inputfile.getUrl().Substring(MonoSingleton<HardwareInterfaceManager>.Instance.GetLocalDeviceService().GetDownloadServerUrl().Length));
             Hashtable ht = MonoSingleton<HardwareInterfaceManager>.Instance.GetConnectDevice().GetValueByCmd<Hashtable>(ENUM_COMMAND_DEF.REQ_GET_CONFIG, 0);
             int sid = (int)ht["sid"];
 

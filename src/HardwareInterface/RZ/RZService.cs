@@ -62,6 +62,7 @@ namespace HardwareInterface.RZ
                 VRView.ENUM_SHOWMESH_MODE.SMT_ASTEROID,
                 VRView.ENUM_SHOWMESH_MODE.SMT_ONE_EYE_PANO
             });
+            HardwareInterfaceManager.Instance.GetLocalDeviceService().SetConnectDevice("RZ", string.Empty, string.Empty);
         }
 
         protected override void InitDecoder()

@@ -159,9 +159,10 @@ namespace UnityEngine
             PlayerPrefs.Reload();
         }
 
+        // The loaded scene goes first, the DontDestroyOnLoad objects last (as Unity unloads its scenes).
         static void DestroyAll()
         {
-            foreach (var go in GameObject.s_All.Where(g => g.transform.parent is null).ToArray()) Object.DestroyNow(go);
+            foreach (var go in GameObject.s_All.Where(g => g.transform.parent is null).OrderBy(g => g.m_DontDestroyOnLoad).ToArray()) Object.DestroyNow(go);
         }
 
         static void Each(string message)
