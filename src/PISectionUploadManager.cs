@@ -46,7 +46,7 @@ public class PISectionUploadManager : MonoSingleton<PISectionUploadManager>
         _Server = Singleton<AppInfoConfig>.Instance.GetValueByKey("SHARE_SERVER");
         // If the config returns the key itself, the entry is treated as missing and the built-in
         // server address is used.
-        if (string.IsNullOrEmpty(_Server) || _Server == "SHARE_SERVER")
+        if (_Server == "SHARE_SERVER")
         {
             _Server = AppSettings.Get("ShareServer", "http://media-upload.example");
         }

@@ -124,11 +124,11 @@ public class KeyValueConfig<T> : Singleton<T> where T : class, new()
         }
     }
 
+    // The value of key, or the key itself when the file has none.
     public string GetValueByKey(string key)
     {
         string value;
-        _Values.TryGetValue(key, out value);
-        return value;
+        return _Values.TryGetValue(key, out value) ? value : key;
     }
 }
 
