@@ -1,4 +1,4 @@
-// Stand-in for AVPro Video's MediaPlayer (RenderHeads), customised with GetInstance/Init. It lives in src because
+// Stand-in for AVPro Video's MediaPlayer (RenderHeads), customised with GetInstance/Init. It is built into the app because
 // it uses ErrorCode and IMediaProducer from src/RenderHeads. It opens files and reports events (ReadyToPlay, then
 // FirstFrameReady a frame later, or Error when the file is missing), but decodes nothing: no texture, no duration.
 using System.IO;

@@ -1,4 +1,4 @@
-// Stand-in for the UMeng social-share SDK (customised with NativeShare). It lives in src because NativeShare takes
+// Stand-in for the UMeng social-share SDK (customised with NativeShare). It is built into the app because NativeShare takes
 // the app's RawFile. Nothing is shared: UMengShare reports success to its callback, NativeShare returns.
 using HardwareInterface;
 using UnityEngine;

@@ -1,5 +1,5 @@
 // Stand-in for the RedCorona "Sockets" library's Server and ClientInfo, which the app names only in the delegates of
-// src/RedCorona/Net (it lives in src because it raises those delegates): a TCP listener that makes a ClientInfo per
+// src/RedCorona/Net (it is built into the app because it raises those delegates): a TCP listener that makes a ClientInfo per
 // accepted socket and reads raw bytes (no message framing), raising the delegates on the socket's thread.
 using System;
 using System.Net;
