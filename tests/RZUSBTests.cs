@@ -12,27 +12,16 @@ using Xunit;
 // same calls to the service objects the host built.
 public class RZUSBTests : EngineTest
 {
-    readonly List<string> _Exceptions = new List<string>();
     readonly List<Action> _Cleanup = new List<Action>();
 
     public RZUSBTests()
     {
-        Engine.LogMessage += OnLog;
         // USB boot asks the share server for its version: a closed local port answers at once.
         Environment.SetEnvironmentVariable("APP_SHARESERVER", "http://127.0.0.1:9");
     }
 
-    void OnLog(string level, string text)
-    {
-        if (level == "Exception")
-        {
-            _Exceptions.Add(text);
-        }
-    }
-
     public override void Dispose()
     {
-        Engine.LogMessage -= OnLog;
         Environment.SetEnvironmentVariable("APP_SHARESERVER", null);
         _Cleanup.ForEach(a => a());
         WebCamTexture.TestDevices.Clear();

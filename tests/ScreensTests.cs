@@ -14,26 +14,15 @@ using Mode = VRView.ENUM_SHOWMESH_MODE;
 // names them, which its SetFileCreateTime parses).
 public class ScreensTests : EngineTest
 {
-    readonly List<string> _Exceptions = new List<string>();
     static readonly string[] Settings = { "APP_SHARESERVER=http://127.0.0.1:9", "APP_TQ_SERVER_IP=127.0.0.2", "APP_YJ_CAMERA_IP=127.0.0.2" };
 
     public ScreensTests()
     {
-        Engine.LogMessage += OnLog;
         Array.ForEach(Settings, s => Environment.SetEnvironmentVariable(s.Split('=')[0], s.Split('=')[1]));
-    }
-
-    void OnLog(string level, string text)
-    {
-        if (level == "Exception")
-        {
-            _Exceptions.Add(text);
-        }
     }
 
     public override void Dispose()
     {
-        Engine.LogMessage -= OnLog;
         Array.ForEach(Settings, s => Environment.SetEnvironmentVariable(s.Split('=')[0], null));
         setenv("IPCAMERA_REPLY_DIR", "", 1);
         base.Dispose();

@@ -9,11 +9,8 @@ using Xunit;
 // it, and a tap delivered as the host delivers a typed line.
 public class StartTests : EngineTest
 {
-    readonly List<string> _Exceptions = new List<string>();
-
     public StartTests()
     {
-        Engine.LogMessage += OnLog;
         // No camera answers: the brands start offline, on their connection screen.
         foreach (var (name, value) in Settings)
         {
@@ -27,17 +24,8 @@ public class StartTests : EngineTest
         ("APP_YJ_CAMERA_IP", "127.0.0.2"), ("APP_JALVATOR_CAM_IP", "127.0.0.2"),
     };
 
-    void OnLog(string level, string text)
-    {
-        if (level == "Exception")
-        {
-            _Exceptions.Add(text);
-        }
-    }
-
     public override void Dispose()
     {
-        Engine.LogMessage -= OnLog;
         foreach (var (name, _) in Settings)
         {
             Environment.SetEnvironmentVariable(name, null);

@@ -11,9 +11,13 @@ public abstract class EngineTest : IDisposable
     static readonly string ResourcesRoot = Engine.ResourcesRoot;
     protected readonly string Root = Path.Combine(Path.GetTempPath(), "apptest-" + Guid.NewGuid().ToString("N"));
 
+    // The exceptions the engine logged during the test (a script's exception is logged, not thrown).
+    protected readonly System.Collections.Generic.List<string> _Exceptions = new System.Collections.Generic.List<string>();
+
     protected EngineTest()
     {
         Engine.Reset();
+        Engine.LogMessage += OnLog;
         // Process-wide state of the app that outlives a scene: the listeners of objects destroyed by
         // earlier tests (some never remove their own) and the device value store.
         Clear(typeof(CoreFramework.Message), "_Listeners");
@@ -67,8 +71,17 @@ public abstract class EngineTest : IDisposable
         }
     }
 
+    void OnLog(string level, string text)
+    {
+        if (level == "Exception")
+        {
+            _Exceptions.Add(text);
+        }
+    }
+
     public virtual void Dispose()
     {
+        Engine.LogMessage -= OnLog;
         Engine.Reset();
         try { Directory.Delete(Root, true); } catch (IOException) { }
     }
