@@ -91,6 +91,10 @@ public static partial class Program
                 {
                     go.tag = kv[1];
                 }
+                if (kv[0] == "options")
+                {
+                    go.GetComponent<UnityEngine.UI.Dropdown>().AddOptions(kv[1].Split(';').ToList());
+                }
                 foreach (Component c in Components(go))
                 {
                     FieldInfo f = c.GetType().GetField(kv[0]);
@@ -234,7 +238,9 @@ public static partial class Program
             foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.DeclaredOnly))
             {
                 object value = f.GetValue(target);
-                if (f.IsInitOnly || f.IsNotSerialized || set.Contains(f.Name) || f.IsDefined(typeof(HideInInspector)) || (value != null && !(value is UnityEngine.Object o && o == null)))
+                // A [HideInInspector] field is saved too, but only as what the editor gives unseen: an empty array.
+                if (f.IsInitOnly || f.IsNotSerialized || set.Contains(f.Name) || (f.IsDefined(typeof(HideInInspector)) && !f.FieldType.IsArray)
+                    || (value != null && !(value is UnityEngine.Object o && o == null)))
                 {
                     continue;
                 }
@@ -301,28 +307,82 @@ public static partial class Program
         string line;
         while ((line = Console.ReadLine()) != null)
         {
-            string[] parts = line.Trim().Split(' ', 3);
-            if (parts.Length < 2)
-            {
-                continue;
-            }
-            Engine.Post(() =>
-            {
-                GameObject go = GameObject.Find(parts[0]);
-                if (go == null)
-                {
-                    Debug.LogError("Host: no GameObject " + parts[0]);
-                }
-                else if (parts[1] == "OnPointerClick")
-                {
-                    go.SendMessage(parts[1], new PointerEventData(EventSystem.current));
-                }
-                else
-                {
-                    go.SendMessage(parts[1], parts.Length > 2 ? parts[2] : null);
-                }
-            });
+            string typed = line;
+            Engine.Post(() => Deliver(typed));
         }
         Engine.Post(Application.Quit);
+    }
+
+    // A typed line, on the main thread: "<object>[#N] <method> [argument]" sends the message to the
+    // Nth active object of that name in the order the hierarchy shows them (without #N: the first
+    // GameObject.Find gives); "<object>[#N] pick <N>" picks option N of its Dropdown, "<object>[#N]
+    // type <text>" types the text into its InputField and ends the edit, as a tap and the keyboard
+    // do; "key <KeyCode>" presses a key for one frame; "tree" logs the active objects.
+    public static void Deliver(string line)
+    {
+        string[] parts = line.Trim().Split(' ', 3);
+        GameObject go = Find(parts[0]);
+        if (parts[0] == "tree")
+        {
+            Debug.Log(string.Join("\n", Roots().SelectMany(Tree).Select(t => new string(' ', Depth(t)) + t.name
+                + (t.GetComponent<UnityEngine.UI.Text>() is UnityEngine.UI.Text text && text.text != "" ? " \"" + text.text + "\"" : ""))));
+        }
+        else if (parts.Length < 2)
+        {
+            return;
+        }
+        else if (parts[0] == "key")
+        {
+            Engine.PressKey(Enum.Parse<KeyCode>(parts[1], true));
+        }
+        else if (go == null)
+        {
+            Debug.LogError("Host: no GameObject " + parts[0]);
+        }
+        else if (parts[1] == "OnPointerClick")
+        {
+            go.SendMessage(parts[1], new PointerEventData(EventSystem.current));
+        }
+        else if (parts[1] == "pick")
+        {
+            go.GetComponent<UnityEngine.UI.Dropdown>().value = int.Parse(parts[2]);
+        }
+        else if (parts[1] == "type")
+        {
+            UnityEngine.UI.InputField field = go.GetComponent<UnityEngine.UI.InputField>();
+            field.text = parts.Length > 2 ? parts[2] : "";
+            field.onEndEdit.Invoke(field.text);
+        }
+        else
+        {
+            go.SendMessage(parts[1], parts.Length > 2 ? parts[2] : null);
+        }
+    }
+
+    static GameObject Find(string spec)
+    {
+        string[] nameAndIndex = spec.Split('#');
+        if (nameAndIndex.Length == 1)
+        {
+            return GameObject.Find(spec);
+        }
+        return Roots().SelectMany(Tree).Where(t => t.name == nameAndIndex[0])
+            .Skip(int.Parse(nameAndIndex[1]) - 1).FirstOrDefault()?.gameObject;
+    }
+
+    static int Depth(Transform t)
+    {
+        return t.parent == null ? 0 : 1 + Depth(t.parent);
+    }
+
+    // The active objects below t, t first, in the order the hierarchy shows them.
+    static IEnumerable<Transform> Tree(Transform t)
+    {
+        return t.gameObject.activeInHierarchy ? new[] { t }.Concat(t.Cast<Transform>().SelectMany(Tree)) : new Transform[0];
+    }
+
+    static IEnumerable<Transform> Roots()
+    {
+        return UnityEngine.Object.FindObjectsOfType<Transform>().Where(t => t.parent == null);
     }
 }

@@ -1,7 +1,7 @@
 // The scenes as their files would hold them. An entry is "<path>:<component>,... <field>=<value> ...":
 // the object at the path (from a scene root; "~name" a prefab, as Resources.Load("name") or a field
 // "<Class>.<field>" finds it), its components, values of their fields ("@path" an object, "@./path"
-// one below this object, ";" between array items) and "inactive". Fields not set here are filled
+// one below this object, ";" between array items), "options=" a Dropdown's options and "inactive". Fields not set here are filled
 // by Program.Fill.
 using System.Collections.Generic;
 using System.Linq;
@@ -104,6 +104,7 @@ public static partial class Program
         "UI/Canvas/Nav/SwitchBar/_SettingToggle:UIViewSwitchToggle _View=@UI/Canvas/Nav/Device",
         "UI/Canvas/Nav/Connect:PIConnectionView,PIConnectionController",
         "UI/Canvas/Nav/Files:PIFileSystemController,PIFileSystemView _FirstView=null inactive",
+        "UI/Canvas/Nav/Files/_LocationDropdown:DropDownControl options=phone;camera",
         "UI/Canvas/Nav/Device:PIDeviceInfoView,PIDeviceInfoController inactive",
         "UI/Canvas/Nav/Player:PIPlayerView,PIPlayerController inactive",
         "UI/Canvas/Nav/Player/Players/Video:PIVideoPlayerView,PIVideoPlayerController",

@@ -124,7 +124,7 @@ public class PIFileListView : CoreFramework.UIView {
                 GameObject barView = GameObject.Instantiate(mCreateTimeBarPrefab) as GameObject;
                 barView.SetActive(true);
                 SetTransformZero(barView, _ContentTrans.gameObject);
-                Text txt = barView.GetComponentInChildren<Text>();
+                Text txt = barView.GetComponentInChildren<Text>(true);
                 txt.text = createday;
                 barView.name = createday;
                 onedayfiles._CreateTime = createday;
@@ -164,7 +164,7 @@ public class PIFileListView : CoreFramework.UIView {
         }
         // Moves the scroll position just off the very end. FillFileView then overrides this with
         // 0.999f for the first page.
-        base.gameObject.GetComponentInChildren<ScrollRect>().verticalNormalizedPosition = 0.001f;
+        base.gameObject.GetComponentInChildren<ScrollRect>(true).verticalNormalizedPosition = 0.001f;
     }
 
     int TotalFileItemCount() {
@@ -250,7 +250,7 @@ public class PIFileListView : CoreFramework.UIView {
                 current = TotalFileItemCount();
             } while(current < total && current < _PageItemCount);
             // Puts the first page at the top of the list.
-            base.gameObject.GetComponentInChildren<ScrollRect>().verticalNormalizedPosition = 0.999f;
+            base.gameObject.GetComponentInChildren<ScrollRect>(true).verticalNormalizedPosition = 0.999f;
         } else {
             _EmptyGo.SetActive(true);
         }

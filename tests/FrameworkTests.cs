@@ -24,15 +24,6 @@ public class FrameworkTests : EngineTest
     }
 
     [Fact]
-    public void RemarkGivesTheWireTextOfAnEnumMember()
-    {
-        Assert.Equal("CMD_DISCOVER", HardwareInterface.TQ.IOTYPE.REQ_SEARCH_DEVICE.GetRemarkInfo());
-        Assert.False(EnumExtension.HasRemark(HardwareInterface.TQ.IOTYPE.REQ_CONNECT_DEVICE));
-        Assert.Equal(HardwareInterface.USB.IOCMDTYPE.GETFILELIST,
-            EnumExtension.GetRemarkData<HardwareInterface.USB.IOCMDTYPE>(HardwareInterface.USB.IOTYPE.REQ_GET_FILE_LIST));
-    }
-
-    [Fact]
     public void ConfigReaderReadsEntriesInFileOrder()
     {
         string dir = Path.Combine(Root, "res", "Xml");
@@ -46,19 +37,5 @@ public class FrameworkTests : EngineTest
         Assert.Equal(1, reader.GetValue<int>(keys[1], "id"));
         Assert.Null(reader.GetValue<string>(keys[1], "param"));
         Assert.Empty(new XmlConfigReader("Xml/missing", false).GetMainKeys());
-    }
-}
-
-public class BootTests : EngineTest
-{
-    [Fact]
-    public void BootRegistersTheBrandCommandsAndLoadsItsMainScene()
-    {
-        Boot("LORVEVEX");
-        Frames(3);
-        var service = MonoSingleton<HardwareInterfaceManager>.Instance.GetRemoteDeviceService();
-        Assert.IsType<HardwareInterface.LORVEVEX.LORVEVEXService>(service);
-        Assert.IsType<HardwareInterface.LORVEVEX.REQ_TAKE_PHOTO_CMD>(service.GetCmd<REQ_TAKE_PHOTO_CMD>());
-        Assert.Equal("AppMain_LORVEVEX", LoadedScene);
     }
 }

@@ -327,4 +327,41 @@ public class LORVEVEXTests : EngineTest
         format.ProcessRsp(Msg(LV.IOTYPE.NAT_CMD_FORMAT_TF_CARD_RESP, Ints(-1)));
         Assert.False(format._Success);
     }
+
+    // The camera's page as a tester reaches it with typed lines (host/Program.Deliver): the Files tab, the
+    // dropdown's camera option, the second row's download button, the Wi-Fi password fields and the back key.
+    [Fact]
+    public void TypedLinesOpenTheCameraPageDownloadTheNthFileTypeAPasswordAndGoBack()
+    {
+        var files = new Dictionary<string, byte[]> { [Video] = new byte[3000], [Photo] = new byte[1500] };
+        new Random(2).NextBytes(files[Video]);
+        using var http = Serve(files);
+        Reply(40997, (40998, Ints(1, 0).Concat(Field(Video + ":3000;" + Photo + ":1500;", 100)).ToArray()));
+        Connect();
+        Program.Deliver("_FileSystemToggle OnPointerClick");
+        Frames(2);
+        Program.Deliver("_LocationDropdown pick 1");
+        Frames(3);
+        var downloads = Listen<HardwareInterface.RSP_REQUEST_FILE_CMD>();
+        Program.Deliver("mDownLoadButton#2 OnPointerClick");
+        Wait(() => downloads.Any(d => d._State == HardwareInterface.RSP_REQUEST_FILE_CMD.ENUM_DOWNLOAD_STATE.TAG_DOWNLOAD_SUCCESS));
+        Assert.Equal(files[Video], File.ReadAllBytes(Hw.GetLocalDeviceService().GetMediaPath() + "20240102_030405F.mp4"));
+
+        Program.Deliver("mMainButton#1 OnPointerClick");
+        Frames(2);
+        Assert.NotNull(UnityEngine.Object.FindObjectOfType<PIPlayerView>());
+        Program.Deliver("key Escape");
+        Frames(2);
+        Assert.Null(UnityEngine.Object.FindObjectOfType<PIPlayerView>());
+
+        Program.Deliver("_SettingToggle OnPointerClick");
+        Frames(2);
+        foreach (string field in new[] { "mOldPassword type secret99", "mNewPassword type abcd1234", "mConfirmPassword type abcd1234" })
+        {
+            Program.Deliver(field);
+        }
+        Program.Deliver("PIDeviceInfoDynamicPageView._PasswordSettingPrefab(Clone)/mButton OnPointerClick");
+        Assert.Equal("abcd1234", Text(Sent().Single(s => s.type == 41009).data, 128));
+        Assert.Empty(_Exceptions);
+    }
 }

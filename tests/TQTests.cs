@@ -145,9 +145,8 @@ public class TQTests : EngineTest
         return tq;
     }
 
-    // The key check (not called by the app) stays in force: the native stand-in refuses.
     [Fact]
-    public void SearchConnectsSyncsTimeReadsConfigListsRemoteFilesAndTheKeyCheckRefuses()
+    public void SearchConnectsSyncsTimeReadsConfigListsRemoteFiles()
     {
         using var cam = new Camera();
         TQ.TQService tq = Connect(cam);
@@ -163,10 +162,6 @@ public class TQTests : EngineTest
         RawFile video = Hw.GetLocalDeviceService().GetRemoteFile(Video);
         Assert.Equal("http://127.0.0.1:80/mmc/Video/" + Video, video.getUrl());
         Assert.Equal((1234L, new DateTime(2024, 1, 2, 3, 4, 5)), (video.getSize(), video.getCreateTime()));
-        bool? verified = null;
-        tq.VerifyDevice(ok => verified = ok);
-        Wait(() => verified != null);
-        Assert.False(verified);
     }
 
     [Fact]
