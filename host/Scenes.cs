@@ -158,6 +158,7 @@ public static partial class Program
             "UI/Canvas/WTItemOption:WTPIItemOptionView",
             "UI/Canvas/Nav/Files/List:USBFileListView",
             "UI/Canvas/FileEdit:USBFileEditView",
+            "USBWebCamera:USBWebCamera autostart=true",
         }).ToArray() },
         { "AppMain_Jalvator", Replace(Shell.Concat(PIFiles).ToArray(), "ViewModeView:JalvatorViewModeView",
             "PIItemOptionView:JalvatorItemOptionView", "PIMainNavController:JalvatorMainNavController",

@@ -31,7 +31,7 @@ public class USBDeviceStreamRawDecoder : DecoderBase
     /// </summary>
     public void RequestConnect()
     {
-        RSP_SEARCH_DEVICE_CMD cmd= MonoSingleton<HardwareInterfaceManager>.Instance.GetRemoteDeviceService().GetCmd<RSP_SEARCH_DEVICE_CMD>();
+        HardwareInterface.USB.RSP_SEARCH_DEVICE_CMD cmd= MonoSingleton<HardwareInterfaceManager>.Instance.GetRemoteDeviceService().GetCmd<HardwareInterface.USB.RSP_SEARCH_DEVICE_CMD>();
         cmd.ProcessRsp(new HardwareInterface.USB.IOMsg());
     }
 

@@ -49,6 +49,7 @@ public class USBDeviceStreamDecoder : DecoderBase
 
     public override void Process()
     {
+        ProcessWebCamera();
     }
 
     WebCamTexture _Left = null;

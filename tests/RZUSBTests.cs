@@ -23,9 +23,8 @@ public class RZUSBTests : EngineTest
     public override void Dispose()
     {
         Environment.SetEnvironmentVariable("APP_SHARESERVER", null);
+        Environment.SetEnvironmentVariable("WEBCAM_DIR", null);
         _Cleanup.ForEach(a => a());
-        WebCamTexture.TestDevices.Clear();
-        WebCamTexture.TestFrames.Clear();
         base.Dispose();
     }
 
@@ -50,6 +49,20 @@ public class RZUSBTests : EngineTest
 
     static HardwareInterfaceManager Manager => MonoSingleton<HardwareInterfaceManager>.Instance;
 
+    // The tester's two USB cameras for the WebCamTexture stand-in, each with one 64x32 frame.
+    void GiveCameras()
+    {
+        foreach (string cam in new[] { "left", "right" })
+        {
+            Directory.CreateDirectory(Path.Combine(Root, "cams", cam));
+            File.WriteAllBytes(Path.Combine(Root, "cams", cam, "0.png"), new Texture2D(64, 32).EncodeToPNG());
+        }
+        Environment.SetEnvironmentVariable("WEBCAM_DIR", Path.Combine(Root, "cams"));
+    }
+
+    static PIConfirmMessageView[] Dialogs() =>
+        UnityEngine.Object.FindObjectsOfType<PIConfirmMessageView>().Where(v => v.gameObject.activeSelf).ToArray();
+
     [Fact]
     public void RZConnectAndDisconnectFollowThePluginCallbacks()
     {
@@ -60,14 +73,18 @@ public class RZUSBTests : EngineTest
         var tab = Caught<C2C_SetSwitchBar_Index>();
 
         rz.SendMessage("OnRZConnect", "");
-        Assert.Single(found);
+        Assert.Equal(RSP_SEARCH_DEVICE_CMD.ESEARCHSTATE.ECS_FIND_DEVICE, found.Single()._State);
         Assert.NotNull(Manager.GetConnectDevice());
+        Assert.True(Manager.IsOnline());
+        Assert.NotNull(GameObject.Find("Nav/Capture"));
 
         rz.SendMessage("OnRZDisconnect", "Detached");
         Assert.Single(offline);
         Assert.True(connectView.Single()._b);
         Assert.Equal(0, tab.Single()._Index);
         Assert.False(Manager.IsOnline());
+        Assert.NotNull(GameObject.Find("Nav/Connect"));
+        Assert.Null(GameObject.Find("Nav/Capture"));
         Assert.Empty(_Exceptions);
     }
 
@@ -110,11 +127,15 @@ public class RZUSBTests : EngineTest
         var setOnline = Caught<N_Broadcast_SetOnline>();
 
         usb.SendMessage("OnUSBConnect", "attach");
-        Assert.Single(found);
+        Assert.Equal(RSP_SEARCH_DEVICE_CMD.ESEARCHSTATE.ECS_FIND_DEVICE, found.Single()._State);
+        Assert.True(Manager.IsOnline());
+        Assert.NotNull(GameObject.Find("Nav/Capture"));
 
         usb.SendMessage("OnUSBDisconnect", "onDettach");
         Assert.Single(offline);
         Assert.False(setOnline.Single()._b);
+        Assert.NotNull(GameObject.Find("Nav/Connect"));
+        Assert.Null(GameObject.Find("Nav/Capture"));
         Assert.Empty(_Exceptions);
     }
 
@@ -136,44 +157,44 @@ public class RZUSBTests : EngineTest
     }
 
     [Fact]
-    public void USBWebCameraShowsTheCameraFramesOnItsRenderers()
+    public void USBPreviewPutsTheCameraFramesOnThePanoBoard()
     {
-        Launch("USB");
-        var frame = new Texture2D(64, 32);
-        WebCamTexture.TestDevices.Add(new WebCamDevice("cam0"));
-        WebCamTexture.TestFrames["cam0"] = frame;
-        var board = new GameObject("board").AddComponent<MeshRenderer>();
-        board.sharedMaterial = new Material((Shader)null);
-        // As the scene holds it: started on its own, drawing into the pano board.
-        var camera = new GameObject("USBWebCamera").AddComponent<USBWebCamera>();
-        camera.autostart = true;
-        camera._Renderer = new Renderer[] { board };
+        GiveCameras();
+        GameObject usb = Launch("USB");
+        usb.SendMessage("OnUSBConnect", "attach");
         Frames(1);
 
-        var live = Assert.IsType<WebCamTexture>(board.material.mainTexture);
-        Assert.True(live.isPlaying);
-        Assert.Equal(frame.width, live.width);
-        Assert.Same(live, camera.GetTexture(0));
+        PanoBoardRenderMaterialManager board = MonoSingleton<PanoBoardRenderMaterialManager>.Instance;
+        WebCamTexture[] live = board.mPreTextureArr.Cast<WebCamTexture>().ToArray();
+        Assert.Equal(new[] { "left", "right" }, live.Select(t => t.deviceName));
+        Assert.All(live, t => Assert.True(t.isPlaying));
+        Assert.Equal((128, 32), (board.GetRenderTexture().width, board.GetRenderTexture().height));
         Assert.Empty(_Exceptions);
     }
 
     [Fact]
-    public void USBPhotoIsWrittenWithPanoramaXmpAndListedWithItsThumbnail()
+    public void USBPhotoButtonWritesAPanoramaJpegListedWithItsThumbnail()
     {
-        Launch("USB");
+        GiveCameras();
+        GameObject usb = Launch("USB");
+        // The user closes the Connection view's screen-lock tip, connects, and the buttons wake a second later.
+        Dialogs().Single().mButton.onClick.Invoke();
+        usb.SendMessage("OnUSBConnect", "attach");
+        Frames(61);
         LocalDeviceServiceBase local = Manager.GetLocalDeviceService();
-        RenderTexture rt = MonoSingleton<PanoBoardRenderMaterialManager>.Instance.GetRenderTexture();
 
-        MonoSingleton<USBCaptureHelper>.Instance.Capture();
+        GameObject.Find("_CaptureBtn").SendMessage("OnPointerClick", new UnityEngine.EventSystems.PointerEventData(UnityEngine.EventSystems.EventSystem.current));
+        Frames(2);
 
+        Assert.Empty(Dialogs());
         string path = Assert.Single(Directory.GetFiles(local.GetMediaPath(), "*.jpg"));
         byte[] bytes = File.ReadAllBytes(path);
         string text = Encoding.ASCII.GetString(bytes);
         Assert.Contains("<GPano:ProjectionType>equirectangular</GPano:ProjectionType>", text);
-        Assert.Contains("<GPano:FullPanoWidthPixels>" + rt.width + "</GPano:FullPanoWidthPixels>", text);
+        Assert.Contains("<GPano:FullPanoWidthPixels>128</GPano:FullPanoWidthPixels>", text);
         var decoded = new Texture2D(2, 2);
         Assert.True(decoded.LoadImage(bytes));
-        Assert.Equal(rt.width, decoded.width);
+        Assert.Equal(128, decoded.width);
         string name = Path.GetFileName(path);
         Assert.True(File.Exists(local.GetThumbPath(name)));
 

@@ -215,7 +215,6 @@ namespace HardwareInterface.RZ
             AddPair(ENUM_COMMAND_DEF.RSP_STOP_VIDEO_STREAM, IOTYPE.NONE);
 
             FillEnumRawDic();
-            RegisterOneAction(typeof(HardwareInterface.RSP_SEARCH_DEVICE_CMD));
         }
 
         /// <summary>

@@ -206,7 +206,6 @@ namespace HardwareInterface.USB
             AddPair(ENUM_COMMAND_DEF.REQ_SET_BRIGHTNESS, IOTYPE.NONE); 
             AddPair(ENUM_COMMAND_DEF.RSP_SET_BRIGHTNESS, IOTYPE.NONE); 
             FillEnumRawDic();
-            RegisterOneAction(typeof(HardwareInterface.RSP_SEARCH_DEVICE_CMD));
         }
 
         /// <summary> 

@@ -365,24 +365,45 @@ namespace UnityEngine
         public bool isFrontFacing { get; }
     }
 
-    // There is no camera hardware here. A host lists devices in TestDevices and gives each one's current frame in TestFrames.
+    // There is no camera hardware here. A tester gives the cameras in the folder $WEBCAM_DIR: each subfolder is a
+    // camera named after it (in name order), and its PNG/JPEG files (in name order) are the frames it delivers while
+    // it plays, the next one each engine frame, from the first again after the last. As with LoadImage, a frame
+    // gives its size; its pixels are not decoded.
     public class WebCamTexture : Texture
     {
-        public static readonly System.Collections.Generic.List<WebCamDevice> TestDevices = new System.Collections.Generic.List<WebCamDevice>();
-        public static readonly System.Collections.Generic.Dictionary<string, Texture2D> TestFrames = new System.Collections.Generic.Dictionary<string, Texture2D>();
-        public static WebCamDevice[] devices => TestDevices.ToArray();
+        static string Dir => Environment.GetEnvironmentVariable("WEBCAM_DIR") ?? "";
+        public static WebCamDevice[] devices => Directory.Exists(Dir) ? Array.ConvertAll(Sorted(Directory.GetDirectories(Dir)), d => new WebCamDevice(Path.GetFileName(d))) : new WebCamDevice[0];
+
+        static string[] Sorted(string[] paths) { Array.Sort(paths, StringComparer.Ordinal); return paths; }
 
         public string deviceName { get; set; }
         public bool isPlaying { get; private set; }
 
-        public WebCamTexture() : this(TestDevices.Count > 0 ? TestDevices[0].name : "", 640, 480) { }
+        public WebCamTexture() : this(devices.Length > 0 ? devices[0].name : "", 640, 480) { }
         public WebCamTexture(string deviceName) : this(deviceName, 640, 480) { }
         public WebCamTexture(string deviceName, int requestedWidth, int requestedHeight)
         {
             this.deviceName = deviceName; m_Width = requestedWidth; m_Height = requestedHeight;
         }
 
-        Texture2D Frame => TestFrames.TryGetValue(deviceName ?? "", out var t) ? t : null;
+        Texture2D m_Frame;
+        int m_FrameCount = -1;
+        Texture2D Frame
+        {
+            get
+            {
+                string dir = Path.Combine(Dir, deviceName ?? "");
+                if (isPlaying && m_FrameCount != Time.frameCount && Dir != "" && Directory.Exists(dir))
+                {
+                    m_FrameCount = Time.frameCount;
+                    string[] files = Array.FindAll(Sorted(Directory.GetFiles(dir)), f => f.EndsWith(".png", StringComparison.OrdinalIgnoreCase)
+                        || f.EndsWith(".jpg", StringComparison.OrdinalIgnoreCase) || f.EndsWith(".jpeg", StringComparison.OrdinalIgnoreCase));
+                    var frame = new Texture2D(2, 2);
+                    if (files.Length > 0 && frame.LoadImage(File.ReadAllBytes(files[Time.frameCount % files.Length]))) m_Frame = frame;
+                }
+                return m_Frame;
+            }
+        }
         public override int width { get => Frame?.width ?? m_Width; set => m_Width = value; }
         public override int height { get => Frame?.height ?? m_Height; set => m_Height = value; }
 
