@@ -222,28 +222,57 @@ public class JalvatorTests : EngineTest
         Assert.Equal(cam.Thumb, File.ReadAllBytes(file.getThumbLocal()));
     }
 
+    // Serves one request at BaseUrl with the body; the path asked goes to asked[0]. Disposing stops it.
+    static HttpListener Serve(byte[] body, string[] asked)
+    {
+        HttpListener http = new HttpListener();
+        http.Prefixes.Add(BaseUrl + "/");
+        http.Start();
+        new Thread(() =>
+        {
+            try
+            {
+                HttpListenerContext ctx = http.GetContext();
+                asked[0] = ctx.Request.Url.AbsolutePath;
+                ctx.Response.OutputStream.Write(body, 0, body.Length);
+                ctx.Response.Close();
+            }
+            catch (HttpListenerException) { }
+        }) { IsBackground = true }.Start();
+        return http;
+    }
+
     [Fact]
     public void DownloadFetchesTheListedUrlOverHttp()
     {
         Connect();
         List();
         byte[] clip = Enumerable.Range(0, 4096).Select(i => (byte)(i * 7)).ToArray();
-        string asked = null;
-        using HttpListener http = new HttpListener();
-        http.Prefixes.Add(BaseUrl + "/");
-        http.Start();
-        new Thread(() =>
-        {
-            HttpListenerContext ctx = http.GetContext();
-            asked = ctx.Request.Url.AbsolutePath;
-            ctx.Response.OutputStream.Write(clip, 0, clip.Length);
-            ctx.Response.Close();
-        }) { IsBackground = true }.Start();
+        string[] asked = new string[1];
+        using HttpListener http = Serve(clip, asked);
         new GameObject("UNDLTool").AddComponent<UNDLTool>();
         Hw.DownloadSpecifiedFile(Local.GetFile("r1.mp4"));
         Wait(() => File.Exists(Local.GetMediaPath("r1.mp4")));
-        Assert.Equal(Rec + "0101/r1.mp4", asked);
+        Assert.Equal(Rec + "0101/r1.mp4", asked[0]);
         Assert.Equal(clip, File.ReadAllBytes(Local.GetMediaPath("r1.mp4")));
+    }
+
+    // The capture view's fixed-time record (JalvatorCaptureView.OnRecordStart) starts the track and
+    // opens a dialog; the clip's notification downloads it, writes the track and closes the dialog.
+    [Fact]
+    public void FixedTimeClipNotificationDownloadsTheClipAndClosesItsDialog()
+    {
+        Connect();
+        byte[] clip = Enumerable.Range(0, 2048).Select(i => (byte)(i * 3)).ToArray();
+        string[] asked = new string[1];
+        using HttpListener http = Serve(clip, asked);
+        cam.Reply(1026, "{\"msg_id\":1026,\"rval\":0,\"param\":{\"size\":\"2048\",\"date\":\"2024-01-02 09:05:00\"}}");
+        J.TimeSpaceManager.onStartRecord();
+        PIConfirmMessageViewManager.Instance.Show("captureing_fixedtime_video", null, null, -1, PIConfirmMessageViewManager.ENUM_CONFIRM_MESSAGE_VIEW.ECMV_NONE);
+        cam.Send("{\"msg_id\":7,\"type\":\"small_video_end\",\"param\":\"" + Rec + "0103/f1.mp4\"}");
+        Wait(() => File.Exists(Local.GetTimeLocationPath("f1.txt")) && UnityEngine.Object.FindObjectOfType<PIConfirmMessageView>() == null);
+        Assert.Equal(Rec + "0103/f1.mp4", asked[0]);
+        Assert.Equal(clip, File.ReadAllBytes(Local.GetMediaPath("f1.mp4")));
     }
 
     // The capture view's photo and fixed-time record buttons.
@@ -282,8 +311,7 @@ public class JalvatorTests : EngineTest
         }
     }
 
-    // The clip is offered, not fetched: RSP_MEDIA_INFO_CMD downloads only for SpecialVideoType.Normal,
-    // which no notification sets.
+    // An event clip is offered, not fetched: RSP_MEDIA_INFO_CMD downloads only the fixed-time clip.
     [Fact]
     public void EventClipNotificationAsksItsMediaInfoAndMarksItUnread()
     {

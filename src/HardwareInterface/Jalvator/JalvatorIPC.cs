@@ -16,11 +16,11 @@ namespace HardwareInterface.Jalvator
 	public enum SpecialVideoType
 	{
 		FixedTime,
-		Normal,
-		Alarm,
-		Monitor,
 		Event,
-		Parking
+		Parking,
+		Normal = FixedTime,
+		Alarm = Event,
+		Monitor = Parking
 	}
 
 	/// <summary>
