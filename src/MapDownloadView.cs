@@ -258,8 +258,7 @@ public class MapDownloadView : UIView
 		{
 			return;
 		}
-		// Search runs over the MapDataItemTest list, not allMapPlaceData.
-		List<MapDataItem> list = searchDataChange(str, MapDataItemTest);
+		List<MapDataItem> list = searchDataChange(str, allMapPlaceData);
 		SearchIndex = 0;
 		if (list == null)
 		{

@@ -47,6 +47,8 @@ public class JalvatorTests : EngineTest
 
     public override void Dispose()
     {
+        Environment.SetEnvironmentVariable("APP_MAP_PLACES", null);
+        Environment.SetEnvironmentVariable("APP_INTERNETCHECKURL", null);
         service?.cmdClient.Close(); service?.datClient.Close();
         cam.Dispose();
         base.Dispose();
@@ -323,6 +325,38 @@ public class JalvatorTests : EngineTest
         Assert.Equal(Event + "e2.mp4", (string)cam.Sent(1026)[0]["param"]);
         Assert.Equal((BaseUrl + Event + "e2.mp4", 2048L), (Local.GetFile("e2.mp4").getUrl(), Local.GetFile("e2.mp4").getSize()));
     }
+
+    // The settings' offline map row checks the internet and opens the map view; a search runs over the
+    // places of the map side (stubs/UnityEngine/Android/OfflineMapActivity.cs), whose progress shows a
+    // row's delete button, which removes the map.
+    [Fact]
+    public void OfflineMapPlacesAreSearchedDownloadedAndRemoved()
+    {
+        File.WriteAllLines(Root + "/places.txt", new[] { "杭州 8MB", "苏州 6MB", "江苏 40MB province" });
+        Environment.SetEnvironmentVariable("APP_MAP_PLACES", Root + "/places.txt");
+        Environment.SetEnvironmentVariable("APP_INTERNETCHECKURL", BaseUrl + "/");
+        using HttpListener http = Serve(new byte[0], new string[1]);
+        var removed = new List<string>();
+        Action<bool, string, string> onRemove = (ok, name, describe) => removed.Add(ok + " " + name);
+        UnityAndroidProxy.OnRemove += onRemove;
+        Boot("Jalvator", withScene: true);
+        Frames(3);
+        Tap(GameObject.Find("_SettingToggle"));
+        Tap(GameObject.Find("PIDeviceInfoDynamicPageView._mapDLItemListPrefab(Clone)/mButton"));
+        Wait(() => UnityEngine.Object.FindObjectOfType<MapDownloadView>() != null);
+        MapDownloadView view = UnityEngine.Object.FindObjectOfType<MapDownloadView>();
+        view.SendMessage("OnInputSubmit", "州");
+        JalvatorOfflineMapItem[] rows = view.searchRoot.GetComponentsInChildren<JalvatorOfflineMapItem>();
+        Assert.Equal(new[] { "杭州", "苏州" }, rows.Select(r => r.mTitle.text));
+        Tap(rows[1].mDownloadButton);
+        Assert.Equal((false, true), (rows[1].mDownloadButton.gameObject.activeSelf, rows[1].mDeletedButton.gameObject.activeSelf));
+        Tap(rows[1].mDeletedButton);
+        UnityAndroidProxy.OnRemove -= onRemove;
+        Assert.Equal(new[] { "True 苏州" }, removed);
+    }
+
+    static void Tap(Component c) => Tap(c.gameObject);
+    static void Tap(GameObject go) { go.SendMessage("OnPointerClick", new UnityEngine.EventSystems.PointerEventData(UnityEngine.EventSystems.EventSystem.current)); Frames(3); }
 
     [Fact]
     public void RepliesAreSplitByMatchingBraces()
