@@ -20,6 +20,12 @@ public static partial class Program
     public static int Main(string[] args)
     {
         string brand = args.Length > 0 ? args[0] : "LORVEVEX";
+        // The desktop viewer is a USB build whose main scene holds the viewer.
+        if (brand == "RALSADEX")
+        {
+            brand = "USB";
+            Scenes["AppMain_USB"] = Scenes["AppMain_RALSADEX"];
+        }
         Directory.CreateDirectory(Application.streamingAssetsPath);
         File.WriteAllBytes(Application.streamingAssetsPath + "/deviceservice.bytes", Encoding.Unicode.GetBytes(brand));
         Engine.SceneLoader = LoadScene;

@@ -181,6 +181,21 @@ public static partial class Program
             "UI/Canvas/Nav/Device/_MainSettingContainer:JalvatorDeviceInfoDynamicPageView",
             "UI/Canvas/Nav/Device/_SubSettingContainer:JalvatorDeviceInfoDynamicPageView",
         }).ToArray() },
+        // The desktop viewer of local files (a USB build): no camera screens; the file screen holds the list, the
+        // folder choice, the language panel (CN/EN toggles), version and help; RalsadexMsg runs the conversions.
+        { "AppMain_RALSADEX", Replace(Shell.Where(e => !Regex.IsMatch(e, "^UI/Canvas/Nav[ :]|/(Connect|Capture|_CaptureToggle|Files)[ :]")).ToArray(),
+            "PIPlayerView:RALSADEXPlayerView", "PIPhotoPlayerView:RALSADEXPhotoPlayerView", "PIVideoPlayerView:RALSADEXVideoPlayerView",
+            "PIFileItemView:RALSADEXFileItemView,Image", "PIDeviceInfoController:RALSADEXSoound").Concat(new[]
+        {
+            "UI/Canvas/Nav:PIMainNavView,PIMainNavController _FirstView=@./Files _SwitchBar=@./SwitchBar _Toggles=@./SwitchBar/_FileSystemToggle;@./SwitchBar/_SettingToggle",
+            "UI/Canvas/Nav/Files:RALSADEXFileSystemController,RALSADEXFileSystemView mLanguageToggles=@./Language/Panel/Cn;@./Language/Panel/En",
+            "UI/Canvas/Nav/Files/List:RALSADEXFileListView",
+            "UI/Canvas/Nav/Files/Folder:SelectFilesAdress",
+            "UI/Canvas/Nav/Files/Language:RALSADEXLanguae languageToggle=@./Panel",
+            "UI/Canvas/Nav/Files/Language/Panel inactive",
+            "UI/Canvas/FileEdit:RALSADEXFileEditView",
+            "UI/Canvas/Convert:HardwareInterface.RalsadexMsg",
+        }).ToArray() },
     };
 
     // A brand's scene: the PI one with "<PI class>:<brand class>" swapped in its entries.

@@ -99,11 +99,11 @@ public class RALSADEXFileSystemView : PIFileSystemView
 		if (_languageToggleIndex == 0)
 		{
 
-			System.Diagnostics.Process.Start(AppSettings.Get("HelpHost", "http://helpdesk.example") + "/help_CN.html");
+			Application.OpenURL(AppSettings.Get("HelpHost", "http://helpdesk.example") + "/help_CN.html");
 		}
 		else if (_languageToggleIndex == 1)
 		{
-			System.Diagnostics.Process.Start(AppSettings.Get("HelpHost", "http://helpdesk.example") + "/help.html");
+			Application.OpenURL(AppSettings.Get("HelpHost", "http://helpdesk.example") + "/help.html");
 		}
 	}
 	public static void ShowImage(bool isbool)

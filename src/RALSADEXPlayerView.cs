@@ -476,11 +476,11 @@ public class RALSADEXPlayerView : PIPlayerView
     {
         if (RALSADEXFileSystemView._languageToggleIndex == 0)
         {
-            System.Diagnostics.Process.Start(AppSettings.Get("PlayerHelpHost", "http://support.example") + "/help_CN.html");
+            Application.OpenURL(AppSettings.Get("PlayerHelpHost", "http://support.example") + "/help_CN.html");
         }
         else if (RALSADEXFileSystemView._languageToggleIndex == 1)
         {
-            System.Diagnostics.Process.Start(AppSettings.Get("PlayerHelpHost", "http://support.example") + "/help.html");
+            Application.OpenURL(AppSettings.Get("PlayerHelpHost", "http://support.example") + "/help.html");
         }
     }
 }

@@ -289,57 +289,60 @@ public class ShareTests : EngineTest
             Assert.Equal(string.Format(Text("main_server_newversion"), "2.0.0"), Dialog().mTitle.text);
     }
 
-    // The desktop viewer: the media folder from the directory dialog (its stand-in returns IPCAMERA_SELECT_DIR) and
-    // its list, a photo converted into a chosen folder as "VR_", a tap that hands the list to the player, delete after
-    // the confirmation, and the CN/EN toggles.
+    // The desktop viewer through the scene its start builds (a USB build whose main scene is the viewer's): the media
+    // folder from the directory dialog (its stand-in returns IPCAMERA_SELECT_DIR) and its list, a video and a photo
+    // converted into a chosen folder as "VR_" (the photo's also opens the player), delete with nothing selected and after
+    // the confirmation, the CN/EN toggles and the help link.
     [Fact]
     public void RalsadexViewerListsTheChosenFolderConvertsOpensDeletesAndSwitchesLanguage()
     {
-        BootUsb();
+        Boot("USB");
+        Assert.True(Until(() => LoadedScene != null));
+        Program.LoadScene("AppMain_RALSADEX");
         string media = Directory.CreateDirectory(Path.Combine(Root, "media")).FullName, vr = Directory.CreateDirectory(Path.Combine(Root, "vr")).FullName;
         File.WriteAllBytes(Path.Combine(media, "2024-01-02-03-04-05.jpg"), Bytes(100));
-        File.WriteAllBytes(Path.Combine(media, "2024-01-02-03-04-07.jpg"), Bytes(50));
-        var canvas = new GameObject("Canvas").Also(g => g.SetActive(false)).transform;
-        var view = Make<RALSADEXFileSystemView>(canvas).Also(v => v.gameObject.AddComponent<RALSADEXFileSystemController>());
-        view.mLanguageToggles = new[] { Make<Toggle>(view.transform), Make<Toggle>(view.transform) };
-        PIFileListView list = Make<RALSADEXFileListView>(view.transform).mFileListView;
-        list._ItemsTemplate = Make<RALSADEXFileItemView>(null).Also(i => i.gameObject.AddComponent<Image>());
-        list.mCreateTimeBarPrefab = Make<Text>(null).gameObject;
-        Make<RALSADEXFileEditView>(canvas);
-        var select = Make<SelectFilesAdress>(canvas);
-        canvas.gameObject.SetActive(true);
+        File.WriteAllBytes(Path.Combine(media, "2024-01-02-03-04-07.mp4"), new byte[] { 0, 0, 0, 8, (byte)'m', (byte)'o', (byte)'o', (byte)'v' });
         Frames(2);
 
         setenv("IPCAMERA_SELECT_DIR", media, 1);
-        select.OpenSelectDirectoryDialog();
-        Assert.Equal(media, select.inputfield.text);
-        Assert.NotNull(list.GetItemView("2024-01-02-03-04-07.jpg"));
-        var item = (RALSADEXFileItemView)list.GetItemView("2024-01-02-03-04-05.jpg");
+        GameObject.Find("Folder").SendMessage("OpenSelectDirectoryDialog");
+        PIFileListView list = UnityEngine.Object.FindObjectOfType<RALSADEXFileListView>().mFileListView;
+        var photo = (RALSADEXFileItemView)list.GetItemView("2024-01-02-03-04-05.jpg");
+        var video = (RALSADEXFileItemView)list.GetItemView("2024-01-02-03-04-07.mp4");
+        Frames(2);
+        setenv("IPCAMERA_SELECT_DIR", vr, 1);
+        video.ZMbtn.onClick.Invoke();
+        photo.ZMbtn.onClick.Invoke();
+        Assert.True(Until(() => Directory.GetFiles(vr).Length == 2 && UnityEngine.Object.FindObjectOfType<RALSADEXPlayerView>() != null, 300));
+        Assert.Equal(Bytes(100), File.ReadAllBytes(Path.Combine(vr, "VR_2024-01-02-03-04-05.jpg.jpg")));
+        Assert.True(File.Exists(Path.Combine(vr, "VR_2024-01-02-03-04-07.mp4.mp4")));
+        UnityEngine.Object.FindObjectOfType<RALSADEXPlayerView>().mBackBtn.onClick.Invoke();
         Frames(2);
 
-        setenv("IPCAMERA_SELECT_DIR", vr, 1);
-        item.ZMbtn.onClick.Invoke();
-        Assert.True(Until(() => Directory.GetFiles(vr).Length > 0, 300));
-        Assert.StartsWith("VR_2024-01-02-03-04-05", Path.GetFileName(Directory.GetFiles(vr).Single()));
-        Assert.Equal(Bytes(100), File.ReadAllBytes(Directory.GetFiles(vr).Single()));
-        C2C_Show_Player shown = null;
-        Message.AddListener<C2C_Show_Player>(m => shown = m);
-        item.mMainButton.onClick.Invoke();
-        Assert.Equal(new[] { "2024-01-02-03-04-05.jpg", "2024-01-02-03-04-07.jpg" }, shown._Files.Select(f => f.getName()).OrderBy(n => n));
-        Assert.Equal("2024-01-02-03-04-05.jpg", shown._Files[shown._StartIndex].getName());
-
-        item.DeletFile();
+        GameObject.Find("Files/mToggleFileEdit").GetComponent<Toggle>().isOn = true;
+        Frames(2);
+        RALSADEXFileEditView.Instance._DeleteBtn.onClick.Invoke();
+        Assert.True(Until(() => Dialog() != null, 10));
+        Assert.Equal(Text("file_warning_delete_select_file"), Dialog().mTitle.text);
+        Dialog().mButton.onClick.Invoke();
+        Frames(2);
+        photo.mMainButton.onClick.Invoke();
+        RALSADEXFileEditView.Instance._DeleteBtn.onClick.Invoke();
         Assert.True(Until(() => Dialog() != null, 10));
         Dialog().mButton.onClick.Invoke();
         Assert.False(File.Exists(Path.Combine(media, "2024-01-02-03-04-05.jpg")));
-        Assert.True(File.Exists(Path.Combine(media, "2024-01-02-03-04-07.jpg")));
-        Assert.Equal(Text("file_warning_delete_complete"), toast.text);
+        Assert.True(File.Exists(Path.Combine(media, "2024-01-02-03-04-07.mp4")));
+        Assert.Equal(Text("file_warning_delete_complete"), UnityEngine.Object.FindObjectOfType<PIToastView>().mTitle[0].text);
 
+        var view = UnityEngine.Object.FindObjectOfType<RALSADEXFileSystemView>();
         view.mLanguageToggles[1].isOn = true;
         Assert.Equal(1, LocalizationConfig.Instance.GetLanguage());
         view.mLanguageToggles[0].isOn = false;
         view.mLanguageToggles[0].isOn = true;
         Assert.Equal(0, LocalizationConfig.Instance.GetLanguage());
+        view.operationBtn.onClick.Invoke();
+        Assert.Contains(log, m => m.StartsWith("Application.OpenURL") && m.Contains("/help"));
+        Assert.Empty(_Exceptions);
     }
 }
 

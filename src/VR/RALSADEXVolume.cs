@@ -1,5 +1,5 @@
-// Stand-in for the RALSADEX player's native volume control (SetValue(stream, index, level 0..1)): it keeps the last
-// level set per stream and index; there is no audio output to apply it to.
+// Stand-in for the RALSADEX player's native volume control (SetValue(stream, index, level 0..1)): it keeps and logs the
+// last level set per stream and index; there is no audio output to apply it to.
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -10,5 +10,6 @@ public static class RALSADEXVolume
     public static void SetValue(int stream, int index, float value)
     {
         _Values[new KeyValuePair<int, int>(stream, index)] = Mathf.Clamp01(value);
+        Debug.LogFormat("RALSADEXVolume (stand-in, no audio): stream {0} index {1} level {2}", stream, index, Mathf.Clamp01(value));
     }
 }
