@@ -322,7 +322,7 @@ public static partial class Program
     // A typed line, on the main thread: "<object>[#N] <method> [argument]" sends the message to the
     // Nth active object of that name in the order the hierarchy shows them (without #N: the first
     // GameObject.Find gives); "<object>[#N] pick <N>" picks option N of its Dropdown, "<object>[#N]
-    // type <text>" types the text into its InputField and ends the edit, as a tap and the keyboard
+    // slide <value>" drags its Slider to the value, "<object>[#N] type <text>" types the text into its InputField and ends the edit, as a tap and the keyboard
     // do; "key <KeyCode>" presses a key for one frame; "tree" logs the active objects.
     public static void Deliver(string line)
     {
@@ -352,6 +352,10 @@ public static partial class Program
         else if (parts[1] == "pick")
         {
             go.GetComponent<UnityEngine.UI.Dropdown>().value = int.Parse(parts[2]);
+        }
+        else if (parts[1] == "slide")
+        {
+            go.GetComponent<UnityEngine.UI.Slider>().value = float.Parse(parts[2], System.Globalization.CultureInfo.InvariantCulture);
         }
         else if (parts[1] == "type")
         {
