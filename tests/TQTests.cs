@@ -34,6 +34,7 @@ public class TQTests : EngineTest
     {
         base.Dispose();
         setenv("IPCAMERA_SSID", "", 1);
+        Environment.SetEnvironmentVariable("APP_TQ_FILE_BASE_URL", null);
     }
 
     const string Finish = "CMD_ACK_GETCAMFILE_FINISH", Video = "20240102_030405.mp4";
@@ -197,20 +198,24 @@ public class TQTests : EngineTest
         Assert.True(deleted.Single()._Success);
     }
 
+    // Button 0 switches to video mode, 1 starts recording and the next 0 stops it; the views get the replies at once.
     [Fact]
-    public void CameraButtonsTakePhotosSwitchModeCheckTheCardAndShutDown()
+    public void CameraButtonsTakePhotosRecordSwitchModeCheckTheCardAndShutDown()
     {
         using var cam = new Camera();
         Connect(cam);
         cam.Got.Clear();
         var pulled = Listen<C2C_TFCardPullOut>();
-        foreach (byte button in new byte[] { 3, 2, 4 })
+        var (videoMode, started, stopped) = (Listen<RSP_SET_VIDEO_MODE_CMD>(), Listen<RSP_RECORD_START_CMD>(), Listen<RSP_RECORD_STOP_CMD>());
+        foreach (byte button in new byte[] { 3, 2, 4, 0, 1, 0 })
         {
             int count = cam.Got.Count;
             cam.Send(8866, 0x0a, button, 0xaa);
             Wait(() => cam.Got.Count > count);
         }
-        Assert.Equal(new[] { "8888 CMD_Control_Photograph", "8866 0A02AA", "8888 CMD_GetSD_Capacity" }, cam.Got);
+        Assert.Equal(new[] { "8888 CMD_Control_Photograph", "8866 0A02AA", "8888 CMD_GetSD_Capacity", "8866 0A00AA",
+            "8888 CMD_Control_Recording:on", "8888 CMD_Control_Recording:off" }, cam.Got);
+        Assert.Equal((RSP_SET_VIDEO_MODE_CMD.ECONNTECTSTATE.ECS_SUCCESS, 1, 1), (videoMode.Single()._State, started.Count, stopped.Count));
         Assert.True(pulled.Single()._b);
         cam.Send(8866, 0x0a, 0x06, 0xaa);
         Wait(() => !Hw.IsOnline());
@@ -223,10 +228,12 @@ public class TQTests : EngineTest
         using var cam = new Camera();
         TQ.TQService tq = Connect(cam);
         var lost = Listen<N2C_OfflineError>();
-        // IOTYPE.REQ_CONNECT_KEEPALIVE has no text, so the request cannot be written; no reply comes in 4 s.
-        Assert.Throws<ArgumentNullException>(() => Hw.Req_Command(ENUM_COMMAND_DEF.REQ_CONNECT_KEEPALIVE));
+        // IOTYPE.REQ_CONNECT_KEEPALIVE has no text, so nothing is sent ("Req Data is Null!"); no reply comes in 4 s.
+        cam.Got.Clear();
+        Hw.Req_Command(ENUM_COMMAND_DEF.REQ_CONNECT_KEEPALIVE);
         Wait(() => lost.Count > 0);
         Assert.Single(lost);
+        Assert.Empty(cam.Got);
         var online = Listen<N_Broadcast_SetOnline>();
         cam.Drop();
         Wait(() => online.Count > 0);
@@ -235,6 +242,29 @@ public class TQTests : EngineTest
         tq.Reconnect(ip => back = true);
         Wait(() => back && cam.Clients(8888) == 2 && cam.Clients(8866) == 1);
         Assert.True(back && tq.IsConnecting);
+    }
+
+    // The download tap fetches the listed file over HTTP (from the file base address) into the media folder.
+    [Fact]
+    public void DownloadFetchesTheListedFileIntoTheMediaFolder()
+    {
+        var probe = new TcpListener(IPAddress.Loopback, 0);
+        probe.Start();
+        string url = "http://127.0.0.1:" + ((IPEndPoint)probe.LocalEndpoint).Port;
+        probe.Stop();
+        using var http = new HttpListener();
+        http.Prefixes.Add(url + "/");
+        http.Start();
+        byte[] body = new byte[3000];
+        new System.Random(1).NextBytes(body);
+        System.Threading.Tasks.Task.Run(() => { var ctx = http.GetContext(); ctx.Response.OutputStream.Write(ctx.Request.Url.AbsolutePath == "/mmc/Video/" + Video ? body : new byte[0]); ctx.Response.Close(); });
+        Environment.SetEnvironmentVariable("APP_TQ_FILE_BASE_URL", url);
+        using var cam = new Camera();
+        Connect(cam);
+        var done = Listen<RSP_REQUEST_FILE_CMD>();
+        Hw.DownloadSpecifiedFile(Hw.GetLocalDeviceService().GetRemoteFile(Video));
+        Wait(() => done.Any(d => d._State == RSP_REQUEST_FILE_CMD.ENUM_DOWNLOAD_STATE.TAG_DOWNLOAD_SUCCESS));
+        Assert.Equal(body, System.IO.File.ReadAllBytes(Hw.GetLocalDeviceService().GetMediaPath() + Video));
     }
 
     [Fact]

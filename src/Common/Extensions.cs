@@ -13,9 +13,10 @@ public static class StringExtension
         return string.IsNullOrEmpty(s);
     }
 
+    // A null string (a command without wire text) gives no bytes, which TQService.Send reports as empty.
     public static byte[] ToByte(this string s)
     {
-        return Encoding.UTF8.GetBytes(s);
+        return s == null ? new byte[0] : Encoding.UTF8.GetBytes(s);
     }
 
     public static int ToInt(this string s)

@@ -1,0 +1,9 @@
+namespace HardwareInterface.TQ
+{
+    /// <summary>
+    /// Uses the base response handling unchanged.
+    /// </summary>
+    public class RSP_RECORD_START_CMD : global::HardwareInterface.RSP_RECORD_START_CMD
+    {
+    }
+}
