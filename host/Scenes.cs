@@ -1,7 +1,7 @@
 // The scenes as their files would hold them. An entry is "<path>:<component>,... <field>=<value> ...":
 // the object at the path (from a scene root; "~name" a prefab, as Resources.Load("name") or a field
 // "<Class>.<field>" finds it), its components, values of their fields ("@path" an object, "@./path"
-// one below this object, ";" between array items) and "inactive". Fields not set here are filled
+// one below this object, ";" between array items), "options=" a Dropdown's options and "inactive". Fields not set here are filled
 // by Program.Fill.
 using System.Collections.Generic;
 using System.Linq;
@@ -104,6 +104,7 @@ public static partial class Program
         "UI/Canvas/Nav/SwitchBar/_SettingToggle:UIViewSwitchToggle _View=@UI/Canvas/Nav/Device",
         "UI/Canvas/Nav/Connect:PIConnectionView,PIConnectionController",
         "UI/Canvas/Nav/Files:PIFileSystemController,PIFileSystemView _FirstView=null inactive",
+        "UI/Canvas/Nav/Files/_LocationDropdown:DropDownControl options=phone;camera",
         "UI/Canvas/Nav/Device:PIDeviceInfoView,PIDeviceInfoController inactive",
         "UI/Canvas/Nav/Player:PIPlayerView,PIPlayerController inactive",
         "UI/Canvas/Nav/Player/Players/Video:PIVideoPlayerView,PIVideoPlayerController",
@@ -158,6 +159,7 @@ public static partial class Program
             "UI/Canvas/WTItemOption:WTPIItemOptionView",
             "UI/Canvas/Nav/Files/List:USBFileListView",
             "UI/Canvas/FileEdit:USBFileEditView",
+            "USBWebCamera:USBWebCamera autostart=true",
         }).ToArray() },
         { "AppMain_Jalvator", Replace(Shell.Concat(PIFiles).ToArray(), "ViewModeView:JalvatorViewModeView",
             "PIItemOptionView:JalvatorItemOptionView", "PIMainNavController:JalvatorMainNavController",
@@ -180,6 +182,21 @@ public static partial class Program
             "UI/Canvas/Nav/Capture/Bar:JalvatorCaptureView",
             "UI/Canvas/Nav/Device/_MainSettingContainer:JalvatorDeviceInfoDynamicPageView",
             "UI/Canvas/Nav/Device/_SubSettingContainer:JalvatorDeviceInfoDynamicPageView",
+        }).ToArray() },
+        // The desktop viewer of local files (a USB build): no camera screens; the file screen holds the list, the
+        // folder choice, the language panel (CN/EN toggles), version and help; RalsadexMsg runs the conversions.
+        { "AppMain_RALSADEX", Replace(Shell.Where(e => !Regex.IsMatch(e, "^UI/Canvas/Nav[ :]|/(Connect|Capture|_CaptureToggle|Files)[ :]")).ToArray(),
+            "PIPlayerView:RALSADEXPlayerView", "PIPhotoPlayerView:RALSADEXPhotoPlayerView", "PIVideoPlayerView:RALSADEXVideoPlayerView",
+            "PIFileItemView:RALSADEXFileItemView,Image", "PIDeviceInfoController:RALSADEXSoound").Concat(new[]
+        {
+            "UI/Canvas/Nav:PIMainNavView,PIMainNavController _FirstView=@./Files _SwitchBar=@./SwitchBar _Toggles=@./SwitchBar/_FileSystemToggle;@./SwitchBar/_SettingToggle",
+            "UI/Canvas/Nav/Files:RALSADEXFileSystemController,RALSADEXFileSystemView mLanguageToggles=@./Language/Panel/Cn;@./Language/Panel/En",
+            "UI/Canvas/Nav/Files/List:RALSADEXFileListView",
+            "UI/Canvas/Nav/Files/Folder:SelectFilesAdress",
+            "UI/Canvas/Nav/Files/Language:RALSADEXLanguae languageToggle=@./Panel",
+            "UI/Canvas/Nav/Files/Language/Panel inactive",
+            "UI/Canvas/FileEdit:RALSADEXFileEditView",
+            "UI/Canvas/Convert:HardwareInterface.RalsadexMsg",
         }).ToArray() },
     };
 
