@@ -100,6 +100,7 @@ public class YJTests : EngineTest, ThumbnailListener
             Assert.True(Until(() => Manager.GetConnectDevice() != null));
             // The "connected" dialog closes a second later.
             Assert.True(Until(() => !UnityEngine.Object.FindObjectsOfType<PIConfirmMessageView>().Any(), 3, 0.1f));
+            Assert.Empty(_Exceptions);
         }
     }
 

@@ -26,8 +26,8 @@ namespace HardwareInterface.YJ
 			// setup runs here.
 			if (MonoSingleton<HardwareInterfaceManager>.Instance.GetConnectDevice() == null)
 			{
-                Message.Send<RSP_CONNECT_DEVICE_CMD>(new RSP_CONNECT_DEVICE_CMD { _State = RSP_CONNECT_DEVICE_CMD.ECONNTECTSTATE.ECS_SUCCESS });
                 MonoSingleton<HardwareInterfaceManager>.Instance.GetLocalDeviceService().SetConnectDevice(PiMessage.getCurrentSSID(), string.Empty, string.Empty);
+                Message.Send<RSP_CONNECT_DEVICE_CMD>(new RSP_CONNECT_DEVICE_CMD { _State = RSP_CONNECT_DEVICE_CMD.ECONNTECTSTATE.ECS_SUCCESS });
 				MonoSingleton<HardwareInterfaceManager>.Instance.Req_Command(ENUM_COMMAND_DEF.REQ_GET_CONFIG);
 
 				YJServiceManager.Instance.GetUVAndSave();
