@@ -108,6 +108,16 @@ public class LORVEVEXTests : EngineTest
         return http;
     }
 
+    // Taps a row of a capture-bar list, then an option of the list the row opens, as the user does.
+    static void Pick(string bar, int row, int option)
+    {
+        Tap(GameObject.Find(bar).GetComponentsInChildren<PISettingScrollItemView>()[row]._ClickBtn);
+        Frames(1);
+        Tap(UnityEngine.Object.FindObjectOfType<PIItemOptionView>().GetComponentsInChildren<PIItemOptionItemView>()[option].mToggle);
+    }
+
+    static void Tap(Component c) => c.gameObject.SendMessage("OnPointerClick", new UnityEngine.EventSystems.PointerEventData(UnityEngine.EventSystems.EventSystem.current));
+
     [Fact]
     public void SearchConnectAndConfigFillTheDeviceCache()
     {
@@ -186,24 +196,25 @@ public class LORVEVEXTests : EngineTest
         // The file list is asked for by the capture view on the reply, then by the reply itself.
         Assert.Equal(new[] { (41016, 0), (40997, 1), (40997, 1) }, SentInts());
 
-        // Timer, continuous and auto each show the scene's waiting dialog until the device answers.
+        // Timer, continuous and auto are picked in the capture bar's rows; each shows the scene's waiting
+        // dialog until the device answers.
         Func<int> dialogs = () => UnityEngine.Object.FindObjectsOfType<PIConfirmMessageView>().Length;
         var finished = Listen<HardwareInterface.RSP_MOTION_TAKE_PHOTO_FINISH_CMD>();
         Reply(41036, (41037, Ints(0)));
         Reply(41048, (41049, Ints(0)), (41056, new byte[0]));
         Reply(41038, (41039, Ints(0)));
         ClearSent();
-        foreach (var (cmd, value) in new[] { (ENUM_COMMAND_DEF.REQ_TIME_TAKE_PHOTO, 5), (ENUM_COMMAND_DEF.REQ_NOTION_TAKE_PHOTO, 3), (ENUM_COMMAND_DEF.REQ_AUTO_TAKE_PHOTO, 10) })
+        foreach (var (row, option) in new[] { (0, 2), (1, 3), (2, 5) })
         {
-            Hw.Req_Command(cmd, value);
+            Pick("_PhotoSettingScrollView", row, option);
             Assert.Equal(1, dialogs());
             Frames(2);
             Assert.Equal(0, dialogs());
         }
         Engine.Step(2.1f);
-        Assert.Equal(new[] { (41036, 5), (41048, 3), (40997, 1), (41038, 10) }, SentInts());
+        Assert.Equal(new[] { (41036, 2), (41048, 3), (40997, 1), (41038, 5) }, SentInts());
         Assert.Single(finished);
-        Assert.Equal((0, 0, 10, UIStateCacheServiceBase.ENUM_CAPTURE_MODE.CMT_AUTO), (ui.GetTimeCapture(), ui.GetTimeCon(), ui.GetAutoCapture(), ui.GetCurrentCaptureMode()));
+        Assert.Equal((0, 0, 5, UIStateCacheServiceBase.ENUM_CAPTURE_MODE.CMT_AUTO), (ui.GetTimeCapture(), ui.GetTimeCon(), ui.GetAutoCapture(), ui.GetCurrentCaptureMode()));
     }
 
     [Fact]
@@ -225,9 +236,12 @@ public class LORVEVEXTests : EngineTest
             Hw.Req_Command(ENUM_COMMAND_DEF.REQ_RECORD_STOP);
             Frames(2);
         }
-        Hw.Req_Command(ENUM_COMMAND_DEF.REQ_SET_RECORDER_DURATION, 5);
-        Hw.Req_Command(ENUM_COMMAND_DEF.REQ_SET_RECORDER_DELAY_TIME, 2);
-        Assert.Equal(new[] { (41018, 1), (41018, 0), (40997, 1), (41030, 1), (41030, 0), (40997, 1), (40963, 5), (41028, 2) }, SentInts());
+        // Loop and lapse are picked in the capture bar's video rows (the record button switches the bar to video).
+        Tap(GameObject.Find("_StartRecordBtn").transform);
+        Frames(2);
+        Pick("_VideoSettingScrollView", 0, 1);
+        Pick("_VideoSettingScrollView", 1, 2);
+        Assert.Equal(new[] { (41018, 1), (41018, 0), (40997, 1), (41030, 1), (41030, 0), (40997, 1), (40963, 1), (41028, 2) }, SentInts());
         Assert.Equal((2, 2, 0, 2, UIStateCacheServiceBase.ENUM_RECORD_MODE.RMT_LAPSE),
             (starts.Count, stops.Count, ui.GetLoopRecord(), ui.GetLaspeRecord(), ui.GetCurrentRecordMode()));
     }
