@@ -102,7 +102,8 @@ public class TQTests : EngineTest
         }
 
         public int Clients(int port) { lock (clients) return clients.Count(c => c.port == port); }
-        public void Send(int port, params byte[] data) { lock (clients) foreach (var c in clients.Where(c => c.port == port)) c.socket.Send(data); }
+        // To the app's newest connection on the port (a search sets the channels up again).
+        public void Send(int port, params byte[] data) { lock (clients) clients.Last(c => c.port == port).socket.Send(data); }
         public void Drop() { lock (clients) { clients.ForEach(c => c.socket.Close()); clients.Clear(); } }
         public void Dispose() { listeners.ForEach(l => l.Stop()); udp.Close(); Drop(); }
     }
@@ -137,7 +138,8 @@ public class TQTests : EngineTest
         Wait(() => tq.IsConnecting && cam.Clients(8866) == 1);
         new RawDevice().SetValueByCmd(ENUM_COMMAND_DEF.REQ_CHECK_TF_CARD, null);
         Engine.Platform = RuntimePlatform.OSXPlayer;
-        Hw.Req_Command(ENUM_COMMAND_DEF.REQ_SEARCH_DEVICE);
+        // As the connect screen searches: the channels are set up again, then the search goes out.
+        tq.DoFirstSearchDevice(true);
         Wait(() => cam.Got.Contains("8866 0A02AA") && Hw.GetConnectDevice().GetValueByCmd<Hashtable>(ENUM_COMMAND_DEF.REQ_CHECK_TF_CARD) != null
             && Hw.GetLocalDeviceService().GetRemoteFile(Video) != null);
         var toast = new GameObject("Toast");
@@ -156,6 +158,7 @@ public class TQTests : EngineTest
         Assert.Contains(cam.Got, g => g.StartsWith("8888 CMD_ARGSETTINGDateSet:" + DateTime.Now.ToString("yyyy-MM-dd ")));
         Assert.Subset(new HashSet<string>(cam.Got), new HashSet<string> { "8888 CMD_GET_ARGSETTING", "8888 CMD_GETFCAMFILETYPE:normal",
             "8888 CMD_NEXTFILE", "8888 CMD_GETFCAMFILETYPE:picture", "8888 CMD_Control_Volume:on", "8888 CMD_GETWIFI", "8888 CMD_GetSD_Capacity" });
+        Assert.Single(cam.Got, "8888 CMD_GET_ARGSETTING");
         RawDevice device = Hw.GetConnectDevice();
         Assert.Equal(("V1.2.3", 2), (device.GetValueByCmd<string>(ENUM_COMMAND_DEF.REQ_FIRMWARE_VERSION), device.GetValueByCmd<int>(ENUM_COMMAND_DEF.REQ_SET_EXPOSURE)));
         Assert.Equal("12345678", device.GetValueByCmd<Hashtable>(ENUM_COMMAND_DEF.REQ_GET_WIFI_PWD)["pwd"]);

@@ -354,6 +354,7 @@ namespace HardwareInterface.TQ
             LoopReceiveProtocol.ConnectToTcpEndPoint(null);
 
             searchSocket.Init(UDPRadioIp, UDPPort, SocketType.Dgram, ProtocolType.Udp);
+            searchSocket.onReceiveData -= OnReceiveData;
             searchSocket.onReceiveData += OnReceiveData;
         }
 
