@@ -76,6 +76,8 @@ public class LORVEVEXFileSystemView : PIFileSystemView {
 
         mRemoteFileListView.Clear();
         mLocalFileListView.Clear();
+        MonoSingleton<HardwareInterfaceManager>.Instance.GetUIStateCacheService()._IsRemoteUpdateFileView = true;
+        MonoSingleton<HardwareInterfaceManager>.Instance.GetUIStateCacheService()._IsLocalUpdateFileView = true;
 
         CoreFramework.Message.RemoveListener<V2V_FileList_Empty>(this.OnFileListEmpty);
         CoreFramework.Message.RemoveListener<V2V_CheckFileList_Empty>(this.OnCheckFileListEmpty);

@@ -163,7 +163,7 @@ public class PIPlayerView : UIView
 	{
 		// 在下载到返回状态时已经将当前视频文件下载到了本地
 		if (_ThisController._ActivePlayerController is PIVideoPlayerController
-			&& _ThisController._ActivePlayerController._CurrentUrl.Contains ("192.168.100.1")
+			&& _ThisController._ActivePlayerController._CurrentUrl.Contains (new System.Uri (MonoSingleton<HardwareInterfaceManager>.Instance.GetLocalDeviceService ().GetDownloadServerUrl ()).Host)
 			&& mDownloadBtn.interactable
 		) {
 			Debug.Log ("Download success, Reload Local Video!");

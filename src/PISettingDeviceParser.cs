@@ -479,9 +479,7 @@ public static class PISettingDeviceParser
 
     static void GSensorInit(PIDeviceInfoItemBaseView baseview)
     {
-        // The stored flag maps to the control index the other way round from SetGSensor: true
-        // becomes 0 and false becomes 1, while SetGSensor stores v > 0 as true.
-        int nValue = (HardwareInterfaceManager.Instance.GetUIStateCacheService().GetUseGravity() ? 0 : 1);
+        int nValue = (HardwareInterfaceManager.Instance.GetUIStateCacheService().GetUseGravity() ? 1 : 0);
         if (baseview != null)
         {
             baseview.SetCurrentValue(nValue);
@@ -490,9 +488,7 @@ public static class PISettingDeviceParser
 
     static int GetGSensor()
     {
-        // This uses the same true-to-0 mapping as GSensorInit, so GetAppCmdValue and the control
-        // start from the same index.
-        return (HardwareInterfaceManager.Instance.GetUIStateCacheService().GetUseGravity() ? 0 : 1);
+        return (HardwareInterfaceManager.Instance.GetUIStateCacheService().GetUseGravity() ? 1 : 0);
     }
     #endregion
 

@@ -24,6 +24,7 @@ public class ScreensTests : EngineTest
     public override void Dispose()
     {
         Array.ForEach(Settings, s => Environment.SetEnvironmentVariable(s.Split('=')[0], null));
+        Environment.SetEnvironmentVariable("APP_DEVICE_IPADDR", null);
         setenv("IPCAMERA_REPLY_DIR", "", 1);
         base.Dispose();
     }
@@ -77,11 +78,31 @@ public class ScreensTests : EngineTest
     static byte[] Field(string s, int n) => System.Text.Encoding.UTF8.GetBytes(s).Concat(new byte[n - s.Length]).ToArray();
 
     // LORVEVEX online: the native ipcamera stand-in finds the camera by the search reply file and
-    // answers the config request (formats at the top of stubs/native/ipcamera.c); the connect opens capture.
+    // answers the config and file list requests (formats at the top of stubs/native/ipcamera.c); the
+    // connect opens capture. The camera's files come over HTTP from the device address. The camera list
+    // is there again after another tab; a camera video downloaded in the player is played from the copy.
     [Fact]
     public void TheMainNavigationTabsOpenTheirScreens()
     {
+        const string Video = "/mnt/extsd/video/20240102_030405F.mp4";
+        var probe = new System.Net.Sockets.TcpListener(System.Net.IPAddress.Loopback, 0);
+        probe.Start();
+        string url = "http://127.0.0.1:" + ((System.Net.IPEndPoint)probe.LocalEndpoint).Port;
+        probe.Stop();
+        using var http = new System.Net.HttpListener { Prefixes = { url + "/" } };
+        http.Start();
+        System.Threading.Tasks.Task.Run(async () =>
+        {
+            for (System.Net.HttpListenerContext c; (c = await http.GetContextAsync()) != null; c.Response.Close())
+            {
+                c.Response.StatusCode = c.Request.Url.AbsolutePath == Video ? 200 : 404;
+                c.Response.OutputStream.Write(c.Request.Url.AbsolutePath == Video ? Mp4 : new byte[0]);
+            }
+        });
+        Environment.SetEnvironmentVariable("APP_DEVICE_IPADDR", url);
         setenv("IPCAMERA_REPLY_DIR", Root, 1);
+        byte[] list = Ints(1, 0).Concat(Field(Video + ":16;", 100)).ToArray();
+        File.WriteAllBytes(Path.Combine(Root, "40997.bin"), Ints(40998, list.Length).Concat(list).ToArray());
         Launch("LORVEVEX");
         Tap("_CaptureToggle");
         Assert.NotNull(Shown<PIConnectionView>());
@@ -94,21 +115,39 @@ public class ScreensTests : EngineTest
         Assert.Equal((true, false), (Shown<PIDeviceInfoView>() != null, Shown<PICaptureCenterView>() != null));
         Tap("_FileSystemToggle");
         Assert.Equal((true, false), (Shown<PIFileSystemView>() != null, Shown<PIDeviceInfoView>() != null));
+        Shown<PIFileSystemView>()._LocationDropdown._onDropDownValueChanged.Invoke(1);
+        Assert.Equal(new[] { "20240102_030405F.mp4" }, Names(Shown<PIRemoteFileListView>().mVideoListView));
         Tap("_CaptureToggle");
         Assert.Equal((true, false), (Shown<PICaptureCenterView>() != null, Shown<PIFileSystemView>() != null));
+        Tap("_FileSystemToggle");
+        Assert.Equal(new[] { "20240102_030405F.mp4" }, Names(Shown<PIRemoteFileListView>().mVideoListView));
+        Tap(Shown<PIRemoteFileListView>().mVideoToggle);
+        Tap(Item("20240102_030405F.mp4").mMainButton);
+        Tap(Shown<PIPlayerView>().mDownloadBtn);
+        var video = Shown<PIPlayerController>()._ActivePlayerController;
+        Until(() => !video._CurrentUrl.StartsWith("http"));
+        Assert.Equal(Media + "20240102_030405F.mp4", video._CurrentUrl);
         Assert.Empty(_Exceptions);
     }
 
+    // LORVEVEX's file screen empties both lists when it closes; they come back after another tab and the player.
     [Fact]
     public void TheLocalFileListShowsThePhotosAndVideosOfTheMediaFolderByDay()
     {
-        Launch("TQ", "20180305_142530.jpg", "20180306_090000.JPG", "20180305_142531.mp4", "VR_20180305_142532.jpg");
+        Launch("LORVEVEX", "20180305_142530.jpg", "20180306_090000.JPG", "20180305_142531.mp4", "VR_20180305_142532.jpg");
         Tap("_FileSystemToggle");
         var local = Shown<PILocalFileListView>();
         Assert.Equal(new[] { "20180306_090000.JPG", "20180305_142530.jpg" }, Names(local.mImageListView));
         Assert.Equal(new[] { "20180305_142531.mp4" }, Names(local.mVideoListView));
         Assert.Equal(new[] { "2018-3-6", "2018-3-5" }, local.mImageListView._ContentTrans.Cast<Transform>()
             .Where(t => t.GetComponent<PIFileItemView>() == null).Select(t => t.GetComponentInChildren<UnityEngine.UI.Text>()?.text).Where(t => t != null));
+        Tap("_SettingToggle");
+        Tap("_FileSystemToggle");
+        Assert.Equal(new[] { "20180306_090000.JPG", "20180305_142530.jpg" }, Names(local.mImageListView));
+        Tap(Item("20180305_142530.jpg").mMainButton);
+        Engine.PressKey(KeyCode.Escape);
+        Frames(3);
+        Assert.Equal(new[] { "20180305_142531.mp4" }, Names(local.mVideoListView));
         Assert.Empty(_Exceptions);
     }
 
@@ -161,7 +200,7 @@ public class ScreensTests : EngineTest
             Tap("ViewModeView/_" + toggle + "_Toggle");
             Assert.Equal(mode, vr._CurrentMeshMode);
             Assert.Equal(new[] { mode }, vr.GetAllScreenMesh().Where(m => m.gameObject.activeSelf).Select(m => m.mShowMeshMode));
-            Assert.Equal(Text(mode.ToString()), Toast);
+            Assert.Equal((Text(mode.ToString()), false), (Toast, Toast.StartsWith("SMT_")));
             Assert.False(player.mGravityToggle.gameObject.activeSelf);
         }
         Assert.Empty(_Exceptions);
@@ -201,11 +240,15 @@ public class ScreensTests : EngineTest
         Assert.Equal(0, Singleton<LocalizationConfig>.Instance.GetLanguage());
         Choose("APPSETTING_VIDEO_GSENSOR", 1);
         Assert.True(Cache.GetUseGravity());
+        Tap(Shown<PIItemOptionView>().mCloseBtn);
+        Tap("_FileSystemToggle");
+        Tap("_SettingToggle");
+        Assert.Equal("打开", Row("APPSETTING_VIDEO_GSENSOR").mDesc.text);
         Tap(((PIDeviceInfoItemInputListView)Row("APPSETTING_SETUP_VIDEO_RTSP")).mButton);
         Shown<PIItemOptionInputItemView>().mInput.text = "rtsp://127.0.0.1/live";
         Assert.Equal("rtsp://127.0.0.1/live", PlayerPrefs.GetString("RTSPUrl"));
         Tap(((PIDeviceInfoItemSimpleView)Row("APPSETTING_CLEAR_CACHE")).mButton);
-        Assert.Equal(Text("setting_clear_cache_confirm"), Dialog.mTitle.text);
+        Assert.Equal("删除所有已下载的媒体和缓存吗？", Dialog.mTitle.text);
         Tap(Dialog.mButton);
         Assert.False(Directory.Exists(Media));
         Assert.Empty(_Exceptions);
@@ -271,7 +314,7 @@ public class ScreensTests : EngineTest
         Assert.Equal(modes.Split(',').Length, view.GetAvaliableViewModeCount());
     }
 
-    // App commands with no row: names in any case; v picks the RTSP field; G-sensor reads back inverted;
+    // App commands with no row: names in any case; v picks the RTSP field; G-sensor reads back as set;
     // a capture preset clears the others and sets its mode unless 0; slow record keeps the record mode.
     [Fact]
     public void TheSettingParserAppliesAppCommands()
@@ -284,9 +327,9 @@ public class ScreensTests : EngineTest
         Do("APPSETTING_VELOCITY_UNIT", 1);
         Assert.Equal((2, 1), (Get("APPSETTING_MAP_TYPE"), Get("APPSETTING_VELOCITY_UNIT")));
         Do("APPSETTING_VIDEO_GSENSOR", 1);
-        Assert.Equal((true, 0), (Cache.GetUseGravity(), Get("APPSETTING_VIDEO_GSENSOR")));
+        Assert.Equal((true, 1), (Cache.GetUseGravity(), Get("APPSETTING_VIDEO_GSENSOR")));
         Do("APPSETTING_VIDEO_GSENSOR", 0);
-        Assert.Equal((false, 1), (Cache.GetUseGravity(), Get("APPSETTING_VIDEO_GSENSOR")));
+        Assert.Equal((false, 0), (Cache.GetUseGravity(), Get("APPSETTING_VIDEO_GSENSOR")));
         Do("APPSETTING_SETUP_VIDEO_RTSP", 1, "25");
         Do("APPSETTING_SETUP_VIDEO_RTSP", 3, "ignored");
         var rtsp = new SettingPageConfig.SettingItem { _CmdReq = "APPSETTING_SETUP_VIDEO_RTSP" };
