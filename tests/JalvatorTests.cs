@@ -47,6 +47,8 @@ public class JalvatorTests : EngineTest
 
     public override void Dispose()
     {
+        Environment.SetEnvironmentVariable("APP_MAP_PLACES", null);
+        Environment.SetEnvironmentVariable("APP_INTERNETCHECKURL", null);
         service?.cmdClient.Close(); service?.datClient.Close();
         cam.Dispose();
         base.Dispose();
@@ -222,28 +224,57 @@ public class JalvatorTests : EngineTest
         Assert.Equal(cam.Thumb, File.ReadAllBytes(file.getThumbLocal()));
     }
 
+    // Serves one request at BaseUrl with the body; the path asked goes to asked[0]. Disposing stops it.
+    static HttpListener Serve(byte[] body, string[] asked)
+    {
+        HttpListener http = new HttpListener();
+        http.Prefixes.Add(BaseUrl + "/");
+        http.Start();
+        new Thread(() =>
+        {
+            try
+            {
+                HttpListenerContext ctx = http.GetContext();
+                asked[0] = ctx.Request.Url.AbsolutePath;
+                ctx.Response.OutputStream.Write(body, 0, body.Length);
+                ctx.Response.Close();
+            }
+            catch (HttpListenerException) { }
+        }) { IsBackground = true }.Start();
+        return http;
+    }
+
     [Fact]
     public void DownloadFetchesTheListedUrlOverHttp()
     {
         Connect();
         List();
         byte[] clip = Enumerable.Range(0, 4096).Select(i => (byte)(i * 7)).ToArray();
-        string asked = null;
-        using HttpListener http = new HttpListener();
-        http.Prefixes.Add(BaseUrl + "/");
-        http.Start();
-        new Thread(() =>
-        {
-            HttpListenerContext ctx = http.GetContext();
-            asked = ctx.Request.Url.AbsolutePath;
-            ctx.Response.OutputStream.Write(clip, 0, clip.Length);
-            ctx.Response.Close();
-        }) { IsBackground = true }.Start();
+        string[] asked = new string[1];
+        using HttpListener http = Serve(clip, asked);
         new GameObject("UNDLTool").AddComponent<UNDLTool>();
         Hw.DownloadSpecifiedFile(Local.GetFile("r1.mp4"));
         Wait(() => File.Exists(Local.GetMediaPath("r1.mp4")));
-        Assert.Equal(Rec + "0101/r1.mp4", asked);
+        Assert.Equal(Rec + "0101/r1.mp4", asked[0]);
         Assert.Equal(clip, File.ReadAllBytes(Local.GetMediaPath("r1.mp4")));
+    }
+
+    // The capture view's fixed-time record (JalvatorCaptureView.OnRecordStart) starts the track and
+    // opens a dialog; the clip's notification downloads it, writes the track and closes the dialog.
+    [Fact]
+    public void FixedTimeClipNotificationDownloadsTheClipAndClosesItsDialog()
+    {
+        Connect();
+        byte[] clip = Enumerable.Range(0, 2048).Select(i => (byte)(i * 3)).ToArray();
+        string[] asked = new string[1];
+        using HttpListener http = Serve(clip, asked);
+        cam.Reply(1026, "{\"msg_id\":1026,\"rval\":0,\"param\":{\"size\":\"2048\",\"date\":\"2024-01-02 09:05:00\"}}");
+        J.TimeSpaceManager.onStartRecord();
+        PIConfirmMessageViewManager.Instance.Show("captureing_fixedtime_video", null, null, -1, PIConfirmMessageViewManager.ENUM_CONFIRM_MESSAGE_VIEW.ECMV_NONE);
+        cam.Send("{\"msg_id\":7,\"type\":\"small_video_end\",\"param\":\"" + Rec + "0103/f1.mp4\"}");
+        Wait(() => File.Exists(Local.GetTimeLocationPath("f1.txt")) && UnityEngine.Object.FindObjectOfType<PIConfirmMessageView>() == null);
+        Assert.Equal(Rec + "0103/f1.mp4", asked[0]);
+        Assert.Equal(clip, File.ReadAllBytes(Local.GetMediaPath("f1.mp4")));
     }
 
     // The capture view's photo and fixed-time record buttons.
@@ -282,8 +313,7 @@ public class JalvatorTests : EngineTest
         }
     }
 
-    // The clip is offered, not fetched: RSP_MEDIA_INFO_CMD downloads only for SpecialVideoType.Normal,
-    // which no notification sets.
+    // An event clip is offered, not fetched: RSP_MEDIA_INFO_CMD downloads only the fixed-time clip.
     [Fact]
     public void EventClipNotificationAsksItsMediaInfoAndMarksItUnread()
     {
@@ -295,6 +325,38 @@ public class JalvatorTests : EngineTest
         Assert.Equal(Event + "e2.mp4", (string)cam.Sent(1026)[0]["param"]);
         Assert.Equal((BaseUrl + Event + "e2.mp4", 2048L), (Local.GetFile("e2.mp4").getUrl(), Local.GetFile("e2.mp4").getSize()));
     }
+
+    // The settings' offline map row checks the internet and opens the map view; a search runs over the
+    // places of the map side (stubs/UnityEngine/Android/OfflineMapActivity.cs), whose progress shows a
+    // row's delete button, which removes the map.
+    [Fact]
+    public void OfflineMapPlacesAreSearchedDownloadedAndRemoved()
+    {
+        File.WriteAllLines(Root + "/places.txt", new[] { "杭州 8MB", "苏州 6MB", "江苏 40MB province" });
+        Environment.SetEnvironmentVariable("APP_MAP_PLACES", Root + "/places.txt");
+        Environment.SetEnvironmentVariable("APP_INTERNETCHECKURL", BaseUrl + "/");
+        using HttpListener http = Serve(new byte[0], new string[1]);
+        var removed = new List<string>();
+        Action<bool, string, string> onRemove = (ok, name, describe) => removed.Add(ok + " " + name);
+        UnityAndroidProxy.OnRemove += onRemove;
+        Boot("Jalvator", withScene: true);
+        Frames(3);
+        Tap(GameObject.Find("_SettingToggle"));
+        Tap(GameObject.Find("PIDeviceInfoDynamicPageView._mapDLItemListPrefab(Clone)/mButton"));
+        Wait(() => UnityEngine.Object.FindObjectOfType<MapDownloadView>() != null);
+        MapDownloadView view = UnityEngine.Object.FindObjectOfType<MapDownloadView>();
+        view.SendMessage("OnInputSubmit", "州");
+        JalvatorOfflineMapItem[] rows = view.searchRoot.GetComponentsInChildren<JalvatorOfflineMapItem>();
+        Assert.Equal(new[] { "杭州", "苏州" }, rows.Select(r => r.mTitle.text));
+        Tap(rows[1].mDownloadButton);
+        Assert.Equal((false, true), (rows[1].mDownloadButton.gameObject.activeSelf, rows[1].mDeletedButton.gameObject.activeSelf));
+        Tap(rows[1].mDeletedButton);
+        UnityAndroidProxy.OnRemove -= onRemove;
+        Assert.Equal(new[] { "True 苏州" }, removed);
+    }
+
+    static void Tap(Component c) => Tap(c.gameObject);
+    static void Tap(GameObject go) { go.SendMessage("OnPointerClick", new UnityEngine.EventSystems.PointerEventData(UnityEngine.EventSystems.EventSystem.current)); Frames(3); }
 
     [Fact]
     public void RepliesAreSplitByMatchingBraces()
