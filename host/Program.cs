@@ -322,26 +322,29 @@ public static partial class Program
     // A typed line, on the main thread: "<object>[#N] <method> [argument]" sends the message to the
     // Nth active object of that name in the order the hierarchy shows them (without #N: the first
     // GameObject.Find gives); "<object>[#N] pick <N>" picks option N of its Dropdown, "<object>[#N]
-    // slide <value>" drags its Slider to the value, "<object>[#N] type <text>" types the text into its InputField and ends the edit, as a tap and the keyboard
-    // do; "key <KeyCode>" presses a key for one frame; "tree" logs the active objects.
+    // slide <value>" drags its Slider to the value, "<object>[#N] type <text>" types the text into
+    // its InputField and ends the edit, as a tap and the keyboard do; "key <KeyCode>" presses a key
+    // for one frame; "tree" logs the active objects.
     public static void Deliver(string line)
     {
         string[] parts = line.Trim().Split(' ', 3);
-        GameObject go = Find(parts[0]);
         if (parts[0] == "tree")
         {
             Debug.Log(string.Join("\n", Roots().SelectMany(Tree).Select(t => new string(' ', Depth(t)) + t.name
                 + (t.GetComponent<UnityEngine.UI.Text>() is UnityEngine.UI.Text text && text.text != "" ? " \"" + text.text + "\"" : ""))));
+            return;
         }
-        else if (parts.Length < 2)
+        if (parts.Length < 2)
         {
             return;
         }
-        else if (parts[0] == "key")
+        if (parts[0] == "key")
         {
             Engine.PressKey(Enum.Parse<KeyCode>(parts[1], true));
+            return;
         }
-        else if (go == null)
+        GameObject go = Find(parts[0]);
+        if (go == null)
         {
             Debug.LogError("Host: no GameObject " + parts[0]);
         }
