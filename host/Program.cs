@@ -97,14 +97,16 @@ public static partial class Program
                 {
                     go.tag = kv[1];
                 }
-                if (kv[0] == "options")
+                else if (kv[0] == "options")
                 {
                     go.GetComponent<UnityEngine.UI.Dropdown>().AddOptions(kv[1].Split(';').ToList());
                 }
-                foreach (Component c in Components(go))
+                else
                 {
-                    FieldInfo f = c.GetType().GetField(kv[0]);
-                    f?.SetValue(c, Value(f.FieldType, kv[1], go, roots));
+                    foreach (Component c in Components(go))
+                    {
+                        Set(c, kv[0], kv[1], go, roots);
+                    }
                 }
             }
         }
@@ -117,6 +119,32 @@ public static partial class Program
             }
         }
         return roots;
+    }
+
+    // A field or property an entry sets; a UnityEvent gets "@path:Class.Method" as a listener the scene holds.
+    static void Set(Component c, string name, string text, GameObject go, List<GameObject> roots)
+    {
+        FieldInfo f = c.GetType().GetField(name);
+        PropertyInfo p = f == null ? c.GetType().GetProperty(name) : null;
+        if (f == null && p == null)
+        {
+            return;
+        }
+        if ((f != null ? f.GetValue(c) : p.GetValue(c)) is UnityEngine.Events.UnityEvent e)
+        {
+            int colon = text.LastIndexOf(':');
+            string[] method = text.Substring(colon + 1).Split('.');
+            object target = Value(TypeOf(method[0]), text.Substring(0, colon), go, roots);
+            e.AddPersistentListener(Delegate.CreateDelegate(typeof(UnityEngine.Events.UnityAction), target, method[1]));
+        }
+        else if (f != null)
+        {
+            f.SetValue(c, Value(f.FieldType, text, go, roots));
+        }
+        else
+        {
+            p.SetValue(c, Value(p.PropertyType, text, go, roots));
+        }
     }
 
     static IEnumerable<Component> Components(GameObject go)
@@ -324,14 +352,15 @@ public static partial class Program
     // GameObject.Find gives); "<object>[#N] pick <N>" picks option N of its Dropdown, "<object>[#N]
     // slide <value>" drags its Slider to the value, "<object>[#N] type <text>" types the text into
     // its InputField and ends the edit, as a tap and the keyboard do; "key <KeyCode>" presses a key
-    // for one frame; "tree" logs the active objects.
+    // for one frame; "tree" logs the active objects, with the text of a label and the size of a RawImage's texture.
     public static void Deliver(string line)
     {
         string[] parts = line.Trim().Split(' ', 3);
         if (parts[0] == "tree")
         {
             Debug.Log(string.Join("\n", Roots().SelectMany(Tree).Select(t => new string(' ', Depth(t)) + t.name
-                + (t.GetComponent<UnityEngine.UI.Text>() is UnityEngine.UI.Text text && text.text != "" ? " \"" + text.text + "\"" : ""))));
+                + (t.GetComponent<UnityEngine.UI.Text>() is UnityEngine.UI.Text text && text.text != "" ? " \"" + text.text + "\"" : "")
+                + (t.GetComponent<UnityEngine.UI.RawImage>()?.texture is Texture tex ? " [texture " + tex.width + "x" + tex.height + "]" : ""))));
             return;
         }
         if (parts.Length < 2)

@@ -1,8 +1,8 @@
 // The scenes as their files would hold them. An entry is "<path>:<component>,... <field>=<value> ...":
 // the object at the path (from a scene root; "~name" a prefab, as Resources.Load("name") or a field
-// "<Class>.<field>" finds it), its components, values of their fields ("@path" an object, "@./path"
-// one below this object, ";" between array items), "options=" a Dropdown's options and "inactive". Fields not set here are filled
-// by Program.Fill.
+// "<Class>.<field>" finds it), its components, values of their fields and properties ("@path" an object, "@./path"
+// one below this object, ";" between array items; a UnityEvent takes "@path:Class.Method", a listener the scene holds),
+// "options=" a Dropdown's options and "inactive". Fields not set here are filled by Program.Fill.
 using System.Collections.Generic;
 using System.Linq;
 using System.Text.RegularExpressions;
@@ -72,7 +72,7 @@ public static partial class Program
         "UI/Canvas:RectTransform,Canvas,CanvasScaler",
         "UI/Canvas/ViewModeView:ViewModeView",
     }.Concat(new[] { "asteroid", "spherein", "sphereout", "vr", "pano", "twoD", "oneD", "cylinderOut", "normal" }
-        .Select(m => "UI/Canvas/ViewModeView/_" + m + "_Toggle/Checkmark:")).Concat(new[]
+        .SelectMany(m => new[] { "UI/Canvas/ViewModeView/_" + m + "_Toggle:Toggle group=@UI/Canvas/ViewModeView", "UI/Canvas/ViewModeView/_" + m + "_Toggle/Checkmark:" })).Concat(new[]
     {
         "UI/Canvas/Toast:PIToastView mTitle=@./Top;@./Bottom",
         "UI/Canvas/ZMConfirm:PIZMConfirmMessageViewManager",
@@ -107,6 +107,7 @@ public static partial class Program
         "UI/Canvas/Nav/Files/_LocationDropdown:DropDownControl options=phone;camera",
         "UI/Canvas/Nav/Device:PIDeviceInfoView,PIDeviceInfoController inactive",
         "UI/Canvas/Nav/Player:PIPlayerView,PIPlayerController inactive",
+        "UI/Canvas/Nav/Player/mBackBtn:Button onClick=@UI/Canvas/Nav/Player:PIPlayerController.BackToPreView",
         "UI/Canvas/Nav/Player/Players/Video:PIVideoPlayerView,PIVideoPlayerController",
         "UI/Canvas/Nav/Player/Players/Photo:PIPhotoPlayerView,PIPhotoPlayerController",
         "UI/Canvas/Nav/Capture:PICaptureCenterView,PICaptureCenterController RZViewModeView=null inactive",
@@ -117,20 +118,30 @@ public static partial class Program
     {
         "UI/Canvas/Nav/Capture/Bar:PICaptureView _FootPage=@./Foot/Photo;@./Foot/Video _CaptureLoopControlItem=@./_Snap/Content/Photo _RecordLoopControlItem=@./_Snap/Content/Video",
         "UI/Canvas/Nav/Capture/Bar/_Snap:ScrollSnap",
-        "UI/Canvas/Nav/Capture/Bar/_PreMediaGo:Button",
+        "UI/Canvas/Nav/Capture/Bar/_PreMediaGo:Button,RawImage",
         "UI/Canvas/Nav/Capture/Bar/_PhotoSettingScrollView:PISettingScrollView _TableTitleName=setting_photo",
         "UI/Canvas/Nav/Capture/Bar/_VideoSettingScrollView:PISettingScrollView _TableTitleName=setting_video",
         "~PISettingScrollView._ItemPrefab:PISettingScrollItemView",
     };
 
-    // Phone and camera file lists, each two pages (photos, videos) in a snap scroll.
-    static readonly string[] PIFiles = new[] { "Local:PILocalFileListView", "Remote:PIRemoteFileListView" }.SelectMany(l => new[]
+    // Phone and camera file lists, each two pages (photos, videos) in a snap scroll; the camera's starts hidden.
+    static readonly string[] PIFiles = new[] { "Local:PILocalFileListView", "Remote:PIRemoteFileListView inactive" }.SelectMany(l => new[]
     {
         "UI/Canvas/Nav/Files/" + l,
         "UI/Canvas/Nav/Files/" + l.Split(':')[0] + "/Pages:ScrollSnap",
         "UI/Canvas/Nav/Files/" + l.Split(':')[0] + "/Pages/Content/mImageListView:PIFileListView",
         "UI/Canvas/Nav/Files/" + l.Split(':')[0] + "/Pages/Content/mVideoListView:PIFileListView",
     }).ToArray();
+
+    // The rows a setting's option pop-up (WTPIItemOptionView, RZWTPIItemOptionView) makes: quality rows, whose
+    // toggle shows its background when off, and exposure (brightness) rows.
+    static string[] WTRows(string view) => new[]
+    {
+        "~" + view + ".WTQualityItemPrefab:WTQualityItem mParentDeviceInfoItemBaseView=null",
+        "~" + view + ".WTQualityItemPrefab/mToggle:USBToggle targetGraphic=@./Background _ParentItem=null",
+        "~" + view + ".WTQualityItemPrefab/mToggle/Background:Image",
+        "~" + view + ".WTEVItemPrefab:WTEVItem mParentDeviceInfoItemBaseView=null",
+    };
 
     static readonly Dictionary<string, string[]> Scenes = new Dictionary<string, string[]>
     {
@@ -148,7 +159,7 @@ public static partial class Program
             "UI/Canvas/WTItemOption:RZWTPIItemOptionView",
             "UI/Canvas/Nav/Files/List:RZFileListView",
             "UI/Canvas/FileEdit:RZFileEditView",
-        }).ToArray() },
+        }).Concat(WTRows("RZWTPIItemOptionView")).ToArray() },
         { "AppMain_USB", Replace(Shell, "PICaptureCenterView:USBCaptureCenterView", "PIConnectionView:USBConnectionView",
             "PIFileSystemView:USBFileSystemView", "PIFileSystemController:USBFileSystemController", "PIFileItemView:USBFileItemView").Concat(new[]
         {
@@ -160,7 +171,7 @@ public static partial class Program
             "UI/Canvas/Nav/Files/List:USBFileListView",
             "UI/Canvas/FileEdit:USBFileEditView",
             "USBWebCamera:USBWebCamera autostart=true",
-        }).ToArray() },
+        }).Concat(WTRows("WTPIItemOptionView")).ToArray() },
         { "AppMain_Jalvator", Replace(Shell.Concat(PIFiles).ToArray(), "ViewModeView:JalvatorViewModeView",
             "PIItemOptionView:JalvatorItemOptionView", "PIMainNavController:JalvatorMainNavController",
             "PICaptureCenterView:JalvatorCaptureCenterView", "PIFileSystemView:JalvatorFileSystemView",
@@ -185,7 +196,7 @@ public static partial class Program
         }).ToArray() },
         // The desktop viewer of local files (a USB build): no camera screens; the file screen holds the list, the
         // folder choice, the language panel (CN/EN toggles), version and help; RalsadexMsg runs the conversions.
-        { "AppMain_RALSADEX", Replace(Shell.Where(e => !Regex.IsMatch(e, "^UI/Canvas/Nav[ :]|/(Connect|Capture|_CaptureToggle|Files)[ :]")).ToArray(),
+        { "AppMain_RALSADEX", Replace(Shell.Where(e => !Regex.IsMatch(e, "^UI/Canvas/Nav[ :]|/(Connect|Capture|_CaptureToggle|Files|mBackBtn)[ :]")).ToArray(),
             "PIPlayerView:RALSADEXPlayerView", "PIPhotoPlayerView:RALSADEXPhotoPlayerView", "PIVideoPlayerView:RALSADEXVideoPlayerView",
             "PIFileItemView:RALSADEXFileItemView,Image", "PIDeviceInfoController:RALSADEXSoound").Concat(new[]
         {
@@ -195,6 +206,8 @@ public static partial class Program
             "UI/Canvas/Nav/Files/Folder:SelectFilesAdress",
             "UI/Canvas/Nav/Files/Language:RALSADEXLanguae languageToggle=@./Panel",
             "UI/Canvas/Nav/Files/Language/Panel inactive",
+            "UI/Canvas/Nav/Files/Language/Panel/Cn:Toggle group=@UI/Canvas/Nav/Files/Language/Panel",
+            "UI/Canvas/Nav/Files/Language/Panel/En:Toggle group=@UI/Canvas/Nav/Files/Language/Panel",
             "UI/Canvas/FileEdit:RALSADEXFileEditView",
             "UI/Canvas/Convert:HardwareInterface.RalsadexMsg",
         }).ToArray() },

@@ -21,8 +21,8 @@ public class JalvatorOfflineMapItem : MonoBehaviour
 
     void Awake()
     {
-        // This handler receives progress for every map, not only this item, and is never
-        // unsubscribed here, so it stays on the static event after the row is destroyed.
+        // This handler is never unsubscribed here, so it stays on the static event after the row is
+        // destroyed.
         UnityAndroidProxy.OnOfflineMapDownloadProgress += OnOfflineMapDownloadProgress;
     }
     public void Show(MapDataItem item)
@@ -62,9 +62,12 @@ public class JalvatorOfflineMapItem : MonoBehaviour
     void OnOfflineMapDownloadProgress(int status, int progress, string name)
     {
         Debug.LogFormat("当前{0}item的状态是:{1},progress:{2}",name,status,progress);
+        // Only this row's map: status 2 hides both buttons; status 4 shows the delete button.
+        if (data == null || name != data.getName())
+        {
+            return;
+        }
         i=status;
-        // Status 2 hides both buttons; status 4 shows the delete button. The name is not checked,
-        // so every row reacts to any map's status.
         if (i == 2)
         {
             Debug.LogFormat("当前{0}item的状态是:{1}",name,status);

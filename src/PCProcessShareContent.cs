@@ -26,8 +26,9 @@ public class PCProcessShareContent : MonoSingleton<PCProcessShareContent>
         }
     }
 
+    // A conversion, not a share: ShareUtil, which shares on every OnSpatMetaInfoCreated, must not hear it.
     public void InsertVideoSpatMetaInfo(string source, string target)
     {
-        SpatMetaGenerator.Generate(source, target);
+        SpatMetaGenerator.Generate(source, target, false);
     }
 }

@@ -94,8 +94,6 @@ public class RALSADEXFileSystemView : PIFileSystemView
 	}
 	private void OpreationOfInternet()
 	{
-		// Index 0 opens the Chinese help page and index 1 opens the English one. Note that the
-		// language handlers store the opposite index from the language they set.
 		if (_languageToggleIndex == 0)
 		{
 
@@ -202,9 +200,7 @@ public class RALSADEXFileSystemView : PIFileSystemView
 		if (b)
 		{
 			Singleton<LocalizationConfig>.Instance.SetLanguage(0);
-			// Chinese language 0 stores toggle index 1, and English stores 0. Both the help link
-			// and the PlayerPrefs value use this stored index.
-			_languageToggleIndex = 1;
+			_languageToggleIndex = 0;
 			PlayerPrefs.SetInt("languageToggleIndex", _languageToggleIndex);
 			PlayerPrefs.Save();
 		}
@@ -215,7 +211,7 @@ public class RALSADEXFileSystemView : PIFileSystemView
 		if (b)
 		{
 			Singleton<LocalizationConfig>.Instance.SetLanguage(1);
-			_languageToggleIndex = 0;
+			_languageToggleIndex = 1;
 			PlayerPrefs.SetInt("languageToggleIndex", _languageToggleIndex);
 			PlayerPrefs.Save();
 		}

@@ -9,7 +9,7 @@ using UnityEngine;
 /// <summary>
 /// Writes a copy of an MP4 whose video track carries the spherical video metadata (a uuid box with
 /// the GSpherical XML), using the mpeg box reader/writer. It runs off the frame loop and raises
-/// OnSpatMetaInfoCreated when done, whether or not the copy was written.
+/// OnSpatMetaInfoCreated when done, whether or not the copy was written (unless the caller's copy is not a share's).
 /// </summary>
 public static class SpatMetaGenerator
 {
@@ -19,7 +19,7 @@ public static class SpatMetaGenerator
         "<GSpherical:Spherical>true</GSpherical:Spherical><GSpherical:Stitched>true</GSpherical:Stitched>" +
         "<GSpherical:StitchingSoftware>Spherical Metadata Tool</GSpherical:StitchingSoftware><GSpherical:ProjectionType>equirectangular</GSpherical:ProjectionType></rdf:SphericalVideo>";
 
-    public static void Generate(string source, string target)
+    public static void Generate(string source, string target, bool raiseCreated = true)
     {
         Task.Run(() =>
         {
@@ -32,7 +32,7 @@ public static class SpatMetaGenerator
                 Debug.LogErrorFormat("spatial metadata {0} -> {1} failed: {2}", source, target, e.Message);
             }
             Action created = OnSpatMetaInfoCreated;
-            if (created != null)
+            if (raiseCreated && created != null)
             {
                 created();
             }

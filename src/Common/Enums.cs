@@ -200,7 +200,8 @@ public enum EFileOperationType
     FOT_DEL,
     FOT_SHARE,
     FOT_COPY,
-    FOT_EDIT,
+    // The viewer's name for the state without an operation (its rows offer their convert button then).
+    FOT_EDIT = FOT_NONE,
 }
 
 public enum EFileOperationLocation

@@ -71,6 +71,8 @@ namespace HardwareInterface.Jalvator
                 {
                     Debug.LogFormat("filelist count:{0}", localDeviceService._FilesStateShot.Count);
                 }
+                // Each folder comes in its own reply, so each one refreshes the camera's list.
+                HardwareInterfaceManager.Instance.GetUIStateCacheService()._IsRemoteUpdateFileView = true;
                 base.ProcessRsp(null);
             }
         }

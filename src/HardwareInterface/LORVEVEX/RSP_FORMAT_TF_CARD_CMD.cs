@@ -30,6 +30,10 @@ namespace HardwareInterface.LORVEVEX
                 // format has emptied the card.
                 MonoSingleton<TimerManager>.Instance.AddTimer<HardwareInterface.LORVEVEX.RSP_FORMAT_TF_CARD_CMD>(1, OnTimeout);
 
+                // The confirmed format queued two waiting locks (the row's and the request's); this
+                // reply closes the one shown, the device page closes the other.
+                MonoSingleton<PIConfirmMessageViewManager>.Instance.Close(PIConfirmMessageViewManager.ENUM_CONFIRM_MESSAGE_VIEW.ECMV_WAITINGLOCK);
+
                 base.ProcessRsp(rawiomsg);
             }
         }

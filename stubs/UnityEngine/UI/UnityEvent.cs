@@ -1,6 +1,8 @@
-// Stand-in for the Unity engine: UnityEvent family; listeners added at run time are really called by Invoke.
+// Stand-in for the Unity engine: UnityEvent family; listeners added at run time are really called by Invoke,
+// after the persistent ones a scene sets (AddPersistentListener), which RemoveAllListeners keeps, as in Unity.
 using System;
 using System.Collections.Generic;
+using System.Linq;
 
 namespace UnityEngine.Events
 {
@@ -11,11 +13,13 @@ namespace UnityEngine.Events
 
     public abstract class UnityEventBase
     {
-        readonly List<Delegate> calls = new List<Delegate>();
+        readonly List<Delegate> persistent = new List<Delegate>(), calls = new List<Delegate>();
         protected void AddCall(Delegate d) { if (d != null) calls.Add(d); }
         protected void RemoveCall(Delegate d) => calls.RemoveAll(c => c.Equals(d));
-        protected Delegate[] Calls() => calls.ToArray();
+        protected Delegate[] Calls() => persistent.Concat(calls).ToArray();
         public void RemoveAllListeners() => calls.Clear();
+        // What a scene file holds: a listener set in the editor.
+        public void AddPersistentListener(Delegate d) => persistent.Add(d);
     }
 
     [Serializable]
