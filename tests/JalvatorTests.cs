@@ -117,10 +117,11 @@ public class JalvatorTests : EngineTest
 
     static List<T> Listen<T>() where T : Message { var got = new List<T>(); Message.AddListener<T>(got.Add); return got; }
 
-    // As EngineTest.Boot("Jalvator") (of the main scene only the toast, which replies show), but
-    // waiting in real time: the brand file is read on a background task. Then the connection view's
-    // first search: both sockets, start session, device info, client info and config, keepalive.
-    void Connect()
+    // As EngineTest.Boot("Jalvator") (of the main scene only the toast, which replies show, unless
+    // withScene), but waiting in real time: the brand file is read on a background task. Then the
+    // connection view's first search: both sockets, start session, device info, client info and config,
+    // keepalive.
+    void Connect(bool withScene = false)
     {
         cam.Reply(257, "{\"msg_id\":257,\"rval\":0,\"param\":4242}");
         cam.Reply(11, "{\"msg_id\":11,\"rval\":0,\"param\":{\"fw_ver\":\"v1.0\",\"media_folder\":\"/tmp/fuse_d/DCIM/REC\",\"event_folder\":\"/tmp/fuse_d/DCIM/EVENT\"}}");
@@ -132,6 +133,10 @@ public class JalvatorTests : EngineTest
         File.WriteAllBytes(Application.streamingAssetsPath + "/deviceservice.bytes", Encoding.Unicode.GetBytes("Jalvator"));
         Engine.SceneLoader = name =>
         {
+            if (withScene)
+            {
+                return Program.LoadScene(name);
+            }
             GameObject toast = new GameObject("Toast");
             toast.AddComponent<Animation>();
             toast.AddComponent<PIToastView>().mTitle = new UnityEngine.UI.Text[0];
@@ -141,7 +146,10 @@ public class JalvatorTests : EngineTest
         Wait(() => ready.Count > 0);
         service = J.JalvatorService.instance;
         var config = Listen<RSP_GET_CONFIG_CMD>();
-        service.DoFirstSearchDevice();
+        if (!withScene)
+        {
+            service.DoFirstSearchDevice();
+        }
         Wait(() => cam.Sent(1794).Length > 0 && config.Count > 0);
     }
 
@@ -181,6 +189,26 @@ public class JalvatorTests : EngineTest
         RawFile clip = Local.GetFile("r1.mp4");
         Assert.Equal((BaseUrl + Rec + "0101/r1.mp4", 4096L), (clip.getUrl(), clip.getSize()));
         Assert.True(clip.ExistInLocation(RawFile.LocationFlags.Remote));
+    }
+
+    // The camera's page: each folder comes in its own reply, and each reply refreshes the page, so the REC
+    // sub-folders' clips show in the video list beside the photos and the events.
+    [Fact]
+    public void TheCamerasPageListsThePhotosTheEventsAndEachRecFoldersClips()
+    {
+        Connect(withScene: true);
+        cam.Reply(1283, Ok(1283));
+        cam.Reply(1282, Ls(("a.jpg", 1024)), Ls(("e1.mp4", 2048)), Ls(("0101/", 0), ("0102/", 0)), Ls(("r1.mp4", 4096)), Ls(("r2.mp4", 4096)));
+        Program.Deliver("_FileSystemToggle OnPointerClick");
+        Wait(() => cam.Sent(1282).Length == 5);
+        Frames(3);
+        Program.Deliver("_LocationDropdown pick 1");
+        Frames(3);
+        PIRemoteFileListView page = UnityEngine.Object.FindObjectOfType<PIRemoteFileListView>();
+        string[] Names(PIFileListView list) => list.GetComponentsInChildren<PIFileItemView>(true).Select(i => i.mFile.getName()).OrderBy(n => n).ToArray();
+        Assert.Equal(new[] { "a.jpg" }, Names(page.mImageListView));
+        Assert.Equal(new[] { "r1.mp4", "r2.mp4" }, Names(page.mVideoListView));
+        Assert.Empty(_Exceptions);
     }
 
     [Fact]
@@ -350,6 +378,7 @@ public class JalvatorTests : EngineTest
         Assert.Equal(new[] { "杭州", "苏州" }, rows.Select(r => r.mTitle.text));
         Tap(rows[1].mDownloadButton);
         Assert.Equal((false, true), (rows[1].mDownloadButton.gameObject.activeSelf, rows[1].mDeletedButton.gameObject.activeSelf));
+        Assert.Equal((true, false), (rows[0].mDownloadButton.gameObject.activeSelf, rows[0].mDeletedButton.gameObject.activeSelf));
         Tap(rows[1].mDeletedButton);
         UnityAndroidProxy.OnRemove -= onRemove;
         Assert.Equal(new[] { "True 苏州" }, removed);

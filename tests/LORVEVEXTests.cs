@@ -342,16 +342,22 @@ public class LORVEVEXTests : EngineTest
         Assert.False(format._Success);
     }
 
-    // The camera's page as a tester reaches it with typed lines (host/Program.Deliver): the Files tab, the
-    // dropdown's camera option, the second row's download button, the Wi-Fi password fields and the back key.
+    // The camera's page as a tester reaches it with typed lines (host/Program.Deliver): the capture bar's
+    // thumbnail of the latest photo, the Files tab, the dropdown's camera option, the second row's download
+    // button, the player left by the back key and by its back button, the Wi-Fi password fields.
     [Fact]
     public void TypedLinesOpenTheCameraPageDownloadTheNthFileTypeAPasswordAndGoBack()
     {
-        var files = new Dictionary<string, byte[]> { [Video] = new byte[3000], [Photo] = new byte[1500] };
+        byte[] bmp = Encoding.ASCII.GetBytes("BM").Concat(Ints(54 + 96, 0, 54, 40, 8, 4, 0x180001, 0, 96, 0, 0, 0, 0)).Concat(new byte[96]).ToArray();
+        var files = new Dictionary<string, byte[]> { [Video] = new byte[3000], [Photo] = new byte[1500], ["/mnt/extsd/photo/.thumb/20240102_030406F.bmp"] = bmp };
         new Random(2).NextBytes(files[Video]);
         using var http = Serve(files);
         Reply(40997, (40998, Ints(1, 0).Concat(Field(Video + ":3000;" + Photo + ":1500;", 100)).ToArray()));
+        Reply(41032, (41033, Field(Photo, 256)));
         Connect();
+        UnityEngine.UI.RawImage thumb = UnityEngine.Object.FindObjectOfType<LORVEVEXCaptureView>()._PreMediaGo.GetComponent<UnityEngine.UI.RawImage>();
+        Wait(() => thumb.texture != null);
+        Assert.Equal((8, 4), (thumb.texture.width, thumb.texture.height));
         Program.Deliver("_FileSystemToggle OnPointerClick");
         Frames(2);
         Program.Deliver("_LocationDropdown pick 1");
@@ -367,6 +373,11 @@ public class LORVEVEXTests : EngineTest
         Program.Deliver("key Escape");
         Frames(2);
         Assert.Null(UnityEngine.Object.FindObjectOfType<PIPlayerView>());
+        Program.Deliver("mMainButton#2 OnPointerClick");
+        Frames(2);
+        Program.Deliver("mBackBtn OnPointerClick");
+        Frames(2);
+        Assert.Null(UnityEngine.Object.FindObjectOfType<PIPlayerView>());
 
         Program.Deliver("_SettingToggle OnPointerClick");
         Frames(2);
@@ -376,6 +387,32 @@ public class LORVEVEXTests : EngineTest
         }
         Program.Deliver("PIDeviceInfoDynamicPageView._PasswordSettingPrefab(Clone)/mButton OnPointerClick");
         Assert.Equal("abcd1234", Text(Sent().Single(s => s.type == 41009).data, 128));
+        Assert.Empty(_Exceptions);
+    }
+
+    // The settings page's format, confirmed, queues two waiting locks (the row's and the request's); the
+    // reply and the page close them, so the factory reset's confirm shows next and its request goes out.
+    [Fact]
+    public void AConfirmedFormatLeavesNoDialogSoAFactoryResetCanBeConfirmed()
+    {
+        Connect();
+        Func<PIConfirmMessageView> dialog = () => UnityEngine.Object.FindObjectOfType<PIConfirmMessageView>();
+        // The start-up search's notice (no camera Wi-Fi joined) is closed first, as the user does.
+        Tap(dialog().mButtonCancel);
+        Program.Deliver("_SettingToggle OnPointerClick");
+        Frames(2);
+        Reply(40991, (40992, Ints(0)));
+        ClearSent();
+        foreach (ENUM_COMMAND_DEF row in new[] { ENUM_COMMAND_DEF.REQ_FORMAT_TF_CARD, ENUM_COMMAND_DEF.REQ_FACTORY_RESET })
+        {
+            Tap(((PIDeviceInfoItemSimpleView)UnityEngine.Object.FindObjectsOfType<PIDeviceInfoItemBaseView>().Single(r => r._SettingItem._EnumCmdReq == row)).mButton);
+            Frames(2);
+            Tap(dialog().mButton);
+            Frames(3);
+            Engine.Step(2.1f);
+            Frames(2);
+        }
+        Assert.Equal(new[] { (40991, 1), (41044, 1) }, SentInts().Where(s => s.Item1 != 40997));
         Assert.Empty(_Exceptions);
     }
 }

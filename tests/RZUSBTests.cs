@@ -139,15 +139,22 @@ public class RZUSBTests : EngineTest
         Assert.Empty(_Exceptions);
     }
 
+    // Picked in the capture page's rows, as typed lines reach them (after the screen-lock tip is closed): a row opens
+    // its options, an option's toggle sets it.
     [Fact]
     public void USBBrightnessAndWhiteBalanceAreKeptOnTheDeviceAndAnswered()
     {
-        Launch("USB");
+        GiveCameras();
+        Launch("USB").SendMessage("OnUSBConnect", "attach");
         var brightness = Caught<RSP_SET_BRIGHTNESS_CMD>();
         var whiteBalance = Caught<RSP_SET_WHITE_BALANCE_CMD>();
 
-        Manager.Req_Command(ENUM_COMMAND_DEF.REQ_SET_BRIGHTNESS, 3);
-        Manager.Req_Command(ENUM_COMMAND_DEF.REQ_SET_WHITE_BALANCE, 2);
+        foreach (string line in new[] { "mButton OnPointerClick", "_CaptureToggle OnPointerClick", "_ClickBtn#1 OnPointerClick", "mToggle#4 OnPointerClick",
+            "mCloseBtn OnPointerClick", "_ClickBtn#2 OnPointerClick", "mToggle#3 OnPointerClick" })
+        {
+            Program.Deliver(line);
+            Frames(2);
+        }
 
         Assert.Single(brightness);
         Assert.Single(whiteBalance);

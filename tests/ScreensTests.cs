@@ -114,7 +114,7 @@ public class ScreensTests : EngineTest
         Tap("_SettingToggle");
         Assert.Equal((true, false), (Shown<PIDeviceInfoView>() != null, Shown<PICaptureCenterView>() != null));
         Tap("_FileSystemToggle");
-        Assert.Equal((true, false), (Shown<PIFileSystemView>() != null, Shown<PIDeviceInfoView>() != null));
+        Assert.Equal((true, false, null), (Shown<PIFileSystemView>() != null, Shown<PIDeviceInfoView>() != null, Dialog));
         Shown<PIFileSystemView>()._LocationDropdown._onDropDownValueChanged.Invoke(1);
         Assert.Equal(new[] { "20240102_030405F.mp4" }, Names(Shown<PIRemoteFileListView>().mVideoListView));
         Tap("_CaptureToggle");
@@ -195,13 +195,15 @@ public class ScreensTests : EngineTest
         var sphereout = vr.GetAllScreenMesh().Single(m => m.mShowMeshMode == Mode.SMT_SPHERE_OUT);
         Assert.True(Cache.GetCamDirDown());
         Assert.Equal(sphereout.mFlipOrgQuaternion, sphereout.transform.localRotation);
-        foreach (var (toggle, mode) in new[] { ("sphereout", Mode.SMT_SPHERE_OUT), ("asteroid", Mode.SMT_ASTEROID), ("vr", Mode.SMT_VR), ("pano", Mode.SMT_ONE_EYE_PANO) })
+        // One tap a mode, back and forth (the mode toggles are one group).
+        foreach (var (toggle, mode) in new[] { ("sphereout", Mode.SMT_SPHERE_OUT), ("asteroid", Mode.SMT_ASTEROID), ("spherein", Mode.SMT_SPHERE_IN),
+            ("asteroid", Mode.SMT_ASTEROID), ("vr", Mode.SMT_VR), ("pano", Mode.SMT_ONE_EYE_PANO) })
         {
             Tap("ViewModeView/_" + toggle + "_Toggle");
             Assert.Equal(mode, vr._CurrentMeshMode);
             Assert.Equal(new[] { mode }, vr.GetAllScreenMesh().Where(m => m.gameObject.activeSelf).Select(m => m.mShowMeshMode));
             Assert.Equal((Text(mode.ToString()), false), (Toast, Toast.StartsWith("SMT_")));
-            Assert.False(player.mGravityToggle.gameObject.activeSelf);
+            Assert.Equal(mode == Mode.SMT_SPHERE_IN, player.mGravityToggle.gameObject.activeSelf);
         }
         Assert.Empty(_Exceptions);
     }

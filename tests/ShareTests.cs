@@ -290,9 +290,10 @@ public class ShareTests : EngineTest
     }
 
     // The desktop viewer through the scene its start builds (a USB build whose main scene is the viewer's): the media
-    // folder from the directory dialog (its stand-in returns IPCAMERA_SELECT_DIR) and its list, a video and a photo
-    // converted into a chosen folder as "VR_" (the photo's also opens the player), delete with nothing selected and after
-    // the confirmation, the CN/EN toggles and the help link.
+    // folder from the directory dialog (its stand-in returns IPCAMERA_SELECT_DIR) and its list, a photo shared to Facebook,
+    // a video and a photo converted into a chosen folder as "VR_" (the photo's also opens the player; neither shares
+    // again), delete with nothing selected and after the confirmation (the rows keep their convert button), the CN/EN
+    // toggles with the help link of each language, and the version.
     [Fact]
     public void RalsadexViewerListsTheChosenFolderConvertsOpensDeletesAndSwitchesLanguage()
     {
@@ -310,10 +311,16 @@ public class ShareTests : EngineTest
         var photo = (RALSADEXFileItemView)list.GetItemView("2024-01-02-03-04-05.jpg");
         var video = (RALSADEXFileItemView)list.GetItemView("2024-01-02-03-04-07.mp4");
         Frames(2);
+        PIShareManager.Instance.Share(photo.mFile);
+        Assert.True(Until(() => PIShareManager.Instance.IsShow()));
+        Panel().fbBtn.onClick.Invoke();
+        Func<int> shares = () => log.Count(m => m.StartsWith("Social.NativeShare"));
+        Assert.True(Until(() => shares() == 1));
         setenv("IPCAMERA_SELECT_DIR", vr, 1);
         video.ZMbtn.onClick.Invoke();
         photo.ZMbtn.onClick.Invoke();
         Assert.True(Until(() => Directory.GetFiles(vr).Length == 2 && UnityEngine.Object.FindObjectOfType<RALSADEXPlayerView>() != null, 300));
+        Assert.False(Until(() => shares() > 1, 60));
         Assert.Equal(Bytes(100), File.ReadAllBytes(Path.Combine(vr, "VR_2024-01-02-03-04-05.jpg.jpg")));
         Assert.True(File.Exists(Path.Combine(vr, "VR_2024-01-02-03-04-07.mp4.mp4")));
         UnityEngine.Object.FindObjectOfType<RALSADEXPlayerView>().mBackBtn.onClick.Invoke();
@@ -333,15 +340,21 @@ public class ShareTests : EngineTest
         Assert.False(File.Exists(Path.Combine(media, "2024-01-02-03-04-05.jpg")));
         Assert.True(File.Exists(Path.Combine(media, "2024-01-02-03-04-07.mp4")));
         Assert.Equal(Text("file_warning_delete_complete"), UnityEngine.Object.FindObjectOfType<PIToastView>().mTitle[0].text);
+        Assert.True(video.ZMbtn.gameObject.activeSelf);
 
         var view = UnityEngine.Object.FindObjectOfType<RALSADEXFileSystemView>();
+        Func<string> opened = () => log.Last(m => m.StartsWith("Application.OpenURL"));
         view.mLanguageToggles[1].isOn = true;
         Assert.Equal(1, LocalizationConfig.Instance.GetLanguage());
+        view.operationBtn.onClick.Invoke();
+        Assert.EndsWith("/help.html", opened());
         view.mLanguageToggles[0].isOn = false;
         view.mLanguageToggles[0].isOn = true;
         Assert.Equal(0, LocalizationConfig.Instance.GetLanguage());
         view.operationBtn.onClick.Invoke();
-        Assert.Contains(log, m => m.StartsWith("Application.OpenURL") && m.Contains("/help"));
+        Assert.EndsWith("/help_CN.html", opened());
+        view.vesionBtn.onClick.Invoke();
+        Assert.Equal(Text("setting_version") + " " + Application.version, view.vesionTex.text);
         Assert.Empty(_Exceptions);
     }
 }
