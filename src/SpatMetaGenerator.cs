@@ -9,7 +9,7 @@ using UnityEngine;
 /// <summary>
 /// Writes a copy of an MP4 whose video track carries the spherical video metadata (a uuid box with
 /// the GSpherical XML), using the mpeg box reader/writer. It runs off the frame loop and raises
-/// OnSpatMetaInfoCreated when done, whether or not the copy was written (unless the caller's copy is not a share's).
+/// OnSpatMetaInfoCreated when done, whether or not the copy was written, unless the caller passes raiseCreated false.
 /// </summary>
 public static class SpatMetaGenerator
 {

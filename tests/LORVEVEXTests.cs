@@ -31,6 +31,8 @@ public class LORVEVEXTests : EngineTest
     }
 
     static byte[] Ints(params int[] v) => v.SelectMany(BitConverter.GetBytes).ToArray();
+    // An 8x4 24-bit BMP, as the camera serves thumbnails.
+    static readonly byte[] Bmp = Encoding.ASCII.GetBytes("BM").Concat(Ints(54 + 96, 0, 54, 40, 8, 4, 0x180001, 0, 96, 0, 0, 0, 0)).Concat(new byte[96]).ToArray();
     static byte[] Field(string s, int n) => Encoding.UTF8.GetBytes(s).Concat(new byte[n - Encoding.UTF8.GetByteCount(s)]).ToArray();
     static string Text(byte[] b, int at = 0, int n = -1) => Encoding.UTF8.GetString(b, at, n < 0 ? b.Length - at : n).TrimEnd('\0');
     static LV.IOMsg Msg(LV.IOTYPE type, byte[] data) => new LV.IOMsg(0, type, data, data.Length);
@@ -137,8 +139,7 @@ public class LORVEVEXTests : EngineTest
     [Fact]
     public void RemoteFilesAreListedDownloadedOverHttpAndDeletedAndTheCardFormatted()
     {
-        byte[] bmp = Encoding.ASCII.GetBytes("BM").Concat(Ints(54 + 96, 0, 54, 40, 8, 4, 0x180001, 0, 96, 0, 0, 0, 0)).Concat(new byte[96]).ToArray();
-        var files = new Dictionary<string, byte[]> { ["/mnt/extsd/video/.thumb/20240102_030405F.bmp"] = bmp, [Video] = new byte[3000] };
+        var files = new Dictionary<string, byte[]> { ["/mnt/extsd/video/.thumb/20240102_030405F.bmp"] = Bmp, [Video] = new byte[3000] };
         new Random(1).NextBytes(files[Video]);
         using var http = Serve(files);
         Connect();
@@ -348,8 +349,7 @@ public class LORVEVEXTests : EngineTest
     [Fact]
     public void TypedLinesOpenTheCameraPageDownloadTheNthFileTypeAPasswordAndGoBack()
     {
-        byte[] bmp = Encoding.ASCII.GetBytes("BM").Concat(Ints(54 + 96, 0, 54, 40, 8, 4, 0x180001, 0, 96, 0, 0, 0, 0)).Concat(new byte[96]).ToArray();
-        var files = new Dictionary<string, byte[]> { [Video] = new byte[3000], [Photo] = new byte[1500], ["/mnt/extsd/photo/.thumb/20240102_030406F.bmp"] = bmp };
+        var files = new Dictionary<string, byte[]> { [Video] = new byte[3000], [Photo] = new byte[1500], ["/mnt/extsd/photo/.thumb/20240102_030406F.bmp"] = Bmp };
         new Random(2).NextBytes(files[Video]);
         using var http = Serve(files);
         Reply(40997, (40998, Ints(1, 0).Concat(Field(Video + ":3000;" + Photo + ":1500;", 100)).ToArray()));
