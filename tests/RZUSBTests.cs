@@ -24,6 +24,7 @@ public class RZUSBTests : EngineTest
     {
         Environment.SetEnvironmentVariable("APP_SHARESERVER", null);
         Environment.SetEnvironmentVariable("WEBCAM_DIR", null);
+        Environment.SetEnvironmentVariable("RZ_REPLY_DIR", null);
         _Cleanup.ForEach(a => a());
         base.Dispose();
     }
@@ -115,6 +116,39 @@ public class RZUSBTests : EngineTest
         rz.SendMessage("OnRZConnect", "");
         rz.SendMessage("OnReciveResponseData", Encoding.UTF8.GetBytes("model_infotm\r\ncurrent.mode:Photo\r\n"));
         Assert.IsType<HardwareInterface.RZ.RSP_GET_CONFIG_CMD>(config.Single());
+        Assert.Empty(_Exceptions);
+    }
+
+    // A photo tap goes through RZService to the plugin stand-in as the message text; the reply the tester wrote for
+    // its cmdseq comes back on a later frame and closes the waiting dialog. With no reply file the dialog stays.
+    [Fact]
+    public void RZPhotoRequestReachesThePluginAndItsReplyClosesTheDialog()
+    {
+        string reply = Path.Combine(Root, "39.txt");
+        File.WriteAllText(reply, "pin:222222\r\ncmdfrom:camera\r\ncmdseq:39\r\ncmd_type:action\r\ncmd_num:1\r\nok;\r\n");
+        Environment.SetEnvironmentVariable("RZ_REPLY_DIR", Root);
+        var sent = new List<string>();
+        Action<string, string> onLog = (level, text) => sent.Add(text);
+        Engine.LogMessage += onLog;
+        _Cleanup.Add(() => Engine.LogMessage -= onLog);
+        GameObject rz = Launch("RZ");
+        Dialogs().Single().mButton.onClick.Invoke();
+        rz.SendMessage("OnRZConnect", "ok");
+        var photo = Caught<RSP_TAKE_PHOTO_CMD>();
+
+        Program.Deliver("_CaptureBtn OnPointerClick");
+        Assert.Contains(sent, t => t.EndsWith("cmdseq:39 | cmd_type:action | cmd_num:2 | action.shutter.press:photo;camera:0;"));
+        Assert.Single(Dialogs());
+        Frames(1);
+        Assert.IsType<HardwareInterface.RZ.RSP_TAKE_PHOTO_CMD>(photo.Single());
+        Assert.Empty(Dialogs());
+
+        File.Delete(reply);
+        Frames(61);
+        Program.Deliver("_CaptureBtn OnPointerClick");
+        Frames(2);
+        Assert.Single(photo);
+        Assert.Single(Dialogs());
         Assert.Empty(_Exceptions);
     }
 

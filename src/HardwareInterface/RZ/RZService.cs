@@ -34,6 +34,10 @@ namespace HardwareInterface.RZ
             // touch input for long periods.
             Screen.sleepTimeout = (int)SleepTimeout.NeverSleep;
 
+            // The plugin answers from its own side; replies and reports are handled on the main thread.
+            RZPlugin.Open(data => Loom.QueueOnMainThread(() => OnReciveResponseData(data)),
+                data => Loom.QueueOnMainThread(() => OnReciveReportData(data)));
+
             base.Init();
 
             // Only these platforms are offered for sharing; they must be set before Init on the
@@ -107,6 +111,23 @@ namespace HardwareInterface.RZ
         {
             MonoSingleton<DecoderManager>.Instance.StopDecoder();
             base.StopVideoStream();
+        }
+
+        public override object CreateMsg(object rawCmd, params object[] inputparams)
+        {
+            return IOMsg.CreateReqMsg(rawCmd, inputparams);
+        }
+
+        /// <summary>
+        /// Each request goes to the camera through the plugin as its message text.
+        /// </summary>
+        public override void Send(object data)
+        {
+            IOMsg msg = data as IOMsg;
+            if (msg != null)
+            {
+                RZPlugin.Send(msg.Format());
+            }
         }
 
         public override string GetPhotoParam(string filePathName)
