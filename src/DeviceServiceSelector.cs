@@ -14,7 +14,7 @@ public static class DeviceServiceSelector
         PlayerPrefs.Save();
         AppInfoConfig.Instance.Init("Xml/Hardware/Series/" + servicename + "/appinfo");
 #if UNITY_ANDROID
-        string serviceFilename = string.Format("{0}/deviceservice.bytes", Application.streamingAssetsPath);
+        string serviceFilename = string.Format("{0}/deviceservice.bytes", Application.persistentDataPath);
         if (File.Exists(serviceFilename))
         {
             File.Delete(serviceFilename);
@@ -34,7 +34,8 @@ public static class DeviceServiceSelector
     public static IEnumerator GetDeviceService()
     {
         yield return new WaitForEndOfFrame();
-        var versionfilepath = AssetBundlePlatformPathManager.GetStreamingAssetsPathForWWW("/deviceservice.bytes");
+        var persistentfile = string.Format("{0}/deviceservice.bytes", Application.persistentDataPath);
+        var versionfilepath = File.Exists(persistentfile) ? "file://" + persistentfile : AssetBundlePlatformPathManager.GetStreamingAssetsPathForWWW("/deviceservice.bytes");
         var w = new WWW(versionfilepath);
         yield return w;
         var arr = w.bytes;
