@@ -278,6 +278,8 @@ public class TQTests : EngineTest
         IOMsg wifi = IOMsg.CreateRspMsg(Encoding.UTF8.GetBytes("CMD_WIFI_INFOWIFINAME:camWIFIPASSWORD:a:bMODE:2"));
         Assert.Equal(new[] { "cam", "a:b", "2" }, wifi.GetParams());
         Assert.Equal("", wifi.GetParam(5));
+        // Text after the last placeholder ends the reply; it adds no value.
+        Assert.Equal(new[] { "cam", "42" }, IOMsg.CreateRspMsg(Encoding.UTF8.GetBytes("CMD_DISCOVER_CVR:WIFINAME:camSID:42END")).GetParams());
     }
 
     [Fact]

@@ -161,8 +161,8 @@ namespace HardwareInterface
         static bool IsMatch(string info, string demoInfo)
         {
             // Each single-digit placeholder becomes a wildcard, e.g. "A{0}B" becomes ^A[\s\S]*B$.
-            // The rest of the template is used as regex, so metacharacters in it act as syntax.
-            demoInfo = new Regex(@"{\d}").Replace(demoInfo, @"[\s\S]*");
+            // The rest of the template is escaped, so it matches as plain text.
+            demoInfo = new Regex(@"\\\{\d}").Replace(Regex.Escape(demoInfo), @"[\s\S]*");
             demoInfo = "^" + demoInfo + "$";
             return new Regex(demoInfo).IsMatch(info);
         }
@@ -191,10 +191,12 @@ namespace HardwareInterface
 
         int GetParamCount()
         {
-            // Counts literal pieces, e.g. "A{0}B{1}" gives A and B, so 2. This equals the
-            // placeholder count only when the template starts with text and no two placeholders
-            // touch.
-            return Split(EnumExtension.GetRemarkInfo(this.ioType), new Regex(placeHolder)).Length;
+            // Counts literal pieces followed by a placeholder, e.g. "A{0}B{1}" gives A and B, so 2.
+            // This equals the placeholder count only when the template starts with text and no two
+            // placeholders touch.
+            string template = EnumExtension.GetRemarkInfo(this.ioType);
+            int pieceCount = Split(template, new Regex(placeHolder)).Length;
+            return Regex.IsMatch(template, placeHolder + "$") ? pieceCount : pieceCount - 1;
         }
         /// <summary>
         /// Parameter i is the text after literal piece i, up to piece i+1, or to the end for the
@@ -214,15 +216,21 @@ namespace HardwareInterface
             //判断 解析位置的 合法性
             if (index <= arr.Length - 1)
             {
-                // Pieces go into the pattern unescaped. The greedy .* runs to the last occurrence
-                // of the next piece and stops at a newline.
-                string startFlag = @"(?<=" + arr[index] + @")";
+                // Pieces are escaped and all earlier pieces anchor the start. The lazy .*? stops at
+                // the next piece; the last value runs to the end of the line.
+                string startFlag = Regex.Escape(arr[0]);
+                for (int i = 1; i <= index; i++)
+                {
+                    startFlag += @".*?" + Regex.Escape(arr[i]);
+                }
+                startFlag = @"(?<=" + startFlag + @")";
                 //prev 一定有 
                 //杜绝尾部
-                string endFlag = index == arr.Length - 1 ? string.Empty : @"(?=" + arr[index + 1] + @")";
+                string endFlag = index == arr.Length - 1 ? string.Empty : @"(?=" + Regex.Escape(arr[index + 1]) + @")";
+                string capture = index == arr.Length - 1 ? @"(.*)" : @"(.*?)";
 
                 //拼出切割成功
-                System.Text.RegularExpressions.Match valueMatch = System.Text.RegularExpressions.Regex.Match(info, startFlag + @"(.*)" + endFlag);
+                System.Text.RegularExpressions.Match valueMatch = System.Text.RegularExpressions.Regex.Match(info, startFlag + capture + endFlag);
 
                 //匹配该参数
                 if (valueMatch.Groups.Count > 0)
