@@ -40,13 +40,13 @@ namespace HardwareInterface.LORVEVEX
                 string filePath = System.Text.Encoding.UTF8.GetString(thumbnail.path).Trim('\0');
                 string fileName = getFileNameByLocation(filePath);
                 // Takes the first 16 characters of the name as the base and tries ".mp4" first,
-                // then ".jpg". Names shorter than 16 characters throw here.
-                fileName = fileName.Substring(0, 16) + ".mp4";
+                // then ".jpg". Names shorter than 16 characters are used whole.
+                fileName = fileName.Substring(0, Math.Min(16, fileName.Length)) + ".mp4";
                 RawFile _file = MonoSingleton<HardwareInterfaceManager>.Instance.GetLocalDeviceService().GetFile(fileName);       //mp4
 
                 if (_file.IsNull())
                 {
-                    fileName = fileName.Substring(0, 16) + ".jpg";
+                    fileName = fileName.Substring(0, fileName.Length - 4) + ".jpg";
                     _file = MonoSingleton<HardwareInterfaceManager>.Instance.GetLocalDeviceService().GetFile(fileName);          //jpg
                 }
 
