@@ -241,7 +241,7 @@ public class LocalDeviceServiceBase : ServiceBase
 
     public string GetLocalTotalSizeString()
     {
-        long left = GetLocalTotalSize();
+        size_total = GetLocalTotalSize();
         if (Application.platform == RuntimePlatform.Android)
         {
             return new AndroidJavaClass("android.text.format.Formatter").CallStatic<string>("formatFileSize", PiMessage.mCurrentActivity, size_total);
