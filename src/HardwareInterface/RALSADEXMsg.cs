@@ -46,11 +46,13 @@ public class RalsadexMsg : MonoSingleton<RalsadexMsg>
 				                                                            Singleton<LocalizationConfig>.Instance.GetStringByName("convertion_complete"), false,0);
 		}else if(file.getType() == RawFile.FileType.TYPE_VIDEO){
 			// Cancellation and a missing video output both end the coroutine early. In that case
-			// EscBtbn is never set back to true.
+			// EscBtbn is set back to true before leaving.
 			if (mCancleRecord) {
+				AppMain.EscBtbn = true;
 				yield break;
 			}
 			if (!File.Exists (PCProcessShareContent.videoSavePath)) {
+				AppMain.EscBtbn = true;
 				yield break;
 			}
 			string getNamepath = file.getName();
