@@ -19,10 +19,10 @@ namespace HardwareInterface {
         {
             // Photo mode is cleared first.
             HardwareInterfaceManager.Instance.GetConnectDevice().SetValueByCmd(ENUM_COMMAND_DEF.REQ_SET_PHOTO_MODE, 0, null);
-            // Video mode is written twice, 0 and then 1, and the last write wins, so the cache
-            // ends with video mode set to 1. Keep the order if the device reacts to each write.
+            // Video mode is cleared to 0, then RTSP mode is set to 1, so the cache ends with
+            // RTSP mode active. Keep the order if the device reacts to each write.
             HardwareInterfaceManager.Instance.GetConnectDevice().SetValueByCmd(ENUM_COMMAND_DEF.REQ_SET_VIDEO_MODE, 0, null);
-            HardwareInterfaceManager.Instance.GetConnectDevice().SetValueByCmd(ENUM_COMMAND_DEF.REQ_SET_VIDEO_MODE, 1, null);
+            HardwareInterfaceManager.Instance.GetConnectDevice().SetValueByCmd(ENUM_COMMAND_DEF.REQ_SET_RTSP_MODE, 1, null);
             // Broadcasts only after all three writes; a throw from GetConnectDevice would skip the
             // broadcast.
             this.SendMessage();
