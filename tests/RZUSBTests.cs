@@ -116,6 +116,7 @@ public class RZUSBTests : EngineTest
         rz.SendMessage("OnRZConnect", "");
         rz.SendMessage("OnReciveResponseData", Encoding.UTF8.GetBytes("model_infotm\r\ncurrent.mode:Photo\r\n"));
         Assert.IsType<HardwareInterface.RZ.RSP_GET_CONFIG_CMD>(config.Single());
+        Assert.Equal(1, Manager.GetConnectDevice().GetValueByCmd<int>(ENUM_COMMAND_DEF.REQ_SET_PHOTO_MODE));
         Assert.Empty(_Exceptions);
     }
 

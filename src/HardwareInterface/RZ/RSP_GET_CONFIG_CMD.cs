@@ -26,6 +26,18 @@ namespace HardwareInterface.RZ
             object jsonData = MiniJSON.jsonDecode(data);
             Debug.Log("RSP_GET_CONFIG_CMD:" + data);
 
+            // The reply is the camera's text, one "key:value" line per config item.
+            IOMsg iomsg = rawiomsg as IOMsg;
+            if (iomsg != null)
+            {
+                foreach (string line in iomsg.StrData.Split(new[] { '\r', '\n' }, StringSplitOptions.RemoveEmptyEntries))
+                {
+                    int colon = line.IndexOf(':');
+                    if (colon > 0)
+                        RefreshConfigItemValue(line.Substring(0, colon), line.Substring(colon + 1).TrimEnd(';'));
+                }
+            }
+
             // The base handler is always given null, so it never sees the raw reply text.
             base.ProcessRsp(null);
         }
