@@ -117,6 +117,8 @@ public class RZUSBTests : EngineTest
         rz.SendMessage("OnReciveResponseData", Encoding.UTF8.GetBytes("model_infotm\r\ncurrent.mode:Photo\r\n"));
         Assert.IsType<HardwareInterface.RZ.RSP_GET_CONFIG_CMD>(config.Single());
         Assert.Equal(1, Manager.GetConnectDevice().GetValueByCmd<int>(ENUM_COMMAND_DEF.REQ_SET_PHOTO_MODE));
+        // A reply that names no command is skipped.
+        rz.SendMessage("OnReciveResponseData", Encoding.UTF8.GetBytes("hello\r\n"));
         Assert.Empty(_Exceptions);
     }
 

@@ -380,10 +380,13 @@ public class RemoteDeviceServiceBase<RawCmdType, RawIOMsgType> : RemoteServiceIn
         {
             //响应的是命令定义类
             ENUM_COMMAND_DEF enum_cmd = Raw2CmdDic[rawMsg];
-            // Needs a registered class for the mapped definition, otherwise the indexer throws
-            // KeyNotFoundException.
-            HardwareCommandBase c = Def2CmdDic[enum_cmd];
-            c.ProcessRsp(data);
+            // Needs a registered class for the mapped definition, otherwise the package is
+            // logged and skipped.
+            HardwareCommandBase c;
+            if (Def2CmdDic.TryGetValue(enum_cmd, out c))
+                c.ProcessRsp(data);
+            else
+                UnityEngine.Debug.LogFormat("processPackage cmd not register:{0}", enum_cmd);
         }
         else
         {
