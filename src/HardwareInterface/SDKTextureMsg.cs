@@ -15,9 +15,9 @@ namespace HardwareInterface
         class TextureListener : AndroidJavaProxy
         {
             /// <summary>
-            /// The Java interface name is passed as written, trailing space included.
+            /// The Java interface name is passed as written.
             /// </summary>
-            public TextureListener() : base("com.pi.encode.TextureListener ")
+            public TextureListener() : base("com.pi.encode.TextureListener")
             {
 
             }
