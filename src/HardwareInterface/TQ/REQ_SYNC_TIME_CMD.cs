@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using UnityEngine;
 namespace HardwareInterface.TQ
 {
@@ -7,9 +8,9 @@ namespace HardwareInterface.TQ
         public override object CreateMsg(object rawCmd, params object[] inputparams)
         {
             DateTime dt = System.DateTime.Now;
-            // Local phone time on a 24-hour clock; ':' follows the current culture's time
-            // separator.
-            string inputStr = dt.ToString("yyyy-MM-dd HH:mm:ss");
+            // Local phone time on a 24-hour clock; Gregorian calendar and ':' separator
+            // regardless of the current culture.
+            string inputStr = dt.ToString("yyyy-MM-dd HH:mm:ss", CultureInfo.InvariantCulture);
             return base.CreateMsg(rawCmd, inputStr);
         }
     }
