@@ -235,8 +235,8 @@ namespace HardwareInterface.TQ
             }
 
         
-            // isPlayingVideoStream becomes true only at the end of the worker thread, after the
-            // native start call returns.
+            // isPlayingVideoStream becomes true at the end of the worker thread, after the native
+            // start call returns, or at once on the non-native path.
             if (isPlayingVideoStream) return;
             base.StartVideoStream();
 
@@ -280,6 +280,7 @@ namespace HardwareInterface.TQ
             {
                 // Non-native path: the current player decoder loads the stream URL itself.
                 MonoSingleton<DecoderManager>.Instance.GetCurrentPlayerDecoder().Load(videoUrl, true);
+                isPlayingVideoStream = true;
             }
             UnityEngine.Debug.LogWarning("Cur Decoder:" + MonoSingleton<DecoderManager>.Instance.GetCurrentDecoder());
             UnityEngine.Debug.LogWarning("Load Video from Url:" + videoUrl);
