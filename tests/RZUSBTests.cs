@@ -245,6 +245,9 @@ public class RZUSBTests : EngineTest
         RawFile listed = local.CheckLocalFiles().Single(f => f.getName() == name);
         Assert.Equal(DateTime.ParseExact(name.Substring(0, 19), "yyyy-MM-dd-HH-mm-ss", null), listed.getCreateTime());
         Assert.Equal(local.GetThumbPath(name), listed.getThumbLocal());
+        // A second photo of the same second whose suffix carries it past the hour is listed at the next hour.
+        File.WriteAllBytes(Path.Combine(local.GetMediaPath(), "2020-01-31-12-59-59_1.jpg"), bytes);
+        Assert.Equal(new DateTime(2020, 1, 31, 13, 0, 0), local.CheckLocalFiles().Single(f => f.getName() == "2020-01-31-12-59-59_1.jpg").getCreateTime());
         Assert.Empty(_Exceptions);
     }
 

@@ -233,12 +233,12 @@ namespace HardwareInterface.USB
                 string offset = filename.Substring(20, filename.Length - 20);
                 int off = Convert.ToInt32(offset);
                 second += off;
-                // Only the seconds wrap into the minute. For example, second 55 with offset 10
-                // gives 65, which becomes second 5 and minute + 1.
+                // Overflowing seconds carry into the minute, hour and date. For example, second 55
+                // with offset 10 gives 65, which becomes second 5 and minute + 1.
                 if (second >= 60)
                 {
-                    second %= 60;
-                    minute++;
+                    DateTime t = new DateTime(year, month, day, hour, minute, 0).AddSeconds(second);
+                    year = t.Year; month = t.Month; day = t.Day; hour = t.Hour; minute = t.Minute; second = t.Second;
                 }
             }
 
