@@ -266,9 +266,10 @@ public class YJTests : EngineTest, ThumbnailListener
         Assert.Equal(YJ.IOTYPE.RSP_GET_FILE_LIST, status.IOType);
         list.ProcessRsp(status);
         Assert.Single(Local.GetRemoteFiles());
-        // A listed file the camera does not serve (HEAD 404) aborts the whole list.
-        Assert.Throws<WebException>(() => list.ProcessRsp(reply("filelist:V2.mp4/V1.mp4/")));
-        Assert.Single(Local.GetRemoteFiles());
+        // A listed file the camera does not serve (HEAD 404) is kept with size 0.
+        list.ProcessRsp(reply("filelist:V2.mp4/V1.mp4/"));
+        Assert.Equal(new[] { "V1.mp4", "V2.mp4" }, Local.GetRemoteFiles().Select(f => f.getName()).OrderBy(n => n));
+        Assert.Equal(0L, Local.GetRemoteFile("V2.mp4").getSize());
         // A list without '/' is empty: every file loses its place on the camera.
         list.ProcessRsp(reply("filelist:"));
         Assert.Empty(Local.GetRemoteFiles());

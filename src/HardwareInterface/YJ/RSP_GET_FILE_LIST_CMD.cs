@@ -106,8 +106,16 @@ namespace HardwareInterface.YJ
             HttpWebRequest req = WebRequest.Create(url) as HttpWebRequest;
             req.Method = "HEAD";
             req.Timeout = 5000;//超时
-            // GetResponse throws on a timeout or an error status, and nothing here catches it.
-            HttpWebResponse res = req.GetResponse() as HttpWebResponse;
+            // GetResponse throws on a timeout or an error status; the size then stays 0.
+            HttpWebResponse res;
+            try
+            {
+                res = req.GetResponse() as HttpWebResponse;
+            }
+            catch (WebException)
+            {
+                return ContentLength;
+            }
             if (res.StatusCode == HttpStatusCode.OK)
             {
                 ContentLength = res.ContentLength;
