@@ -31,7 +31,7 @@ public class IjkMediaPlayer
 	public delegate void OnSeekCompleteListener();
 
 	/// <summary>
-	/// Returning true also raises the seek-complete listener in ProcessNativeMessage.
+	/// Returning false raises the completion listener in ProcessNativeMessage.
 	/// </summary>
 	public delegate bool OnErrorListener(int what, int extra);
 
@@ -357,11 +357,11 @@ public class IjkMediaPlayer
 			break;
 		case 100:
 			Debug.LogError("Error (" + arg1 + "," + arg2 + ")");
-			// The error listener is called only when set. Seek-complete fires only when that
-			// listener returns true.
-			if (mOnErrorListener != null && mOnErrorListener(arg1, arg2) && mOnSeekCompleteListener != null)
+			// The error listener is called only when set. Completion fires when no listener is
+			// set or that listener returns false.
+			if ((mOnErrorListener == null || !mOnErrorListener(arg1, arg2)) && mOnCompletionListener != null)
 			{
-				mOnSeekCompleteListener();
+				mOnCompletionListener();
 			}
 			stayAwake(awake: false);
 			break;
