@@ -254,6 +254,7 @@ public class IjkMediaPlayerCtrl : PlayerDecoderBase
 			Log (
 				"open video " + mUri
 				);
+			stopPlayback ();
 			try {
 
 			mMediaPlayer = createPlayer();
