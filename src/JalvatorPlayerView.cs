@@ -178,11 +178,14 @@ public class JalvatorPlayerView : PIPlayerView
         {
             return;
         }
-        // Keeps only the part after the first colon, e.g. "01:23" gives 23, so the minutes are
-        // dropped.
-        curTime = curTime.Remove(0, curTime.IndexOf(":") + 1);
-        int intTime = -1;
-        Int32.TryParse(curTime, out intTime);
+        // Converts the colon-separated time to seconds, e.g. "01:23" gives 83.
+        int intTime = 0;
+        foreach (string part in curTime.Split(':'))
+        {
+            int value = 0;
+            Int32.TryParse(part, out value);
+            intTime = intTime * 60 + value;
+        }
 
         // Message format: track file name, a space, then the seconds, e.g. "clip.txt 23".
         string TimeData = videoFileName + " " + intTime.ToString();
