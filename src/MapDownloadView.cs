@@ -301,11 +301,12 @@ public class MapDownloadView : UIView
 	{
 		ShowSearchView();
 		// The system back action returns from search to the main page.
-		MonoSingleton<AppMain>.Instance.PushOnBack(ShowMainView);
+		MonoSingleton<AppMain>.Instance.PushOnBack(onSearchCancelClick);
 	}
 
 	private void onSearchCancelClick()
 	{
 		ShowMainView();
+		MonoSingleton<AppMain>.Instance.PopOnBack();
 	}
 }

@@ -382,6 +382,12 @@ public class JalvatorTests : EngineTest
         Tap(rows[1].mDeletedButton);
         UnityAndroidProxy.OnRemove -= onRemove;
         Assert.Equal(new[] { "True 苏州" }, removed);
+        // A search opened and cancelled leaves no back handler behind: the back key then leaves the map view.
+        view.OnInputPointerClick();
+        Tap(view.searchCancelBtn);
+        Engine.PressKey(KeyCode.Escape);
+        Frames(3);
+        Assert.False(view.gameObject.activeInHierarchy);
     }
 
     static void Tap(Component c) => Tap(c.gameObject);
