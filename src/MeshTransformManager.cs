@@ -82,14 +82,22 @@ public class MeshTransformManager : MonoSingleton<MeshTransformManager>
     {
         get
         {
+            float val;
             if (ActiveScreenMesh.mIsOrthographic)
             {
-                return Camera.main.orthographicSize;
+                val = Camera.main.orthographicSize;
             }
             else
             {
-                return Camera.main.fieldOfView;
+                val = Camera.main.fieldOfView;
             }
+            if (Screen.orientation == ScreenOrientation.LandscapeLeft ||
+                            Screen.orientation == ScreenOrientation.LandscapeRight)
+            {
+                // Undo the setter's landscape scaling so read-back matches the value set.
+                val = val / Mathf.Min(Screen.width, Screen.height) * Mathf.Max(Screen.width, Screen.height);
+            }
+            return val;
         }
         set
         {
