@@ -122,7 +122,7 @@ public class PICaptureCenterView : UIView
         }
         // Forcing the toggle off first, then setting the cached direction without notifying, syncs
         // the UI without resending the direction.
-        mUpsideToggle.isOn = false;
+        mUpsideToggle.ChangeValuewithoutNotify(false, OnToggleUpside);
         mUpsideToggle.ChangeValuewithoutNotify(HardwareInterfaceManager.Instance.GetUIStateCacheService().GetCamDirDown(), OnToggleUpside);
         MonoSingleton<PanoBoardRenderMaterialManager>.Instance.SetUpsideDown(false);
 

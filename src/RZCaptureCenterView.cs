@@ -24,9 +24,9 @@ public class RZCaptureCenterView : PICaptureCenterView
         });
         base.OnEnable();
 
-        // Setting isOn first may raise the toggle's own event; the cached direction is then
-        // applied without notifying, so OnToggleUpside does not fire.
-        mUpsideToggle.isOn = false;
+        // The toggle is cleared and then set to the cached direction without notifying, so
+        // OnToggleUpside does not fire.
+        mUpsideToggle.ChangeValuewithoutNotify(false, OnToggleUpside);
         mUpsideToggle.ChangeValuewithoutNotify(
             MonoSingleton<HardwareInterfaceManager>.Instance.GetUIStateCacheService().GetCamDirDown(), OnToggleUpside);
         // Rendering always starts not flipped and without gravity, whatever the toggle shows.

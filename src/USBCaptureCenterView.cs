@@ -44,7 +44,7 @@ public class USBCaptureCenterView : PICaptureCenterView
         UIViewSingleton<ViewModeView>.Instance.SetPos(transform, new Vector2(0.0f, -5.0f));
         UIViewSingleton<ViewModeView>.Instance.ShowGroup(false);
 
-        mUpsideToggle.isOn = false;
+        mUpsideToggle.ChangeValuewithoutNotify(false, OnToggleUpside);
         // Restores the cached camera-down state without invoking OnToggleUpside, so the upside
         // handler does not run during setup. Line 52 resets the toggle first.
         mUpsideToggle.ChangeValuewithoutNotify(HardwareInterface.HardwareInterfaceManager.Instance.GetUIStateCacheService().GetCamDirDown(), OnToggleUpside);

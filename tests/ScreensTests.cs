@@ -111,6 +111,7 @@ public class ScreensTests : EngineTest
         Engine.Step(5f);
         Frames(12);
         Assert.NotNull(Shown<PICaptureCenterView>());
+        Tap(Shown<PICaptureCenterView>().mUpsideToggle);
         Tap("_SettingToggle");
         Assert.Equal((true, false), (Shown<PIDeviceInfoView>() != null, Shown<PICaptureCenterView>() != null));
         Tap("_FileSystemToggle");
@@ -119,6 +120,8 @@ public class ScreensTests : EngineTest
         Assert.Equal(new[] { "20240102_030405F.mp4" }, Names(Shown<PIRemoteFileListView>().mVideoListView));
         Tap("_CaptureToggle");
         Assert.Equal((true, false), (Shown<PICaptureCenterView>() != null, Shown<PIFileSystemView>() != null));
+        // The flip chosen before leaving is kept.
+        Assert.True(Cache.GetCamDirDown() && Shown<PICaptureCenterView>().mUpsideToggle.isOn);
         Tap("_FileSystemToggle");
         Assert.Equal(new[] { "20240102_030405F.mp4" }, Names(Shown<PIRemoteFileListView>().mVideoListView));
         Tap(Shown<PIRemoteFileListView>().mVideoToggle);
