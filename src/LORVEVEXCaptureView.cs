@@ -351,10 +351,11 @@ public class LORVEVEXCaptureView : UIView, HardwareInterface.ThumbnailListener
         if (_CurrentCaptureState == ENUM_CAPTURE_STATE.ECS_VIDEO)
         {   
             //检测录制开始
-            Hashtable table = MonoSingleton<HardwareInterface.HardwareInterfaceManager>.Instance.GetConnectDevice().GetValueByCmd<Hashtable>(ENUM_COMMAND_DEF.REQ_CHECK_TF_CARD);
-            // Unlike the photo path, recording is blocked only when both total and remaining are
-            // zero. A card with zero remaining but non-zero total still proceeds.
-            if (Convert.ToInt32(table["total"]) == 0 && Convert.ToInt32(table["remain"]) == 0)
+            HardwareInterface.RawDevice device = MonoSingleton<HardwareInterface.HardwareInterfaceManager>.Instance.GetConnectDevice();
+            Hashtable table = device != null ? device.GetValueByCmd<Hashtable>(ENUM_COMMAND_DEF.REQ_CHECK_TF_CARD) : null;
+            // Recording is blocked when total or remaining space is zero. With no card result, the
+            // recording goes ahead unchecked.
+            if (table != null && (Convert.ToInt32(table["total"]) == 0 || Convert.ToInt32(table["remain"]) == 0))
             {
                 MonoSingleton<PIConfirmMessageViewManager>.Instance.Show(Singleton<LocalizationConfig>.Instance.GetStringByName("capture_warning_card_insert"), () =>
                 {

@@ -299,11 +299,12 @@ public class PICaptureView:UIView, HardwareInterface.ThumbnailListener {
         if (_CurrentCaptureState == ENUM_CAPTURE_STATE.ECS_VIDEO)
         {
             
-            Hashtable cartTf = HardwareInterfaceManager.Instance.GetConnectDevice().GetValueByCmd<Hashtable>(ENUM_COMMAND_DEF.REQ_CHECK_TF_CARD);
-            // The video check is stricter than the photo one: total and remaining must both be 0
-            // to block. A full card with a non-zero total is let through. A missing "total" or
+            RawDevice device = HardwareInterfaceManager.Instance.GetConnectDevice();
+            Hashtable cartTf = device != null ? device.GetValueByCmd<Hashtable>(ENUM_COMMAND_DEF.REQ_CHECK_TF_CARD) : null;
+            // The video check matches the photo one: a zero total or zero remaining space blocks.
+            // With no card result, the recording goes ahead unchecked. A missing "total" or
             // "remain" key gives null, which Convert.ToInt32 turns into 0.
-            if (Convert.ToInt32(cartTf["total"]) == 0 && Convert.ToInt32(cartTf["remain"]) == 0)
+            if (cartTf != null && (Convert.ToInt32(cartTf["total"]) == 0 || Convert.ToInt32(cartTf["remain"]) == 0))
             {
                 string text = Singleton<LocalizationConfig>.Instance.GetStringByName("capture_warning_card_insert");
                 MonoSingleton<PIConfirmMessageViewManager>.Instance.Show(text,() =>
