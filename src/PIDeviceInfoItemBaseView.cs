@@ -225,8 +225,8 @@ public class PIDeviceInfoItemInputListView : PIDeviceInfoItemBaseView
 
 
     /// <summary>
-    /// Disables the button only for device-backed items while offline. It is not re-enabled when
-    /// the device comes back online.
+    /// Disables the button only for device-backed items while offline, and enables it again
+    /// once the device is online.
     /// </summary>
     void CheckOnline()
     {
@@ -237,6 +237,10 @@ public class PIDeviceInfoItemInputListView : PIDeviceInfoItemBaseView
                 if (!MonoSingleton<HardwareInterfaceManager>.Instance.IsOnline())
                 {
                     mButton.enabled = false;
+                }
+                else
+                {
+                    mButton.enabled = true;
                 }
             }
             else
@@ -319,6 +323,10 @@ public class PIDeviceInfoItemInputView : PIDeviceInfoItemBaseView
                 if (!MonoSingleton<HardwareInterfaceManager>.Instance.IsOnline())
                 {
                     mInput.enabled = false;
+                }
+                else
+                {
+                    mInput.enabled = true;
                 }
             }
             else

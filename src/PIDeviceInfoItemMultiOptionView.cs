@@ -30,6 +30,10 @@ public class PIDeviceInfoItemMultiOptionView : PIDeviceInfoItemBaseView
                 {
                     mButton.enabled = false;
                 }
+                else
+                {
+                    mButton.enabled = true;
+                }
             }
             else
             {

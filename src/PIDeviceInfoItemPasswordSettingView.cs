@@ -41,6 +41,10 @@ public class PIDeviceInfoItemPasswordSettingView : PIDeviceInfoItemBaseView
                 {
                     mButton.enabled = false;
                 }
+                else
+                {
+                    mButton.enabled = true;
+                }
             }
             else
             {

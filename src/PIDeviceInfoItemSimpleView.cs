@@ -28,6 +28,10 @@ public class PIDeviceInfoItemSimpleView : PIDeviceInfoItemBaseView
                 {
                     mButton.enabled = false;
                 }
+                else
+                {
+                    mButton.enabled = true;
+                }
             }
             else
             {

@@ -27,6 +27,10 @@ public class PIDeviceInfoItemToggleView : PIDeviceInfoItemBaseView
                 {
                     mToggle.enabled = false;
                 }
+                else
+                {
+                    mToggle.enabled = true;
+                }
             }
             else
             {
