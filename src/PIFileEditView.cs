@@ -26,9 +26,8 @@ public class PIFileEditView : UIView
         this._OkBtn.onClick.RemoveAllListeners();
         this._CancelBtn.onClick.RemoveAllListeners();
         this._SelectBtn.onClick.RemoveAllListeners();
-        // Calls base.Start instead of base.OnDestroy, so the base class's teardown does not run
-        // here.
-        base.Start();
+        // Calls base.OnDestroy so the base class's teardown runs here.
+        base.OnDestroy();
     }
 
 
