@@ -96,9 +96,12 @@ public class PIFileItemView : UIItemBase, HardwareInterface.ThumbnailListener
         if (MonoSingleton<DecoderManager>.Instance != null)
         {
             var pdb = MonoSingleton<DecoderManager>.Instance.GetDecoder<PlayerDecoderBase>();
-            // Clears the shared decoder's ready event so a destroyed item cannot block the next
-            // item's wait in LoadThumb.
-            pdb._ReadyEvnet = null;
+            // Clears the shared decoder's ready event, when this item holds it, so a destroyed item
+            // cannot block the next item's wait in LoadThumb.
+            if (pdb._ReadyEvnet != null && (object)pdb._ReadyEvnet.Target == (object)this)
+            {
+                pdb._ReadyEvnet = null;
+            }
         }
         
     }
