@@ -161,6 +161,8 @@ public class PIFileListView : CoreFramework.UIView {
             if(count2 >= files.Count) {
                 ++_CurrentLoadedDay;
             }
+        } else {
+            ++_CurrentLoadedDay;
         }
         // Moves the scroll position just off the very end. FillFileView then overrides this with
         // 0.999f for the first page.
@@ -271,6 +273,10 @@ public class PIFileListView : CoreFramework.UIView {
             }
             if(found) {
                 filelist.Remove(f1);
+                if(filelist.Count == 0) {
+                    _FileMap.RemoveKey(_FileMap.GetKeyFromKeyIndex(i));
+                    --i;
+                }
             }
         }
         return null;
@@ -302,6 +308,11 @@ public class PIFileListView : CoreFramework.UIView {
                             // An emptied day is removed from the data map so it is not counted or
                             // paged again.
                             if(tempfileslist.Count == 0) {
+                                for(int k = 0; k < _FileMap.GetCount(); ++k) {
+                                    if(_FileMap.GetKeyFromKeyIndex(k) == day && k < _CurrentLoadedDay) {
+                                        --_CurrentLoadedDay;
+                                    }
+                                }
                                 _FileMap.RemoveKey(day);
                             }
                         }
