@@ -70,7 +70,8 @@ public class PIItemOptionSliderItemView : PIItemOptionItemBaseView
     {
         float progress = GetCurProgress(s);
 
-        mSlider.value = progress;
+        mSlider.SetValueWithoutNotify(progress);
+        mCurValue.text = s;
 
     }
 
