@@ -127,10 +127,10 @@ public static partial class Program
     // Phone and camera file lists, each two pages (photos, videos) in a snap scroll; the camera's starts hidden.
     static readonly string[] PIFiles = new[] { "Local:PILocalFileListView", "Remote:PIRemoteFileListView inactive" }.SelectMany(l => new[]
     {
-        "UI/Canvas/Nav/Files/" + l,
+        "UI/Canvas/Nav/Files/" + l + " mImageFileLayoutElement=@./Pages/Content/mImageListView mVideoFileLayoutElement=@./Pages/Content/mVideoListView",
         "UI/Canvas/Nav/Files/" + l.Split(':')[0] + "/Pages:ScrollSnap",
-        "UI/Canvas/Nav/Files/" + l.Split(':')[0] + "/Pages/Content/mImageListView:PIFileListView",
-        "UI/Canvas/Nav/Files/" + l.Split(':')[0] + "/Pages/Content/mVideoListView:PIFileListView",
+        "UI/Canvas/Nav/Files/" + l.Split(':')[0] + "/Pages/Content/mImageListView:PIFileListView,LayoutElement",
+        "UI/Canvas/Nav/Files/" + l.Split(':')[0] + "/Pages/Content/mVideoListView:PIFileListView,LayoutElement",
     }).ToArray();
 
     // The rows a setting's option pop-up (WTPIItemOptionView, RZWTPIItemOptionView) makes: quality rows, whose

@@ -280,17 +280,19 @@ public class PILocalFileListView : UIView
     }
 
     /// <summary>
-    /// A snap to the photo or video page sets the tabs through SetFileType, which leaves
-    /// m_CurrentFileType as it was here.
+    /// A snap to the photo or video page stores that type in m_CurrentFileType and sets the tabs
+    /// through SetFileType.
     /// </summary>
     protected virtual void OnSnapOver(GameObject centerObj, int index)
     {
         if (centerObj == mImageFileLayoutElement.gameObject)
         {
+            m_CurrentFileType = RawFile.FileType.TYPE_PHOTO;
             SetFileType(RawFile.FileType.TYPE_PHOTO);
         }
         else if (centerObj == mVideoFileLayoutElement.gameObject)
         {
+            m_CurrentFileType = RawFile.FileType.TYPE_VIDEO;
             SetFileType(RawFile.FileType.TYPE_VIDEO);
         }
     }

@@ -175,6 +175,23 @@ public class ScreensTests : EngineTest
         Assert.Empty(_Exceptions);
     }
 
+    // A swipe to the video page, not a tab, makes the edit act on the videos.
+    [Fact]
+    public void AfterASwipeToTheVideoPageTheEditDeletesTheSelectedVideo()
+    {
+        Launch("TQ", "20180305_142530.jpg", "20180305_142531.mp4");
+        Tap("_FileSystemToggle");
+        GameObject pages = GameObject.Find("Local/Pages");
+        pages.GetComponent<UnityEngine.UI.ScrollRect>().normalizedPosition = new Vector2(1, 0);
+        pages.GetComponent<ScrollSnap>().OnEndDrag(null);
+        Tap("Files/mToggleFileEdit");
+        Tap(Item("20180305_142531.mp4").mMainButton);
+        Tap("mFileEditView/_OkBtn");
+        Tap(Dialog.mButton);
+        Assert.Equal(new[] { "20180305_142530.jpg" }, Directory.GetFiles(Media).Select(Path.GetFileName));
+        Assert.Empty(_Exceptions);
+    }
+
     // TQ offers sphere in/out, asteroid, VR and one-eye pano. The host's scene gives its renderers no
     // material, which leaving the pano mode needs (PanoBoardRenderMaterialManager.ShiftCurrentShow), so pano is last.
     [Fact]
