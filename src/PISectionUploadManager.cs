@@ -37,7 +37,7 @@ public class PISectionUploadManager : MonoSingleton<PISectionUploadManager>
     private Action<UploadRet, string, string> _DoneCB;
     /// <summary>
     /// long.MaxValue means the server clock offset is not known yet; GetToken fetches the server
-    /// time only once, while this sentinel is still set.
+    /// time while this sentinel is still set.
     /// </summary>
     public long TimeDiff = long.MaxValue;
 
@@ -108,9 +108,15 @@ public class PISectionUploadManager : MonoSingleton<PISectionUploadManager>
             yield return StartCoroutine(GetServerTime());
             // The offset is local time minus server time, so subtracting it below gives a
             // timestamp on the server's clock.
-            TimeDiff = unixTime - ServerTime;
+            if (ServerTime > 0)
+            {
+                TimeDiff = unixTime - ServerTime;
+            }
         }
-        unixTime -= TimeDiff;
+        if (TimeDiff != long.MaxValue)
+        {
+            unixTime -= TimeDiff;
+        }
         string origin = unixTime + key;
         string md5Value = MD5Encrypt(origin);
 
@@ -343,6 +349,7 @@ public class PISectionUploadManager : MonoSingleton<PISectionUploadManager>
                 else if (postResponse.status == 1)
                 {
                     Debug.LogFormat("upload fail:response msg:{0}",postResponse.msg);
+                    _Cut = true;
                 }
                 else
                 {
@@ -606,6 +613,7 @@ public class PISectionUploadManager : MonoSingleton<PISectionUploadManager>
         byte[] filedata = System.IO.File.ReadAllBytes(path);
         List<byte[]> sections = GetFileSections(filedata);
         type = GetType(path);
+        _CurrentSection = 0;
         if (_Cut)
         {
             _CurrentSection = _CutValue;
@@ -616,7 +624,7 @@ public class PISectionUploadManager : MonoSingleton<PISectionUploadManager>
             _CurrentSection = _CutValue;
         }
         // Chunks are sent one at a time, each waiting for the previous one. _CurrentSection
-        // persists across calls and is reset only by a successful share.
+        // starts at the first chunk unless an earlier upload was interrupted or cancelled.
         while (_CurrentSection < sections.Count)
         {
 
@@ -629,7 +637,12 @@ public class PISectionUploadManager : MonoSingleton<PISectionUploadManager>
             yield return GetToken(OnUploadGetToken);           
             process = (float)_CurrentSection/(float)sections.Count;
             
+            _Cut = false;
             yield return StartCoroutine(DoUploadOneSection(url, md5, ext, filename, _CurrentSection, sections.Count, secfiledata, channel, version, _Token,type));
+            if (_Cut)
+            {
+                yield break;
+            }
             _CurrentSection++;
 
         }

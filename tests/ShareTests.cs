@@ -269,6 +269,26 @@ public class ShareTests : EngineTest
         Assert.Equal(new[] { 4, 2 }, server.Posted("/api/pano/upload").Skip(2).Select(c => c["file"].Length));
     }
 
+    // A share refused after the last chunk leaves no chunk index behind: the next file is sent from its first chunk.
+    [Fact]
+    public void AFileUploadedAfterARefusedShareStartsAtItsFirstChunk()
+    {
+        BootUsb();
+        string path = Path.Combine(Root, "a.jpg");
+        File.WriteAllBytes(path, Bytes(10));
+        var upload = PISectionUploadManager.Instance;
+        upload._SectionSize = 4;
+        var results = new List<UploadRet>();
+        server.Answer = (p, f) => p == "/api/pano/share" ? "{\"status\":2,\"msg\":\"no\"}" : server.Normal(p, f);
+        upload.StartCoroutine(upload.StartUpload(path, "abc", (r, url, pic) => results.Add(r)));
+        Assert.True(Until(() => results.Count == 1));
+        server.Answer = server.Normal;
+        upload.StartCoroutine(upload.StartUpload(path, "def", (r, url, pic) => results.Add(r)));
+        Assert.True(Until(() => results.Count == 2));
+        Assert.Equal(new[] { UploadRet.fail, UploadRet.success }, results);
+        Assert.Equal(new[] { "0", "1", "2" }, server.Posted("/api/pano/upload").Where(c => Field(c, "hash") == "def").Select(c => Field(c, "chunk")));
+    }
+
     // Run at start-up by the USB build, from the boot scene (which outlives the scene switch): only status "1" (text or
     // number) with a version other than this one asks to update.
     [Theory]
