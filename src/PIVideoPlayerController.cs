@@ -75,12 +75,14 @@ public class PIVideoPlayerController : MediaPlayerControllerBase
 		PlayerDecoderBase vpc = MonoSingleton<DecoderManager> .Instance.GetCurrentPlayerDecoder ();
 		if (vpc is MediaPlayerCtrl) {
 			MediaPlayerCtrl mediaPlayer = vpc as MediaPlayerCtrl;
-			// Handlers are added every time a decoder is initialised and are never removed here.
+			// Any earlier handler is removed first, so only one is attached per decoder.
+			mediaPlayer.OnVideoError -= OnHardwareError;
 			mediaPlayer.OnVideoError += OnHardwareError;
 		}
 		if (vpc is AVProMediaPlayerCtrl) {
 			AVProMediaPlayerCtrl avProPlayer = vpc as AVProMediaPlayerCtrl;
 			// This subscribes to a static event, so it stays across decoder instances.
+			AVProMediaPlayerCtrl.onError -= OnHardwareError;
 			AVProMediaPlayerCtrl.onError += OnHardwareError;
 		}
 	}
@@ -100,10 +102,12 @@ public class PIVideoPlayerController : MediaPlayerControllerBase
 	{
 		UnityEngine.Debug.LogError ("Hardware video error:" + errorCode + " " + errorCodeExtra);
 
-		// Unlike the string overload, this changes the manager setting directly instead of
-		// _IsTempUsingHardware.
+		// Like the string overload, this clears _IsTempUsingHardware and rebuilds the decoder,
+		// so the retry uses software decoding for the same file.
 		MonoSingleton<DecoderManager>.Instance.SetCurrentVideoFileHardware (false);
-		PlayCurrent ();
+		_PlayerDecoder.Deinit ();
+		_IsTempUsingHardware = false;
+		InitDecoderAndPlay (_CurFile);
 	}
 
 	public override void OnBack ()
