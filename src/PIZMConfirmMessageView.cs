@@ -160,6 +160,7 @@ public class PIZMConfirmMessageView : MonoBehaviour
         {
             action();
         }
+        MonoSingleton<PIZMConfirmMessageViewManager>.Instance.Close();
     }
     void Show(string zmstr, OK ok)
     {
