@@ -69,9 +69,8 @@ public class PIZMConfirmMessageViewManager : MonoSingleton<PIZMConfirmMessageVie
     }
     void Showsecond(string title, string zmword , string zmstr, string desc, bool sliBool, int sliderValue, PIZMConfirmMessageView.OK ok = null, PIZMConfirmMessageView.OK cancel = null, float timeout = -1)
     {
-        // The timeout is not passed here, so ShowData keeps its default -1 and a queued popup
-        // loses its auto-close time.
-        ShowData data = new ShowData(title, zmword ,zmstr, desc, sliBool, sliderValue, ok, cancel);
+        // The timeout is stored with the data so a queued popup keeps its auto-close time.
+        ShowData data = new ShowData(title, zmword ,zmstr, desc, sliBool, sliderValue, ok, cancel, timeout);
 
         if (_CurrentShowData != null)
         {
