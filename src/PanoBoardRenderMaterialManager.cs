@@ -223,6 +223,7 @@ public class PanoBoardRenderMaterialManager : MonoSingleton<PanoBoardRenderMater
 
         // tex2 is a separate copy and stays as the displayed texture after the thumbnail is saved.
         SetTextureMode(GetTextureMode(), tex2);
+        Object.Destroy(tex1);
     }
 
     /// <summary>
@@ -379,6 +380,7 @@ public class PanoBoardRenderMaterialManager : MonoSingleton<PanoBoardRenderMater
         SetTextureMode(mode, textures);
 
         var bytes = tex.EncodeToJPG(downScale);
+        Object.Destroy(tex);
         string path = HardwareInterface.HardwareInterfaceManager.Instance.GetLocalDeviceService().GetThumbPath(filename);
         File.WriteAllBytes(path, bytes);
     }
