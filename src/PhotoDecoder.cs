@@ -91,13 +91,14 @@ public class PhotoDecoder : DecoderBase
         // Only one download is kept in flight; any earlier one is disposed.
         DeInitWWW();
         mWWW = new WWW(url);
+        var www = mWWW;
         // Reports progress every 0.05 s and stops if Deinit released the download.
-        while (mWWW != null && !mWWW.isDone)
+        while (mWWW == www && !www.isDone)
         {
-            onProgress.Excute(mWWW.progress);
+            onProgress.Excute(www.progress);
             yield return new WaitForSeconds(0.05f);
         }
-        if (mWWW == null)
+        if (mWWW != www)
         {
             Debug.LogWarning("Photo Load WWW is Release!");
             yield break;
@@ -114,6 +115,7 @@ public class PhotoDecoder : DecoderBase
             // texture.
             if (t2.width > SystemInfo.maxTextureSize)
             {
+                GameObject.Destroy(t2);
                 t2 = new Texture2D(4, 4, TextureFormat.RGB24, true);
                 mWWW.LoadImageIntoTexture(t2);
             }
