@@ -44,9 +44,8 @@ public class RALSADEXPlayerView : PIPlayerView
 
     IEnumerator VideoVolume()
     {
-        // PlayerPrefs returns 0 when "sliderValue" was never saved, so a first run starts at zero
-        // volume.
-        float _value = PlayerPrefs.GetFloat("sliderValue");
+        // When "sliderValue" was never saved, the volume starts at full, the player's own default.
+        float _value = PlayerPrefs.GetFloat("sliderValue", 1f);
         RALSADEXVolume.SetValue(1, 0, _value);
         // OnEnable runs before Start, so the slider listener is already attached and this
         // assignment can also re-save the value.

@@ -341,6 +341,7 @@ public class ShareTests : EngineTest
         photo.ZMbtn.onClick.Invoke();
         Assert.True(Until(() => Directory.GetFiles(vr).Length == 2 && UnityEngine.Object.FindObjectOfType<RALSADEXPlayerView>() != null, 300));
         Assert.False(Until(() => shares() > 1, 60));
+        Assert.DoesNotContain(log, m => m.StartsWith("RALSADEXVolume") && m.EndsWith("level 0"));
         Assert.Equal(Bytes(100), File.ReadAllBytes(Path.Combine(vr, "VR_2024-01-02-03-04-05.jpg.jpg")));
         Assert.True(File.Exists(Path.Combine(vr, "VR_2024-01-02-03-04-07.mp4.mp4")));
         UnityEngine.Object.FindObjectOfType<RALSADEXPlayerView>().mBackBtn.onClick.Invoke();
