@@ -460,10 +460,10 @@ public class RZCaptureView : UIView
             if (_DoingRtsp)
             {
                 _DoingRtsp = false;
-                // SetRtsping(false) clears _Timer before OnRtspStop runs, so that stop never
-                // passes its timer check and no stop request goes to the device from here.
-                SetRtsping(false);
+                // OnRtspStop runs before SetRtsping(false) clears _Timer, so that stop can pass
+                // its timer check and send a stop request to the device from here.
                 OnRtspStop();
+                SetRtsping(false);
                 string showMsg = Singleton<LocalizationConfig>.Instance.GetStringByName("capture_warning_live_rtspurl_connect_fail");
                 MonoSingleton<PIConfirmMessageViewManager>.Instance.Show(showMsg,
   okCallback: () =>
@@ -478,8 +478,8 @@ public class RZCaptureView : UIView
             if (_DoingRtsp)
             {
                 _DoingRtsp = false;
-                SetRtsping(false);
                 OnRtspStop();
+                SetRtsping(false);
                 string showMsg = Singleton<LocalizationConfig>.Instance.GetStringByName("capture_warning_live_rtspurl_connect_fail");
                 MonoSingleton<PIConfirmMessageViewManager>.Instance.Show(showMsg,
   okCallback: () =>
@@ -494,8 +494,8 @@ public class RZCaptureView : UIView
             if (_DoingRtsp)
             {
                 _DoingRtsp = false;
-                SetRtsping(false);
                 OnRtspStop();
+                SetRtsping(false);
                 string showMsg = Singleton<LocalizationConfig>.Instance.GetStringByName("capture_warning_live_rtspurl_connect_lost");
                 MonoSingleton<PIConfirmMessageViewManager>.Instance.Show(showMsg,
   okCallback: () =>
@@ -543,6 +543,7 @@ public class RZCaptureView : UIView
         else
         {
             SetRecording(false);
+            Screen.sleepTimeout = _SleepTimeout;
 
             // Code -11 gets a blocking dialog with no timeout (-1f) and the waiting-lock style;
             // every other failure shows a toast with the same text.
@@ -589,6 +590,7 @@ public class RZCaptureView : UIView
         else
         {
             SetRtsping(false);
+            Screen.sleepTimeout = _SleepTimeout;
             if (msg._Code == -11)
                 MonoSingleton<PIConfirmMessageViewManager>.Instance.Show(
                     Singleton<LocalizationConfig>.Instance.GetStringByName("capture_record_noaudio_auth")
