@@ -119,7 +119,7 @@ public class ShareUtil : MonoSingleton<ShareUtil>
 		else if 
 		(file.getType() == RawFile.FileType.TYPE_VIDEO)
 		{
-            // GetMD5HashFromFile opens the file with read-write access, which fails while another
+            // GetMD5HashFromFile opens the file for reading, which fails while another
             // handle denies sharing. The player is therefore unloaded before hashing and reloaded
             // afterwards.
             PlayerDecoderBase pdb = MonoSingleton<DecoderManager>.Instance.GetDecoder<PlayerDecoderBase>();
@@ -258,7 +258,7 @@ public class ShareUtil : MonoSingleton<ShareUtil>
 
         try
         {
-            FileStream file = new FileStream(fileName, FileMode.Open);
+            FileStream file = new FileStream(fileName, FileMode.Open, FileAccess.Read, FileShare.ReadWrite);
             MD5 md5 = new MD5CryptoServiceProvider();
             byte[] retVal = md5.ComputeHash(file);
             file.Close();
