@@ -46,16 +46,24 @@ public class TCPServer : MonoBehaviour
         if(bytes!=null)
         {
             //发送符合规范的消息，如果消息不为空
-            clientSocket.BeginSend(bytes, 0, bytes.Length, SocketFlags.None, ar =>
+            Socket socket = clientSocket;
+            socket.BeginSend(bytes, 0, bytes.Length, SocketFlags.None, ar =>
             {
-                clientSocket.EndSend(ar);
+                try
+                {
+                    socket.EndSend(ar);
+                }
+                catch (Exception e)
+                {
+                    UnityLog("[Send failed] " + e.Message);
+                }
             }, null);
         }
         
 
         
         //接收
-        clientSocket.BeginReceive(buffer, 0, bufferSize, SocketFlags.None, Received, null);
+        clientSocket.BeginReceive(buffer, 0, bufferSize, SocketFlags.None, Received, clientSocket);
 
     }
 
@@ -63,7 +71,17 @@ public class TCPServer : MonoBehaviour
     void Received(IAsyncResult ar)
     {
         //re 每次接收固定byte大小的数据
-        int i = clientSocket.EndReceive(ar);
+        Socket socket = (Socket)ar.AsyncState;
+        int i;
+        try
+        {
+            i = socket.EndReceive(ar);
+        }
+        catch (Exception e)
+        {
+            UnityLog("[Receive failed] " + e.Message);
+            return;
+        }
         // Zero bytes means the peer closed. The loop then stops, and nothing reads again until the
         // next SocketSend.
         if (i > 0)
@@ -75,7 +93,16 @@ public class TCPServer : MonoBehaviour
             ProcessData(serverData);
 
             // null skips sending and only re-arms the receive.
-            StartReceived(null);
+            if (socket != clientSocket)
+                return;
+            try
+            {
+                StartReceived(null);
+            }
+            catch (Exception e)
+            {
+                UnityLog("[Receive failed] " + e.Message);
+            }
         }
     }
 
@@ -98,11 +125,21 @@ public class TCPServer : MonoBehaviour
         clientSocket = new Socket(AddressFamily.InterNetwork, SocketType.Stream, ProtocolType.Tcp);
         // Connect, send and receive callbacks run off the main thread; only code queued through
         // Loom touches Unity.
+        Socket socket = clientSocket;
         clientSocket.BeginConnect(ipEndPoint, ar =>
         {
-            UnityLog("[Socketconnected]");
-            clientSocket.EndConnect(ar);
-            StartReceived(bytes);
+            try
+            {
+                socket.EndConnect(ar);
+                UnityLog("[Socketconnected]");
+                if (socket != clientSocket)
+                    return;
+                StartReceived(bytes);
+            }
+            catch (Exception e)
+            {
+                UnityLog("[Connect failed] " + e.Message);
+            }
         }, null);
 
 
