@@ -137,15 +137,12 @@ public class JalvatorFileItemView : PIFileItemView
             return MonoSingleton<DefaultResManager>.Instance._DefaultFileIcon;
         }
 
-        // Once over 50 entries, one texture is destroyed and removed before adding another; the
-        // dictionary's enumeration order decides which.
+        // Once over 50 entries, the oldest texture is destroyed and removed before adding another.
         if (mNameToTexture.Count > 50)
         {
-            var enumerator = mNameToTexture.GetEnumerator();
-            enumerator.MoveNext();
-            var rt = enumerator.Current;
-            UnityEngine.Object.Destroy(rt.Value);
-            mNameToTexture.Remove(rt.Key);
+            string oldest = mCacheOrder.Dequeue();
+            UnityEngine.Object.Destroy(mNameToTexture[oldest]);
+            mNameToTexture.Remove(oldest);
         }
         if (name.ToLower().Contains(".bmp"))
         {
@@ -198,6 +195,7 @@ public class JalvatorFileItemView : PIFileItemView
         if (texture)
         {
             mNameToTexture.Add(name, texture);
+            mCacheOrder.Enqueue(name);
         }
 
         return texture;

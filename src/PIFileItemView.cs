@@ -176,6 +176,7 @@ public class PIFileItemView : UIItemBase, HardwareInterface.ThumbnailListener
     }
 
     protected static Dictionary<string, Texture2D> mNameToTexture = new Dictionary<string, Texture2D>();
+    protected static Queue<string> mCacheOrder = new Queue<string>();
 
     protected virtual Texture2D GetTextureFormName(String name)
     {
@@ -190,16 +191,13 @@ public class PIFileItemView : UIItemBase, HardwareInterface.ThumbnailListener
         }
         else
         {
-            // The cache is capped at about 50 entries: once past that, one entry is evicted and
-            // its texture destroyed. Dictionary enumeration order is not guaranteed, so it is not
-            // strictly the oldest entry.
+            // The cache is capped at about 50 entries: once past that, the oldest entry is evicted
+            // and its texture destroyed.
             if (mNameToTexture.Count > 50)//清理缓存记录，防止占用内存过多
             {
-                var enumerator = mNameToTexture.GetEnumerator();
-                enumerator.MoveNext();
-                KeyValuePair<string, Texture2D> deleteOne = enumerator.Current;
-                Destroy(deleteOne.Value);
-                mNameToTexture.Remove(deleteOne.Key);
+                string oldest = mCacheOrder.Dequeue();
+                Destroy(mNameToTexture[oldest]);
+                mNameToTexture.Remove(oldest);
             }
             //只支持bmp 格式图片的解析
             if (name.ToLower().Contains(".bmp"))
@@ -245,6 +243,7 @@ public class PIFileItemView : UIItemBase, HardwareInterface.ThumbnailListener
         if (tex2D)
         {
             mNameToTexture.Add(name, tex2D);
+            mCacheOrder.Enqueue(name);
         }
 
         return tex2D;

@@ -14,6 +14,7 @@ public class ThumbDownloader : MonoBehaviour
     static Dictionary<string, Texture2D> mNameToTexture = new Dictionary<string, Texture2D>();
     static List<string> mDownloadList = new List<string>();
     static List<Downloader> mDownloader = new List<Downloader>();
+    static Queue<string> mCacheOrder = new Queue<string>();
 
     /// <summary>
     /// Background worker that decodes queued byte arrays; it is created but nothing shown starts it
@@ -146,6 +147,8 @@ public class ThumbDownloader : MonoBehaviour
             {
                 string url = mDownloadList[0];
                 mDownloadList.RemoveAt(0);
+                if (mNameToTexture.ContainsKey(url))
+                    continue;
 
                 // Reads from local storage through a file URL; one file is loaded at a time.
                 using (WWW www = new WWW("file://" + url))
@@ -160,11 +163,15 @@ public class ThumbDownloader : MonoBehaviour
                         // never cached, so they are queued again on the next request.
                         if (bytes.Length > 54 && bytes[0] == 0x42 && bytes[1] == 0x4D)
                         {
-                            byte[] texBytes = new byte[bytes.Length - 54];
-                            System.Array.Copy(bytes, 54, texBytes, 0, texBytes.Length);
-
                             int width = System.BitConverter.ToInt32(bytes, 18);
                             int height = System.BitConverter.ToInt32(bytes, 22);
+
+                            int stride = (width * 3 + 3) & ~3;
+                            byte[] texBytes = new byte[width * height * 3];
+                            for (int y = 0; y < height; y++)
+                                for (int x = 0; x < width; x++)
+                                    for (int c = 0; c < 3; c++)
+                                        texBytes[(y * width + x) * 3 + c] = bytes[54 + y * stride + x * 3 + 2 - c];
 
                             tex = new Texture2D(width, height, TextureFormat.RGB24, false);
                             tex.LoadRawTextureData(texBytes);
@@ -193,19 +200,22 @@ public class ThumbDownloader : MonoBehaviour
                                 Destroy(tex);
                                 tex = newtex;
                             }
-                            // Add throws if the same path is already cached, as happens when it
-                            // was queued again before its first load finished.
+                            // Paths already cached are skipped above, so Add does not meet a
+                            // path queued again before its first load finished.
                             mNameToTexture.Add(url, tex);
+                            mCacheOrder.Enqueue(url);
 
-                            // Past 50 textures the first one enumerated is destroyed and removed,
+                            // Past 50 textures the oldest one cached is destroyed and removed,
                             // so a texture still held elsewhere can be destroyed under it.
-                            if (mNameToTexture.Count > 50)
+                            if (mNameToTexture.Count > 50 && mCacheOrder.Count > 0)
                             {
-                                Dictionary<string, Texture2D>.Enumerator oldest = mNameToTexture.GetEnumerator();
-                                oldest.MoveNext();
-                                KeyValuePair<string, Texture2D> tt = oldest.Current;
-                                Destroy(tt.Value);
-                                mNameToTexture.Remove(tt.Key);
+                                string oldestKey = mCacheOrder.Dequeue();
+                                Texture2D oldestTex;
+                                if (mNameToTexture.TryGetValue(oldestKey, out oldestTex))
+                                {
+                                    Destroy(oldestTex);
+                                    mNameToTexture.Remove(oldestKey);
+                                }
                             }
                         }
                     }
