@@ -129,7 +129,19 @@ public class UNDLRunnable
 
         mClient.DownloadFileCompleted += new AsyncCompletedEventHandler(DownloadFileCompletedCallback);
         mClient.DownloadProgressChanged += new DownloadProgressChangedEventHandler(DownloadProgressChangedCallback);
-        mClient.DownloadFileAsync(new Uri(dlFile.getUrl()), tempFileName);
+        try
+        {
+            mClient.DownloadFileAsync(new Uri(dlFile.getUrl()), tempFileName);
+        }
+        catch (Exception ex)
+        {
+            dlError = ex.ToString();
+            if (runnableListener != null)
+            {
+                runnableListener.downloadRtn(TAG_DOWNLOAD_FAIL, this);
+            }
+            yield break;
+        }
 
         // Polls every half second; the loop ends only when the completion callback sets mClient to
         // null.
@@ -142,10 +154,9 @@ public class UNDLRunnable
             }
             // Progress is reported at most once per poll and mMessage goes back to 0 so the next
             // change can report again.
-            if (mMessage == TAG_DOWNLOAD_PROGRESS)
+            if (System.Threading.Interlocked.CompareExchange(ref mMessage, 0, TAG_DOWNLOAD_PROGRESS) == TAG_DOWNLOAD_PROGRESS)
             {
-                runnableListener.downloadRtn(mMessage, this);
-                mMessage = 0;
+                runnableListener.downloadRtn(TAG_DOWNLOAD_PROGRESS, this);
             }
             yield return new WaitForSeconds(0.5f);
         }
@@ -199,10 +210,7 @@ public class UNDLRunnable
         dlFile.setProgress(dlProgress);
         // A status that is already pending, such as a final one, is never overwritten by a
         // progress update.
-        if (mMessage == 0)
-        {
-            mMessage = TAG_DOWNLOAD_PROGRESS;
-        }
+        System.Threading.Interlocked.CompareExchange(ref mMessage, TAG_DOWNLOAD_PROGRESS, 0);
     }
 
     /// <summary>
@@ -238,10 +246,7 @@ public class UNDLRunnable
     {
         dlProgress = (float)progress;
         dlFile.setProgress(progress);
-        if (mMessage == 0)
-        {
-            mMessage = TAG_DOWNLOAD_PROGRESS;
-        }
+        System.Threading.Interlocked.CompareExchange(ref mMessage, TAG_DOWNLOAD_PROGRESS, 0);
     }
 
     /// <summary>
