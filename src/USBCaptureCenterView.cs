@@ -180,14 +180,14 @@ public class USBCaptureCenterView : PICaptureCenterView
         base.OnToggleFunctionBar(b);
         // Opening the function bar hides the flip toggle and stops the preview. It calls the
         // handler directly instead of clearing isOn, so the user's choice is kept and the preview
-        // resumes when the bar closes.
+        // resumes when the bar closes outside the one-eye panorama mode.
         if (_FunctionBarToggle.isOn)
         {
             _FlipCameraToggle.gameObject.SetActive(false);
 
             OnToggleFilpCamera(false);
         }
-        else
+        else if (HardwareInterfaceManager.Instance.GetUIStateCacheService().GetShowMeshMode() != VRView.ENUM_SHOWMESH_MODE.SMT_ONE_EYE_PANO)
         {
             _FlipCameraToggle.gameObject.SetActive(true);
 
