@@ -442,6 +442,7 @@ public class USBCaptureHelper : MonoSingleton<USBCaptureHelper>
             RenderTexture.active = null;
             tex.Apply();
             byte[] bytes = tex.EncodeToJPG(100);
+            Destroy(tex);
             File.WriteAllBytes(path, bytes);
         }
     }
@@ -467,6 +468,7 @@ public class USBCaptureHelper : MonoSingleton<USBCaptureHelper>
             // The same width and height fill both the cropped and the full panorama sizes, so the
             // whole image is the panorama.
             WritePanorInfoToPhoto(path, tex.width, tex.height, bytes);
+            Destroy(tex);
 
 
             MonoSingleton<PanoBoardRenderMaterialManager>.Instance.SaveThumb(fileName, HardwareInterface.RawFile.FileType.TYPE_PHOTO);
@@ -578,8 +580,8 @@ public class USBCaptureHelper : MonoSingleton<USBCaptureHelper>
         _CurrentSection++;
         Debug.LogFormat("CurrentSection:{0}", _CurrentSection);
 
-        // This whole body, including the UI calls, runs off the main thread through Loom.RunAsync.
-        Loom.RunAsync(() =>
+        // This whole body, including the UI calls, runs on the main thread through Loom.
+        Loom.QueueOnMainThread(() =>
         {
             MonoSingleton<PIConfirmMessageViewManager>.Instance.Show(
                 Singleton<LocalizationConfig>.Instance.GetStringByName("view_warning_inserting_pano_info"),
