@@ -497,7 +497,7 @@ public class USBCaptureTestView : UIView, ThumbnailListener
                 Object.Destroy(_PanoTex);
             }
             _PanoTex = texture2D;
-            _PreMediaGo.GetComponentInChildren<RawImage>().texture = _PanoTex;
+            _PreMediaGo.GetComponentInChildren<RawImage>(true).texture = _PanoTex;
             _PreMediaGo.SetActive(value: true);
         }
     }
