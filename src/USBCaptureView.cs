@@ -713,6 +713,13 @@ public class USBCaptureView : UIView, ThumbnailListener
 	/// </summary>
 	private void OnOffline(N2C_OfflineError msg)
 	{
+		// A running session is ended on screen first, while its own mode is still set
+		if (_Timer != null)
+		{
+			Screen.sleepTimeout = _SleepTimeout;
+		}
+		SetRecording(false);
+		SetRtsping(false);
 		// Back to photo capture module
 		SetCaptureState(ENUM_CAPTURE_STATE.ECS_PHOTO);
 		OnRtspStop();
