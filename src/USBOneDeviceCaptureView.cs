@@ -454,11 +454,17 @@ public class USBOneDeviceCaptureView : UIView
 
     void OnOffline(N2C_OfflineError msg)
     {
-        // The mode is forced to photo before the stops run, so both stop guards fail and no stop
-        // request is sent on going offline.
-        SetCaptureState(ENUM_CAPTURE_STATE.ECS_PHOTO);
+        // The stops run in the current mode, then the session UI, timer and sleep timeout are
+        // reset before the mode is forced to photo.
         OnRtspStop();
         OnRecordStop();
+        if (_Timer != null)
+        {
+            Screen.sleepTimeout = _SleepTimeout;
+        }
+        SetRecording(false);
+        SetRtsping(false);
+        SetCaptureState(ENUM_CAPTURE_STATE.ECS_PHOTO);
     }
 
     public void OnFileSystem()
