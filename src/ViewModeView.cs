@@ -150,6 +150,7 @@ public class ViewModeView : UIViewSingleton<ViewModeView>
     protected override void OnDestroy()
     {
         base.OnDestroy();
+        CoreFramework.Message.RemoveListener<C2C_Change_VRMode>(OnChangeVRMode);
         if (_ShowGroup_Toggle)
         {
             _ShowGroup_Toggle.onValueChanged.RemoveListener(OnToggleModeGroup);
