@@ -387,11 +387,13 @@ public class USBCaptureTestView : UIView, ThumbnailListener
     /// </summary>
     private void OnOffline(N2C_OfflineError msg)
     {
-        SetCaptureState(ENUM_CAPTURE_STATE.ECS_PHOTO);
         if (_Timer != null)
         {
             this.ControllerInstance<PICaptureCenterController>().ReqRecordStop();
+            Screen.sleepTimeout = _SleepTimeout;
+            SetRecording(false);
         }
+        SetCaptureState(ENUM_CAPTURE_STATE.ECS_PHOTO);
     }
 
     /// <summary>

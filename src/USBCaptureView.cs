@@ -182,6 +182,10 @@ public class USBCaptureView : UIView, ThumbnailListener
         }
         // Leaving the screen stops any running recording or stream, then resets both button
         // layouts; each setter only acts in its own mode.
+        if (_Timer != null)
+        {
+            Screen.sleepTimeout = _SleepTimeout;
+        }
         OnRtspStop ();
         OnRecordStop ();
         SetRecording(false);
@@ -482,10 +486,10 @@ public class USBCaptureView : UIView, ThumbnailListener
             if (_DoingRtsp)
             {
                 _DoingRtsp = false;
-                // The screen is reset before OnRtspStop, which clears the timer, so OnRtspStop
-                // finds no timer and sends no stop request.
-                SetRtsping(false);
+                // OnRtspStop runs before SetRtsping(false) clears _Timer, so that stop can pass
+                // its timer check and send a stop request to the device from here.
                 OnRtspStop();
+                SetRtsping(false);
                 var errInfo = Singleton<LocalizationConfig>.Instance.GetStringByName("capture_warning_live_rtspurl_connect_fail");
                 MonoSingleton<PIConfirmMessageViewManager>.Instance.Show(errInfo,
                      () =>
@@ -499,8 +503,8 @@ public class USBCaptureView : UIView, ThumbnailListener
             if (_DoingRtsp)
             {
                 _DoingRtsp = false;
-                SetRtsping(false);
                 OnRtspStop();
+                SetRtsping(false);
                 var errInfo = Singleton<LocalizationConfig>.Instance.GetStringByName("capture_warning_live_rtspurl_connect_fail");
                 MonoSingleton<PIConfirmMessageViewManager>.Instance.Show(errInfo,
                      () =>
@@ -514,8 +518,8 @@ public class USBCaptureView : UIView, ThumbnailListener
             if (_DoingRtsp)
             {
                 _DoingRtsp = false;
-                SetRtsping(false);
                 OnRtspStop();
+                SetRtsping(false);
                 var errInfo = Singleton<LocalizationConfig>.Instance.GetStringByName("capture_warning_live_rtspurl_connect_lost");
                 MonoSingleton<PIConfirmMessageViewManager>.Instance.Show(errInfo,
                      () =>
@@ -586,6 +590,7 @@ public class USBCaptureView : UIView, ThumbnailListener
                     UIViewSingleton<PIToastView>.Instance.Show(Singleton<LocalizationConfig>.Instance.GetStringByName("capture_record_noaudio_auth"));
                 }
 			SetRecording(false);
+			Screen.sleepTimeout = _SleepTimeout;
 		}
 		MonoSingleton<PIConfirmMessageViewManager>.Instance.Close(PIConfirmMessageViewManager.ENUM_CONFIRM_MESSAGE_VIEW.ECMV_NONE);
     }
@@ -621,6 +626,7 @@ public class USBCaptureView : UIView, ThumbnailListener
         else 
 		{
 			SetRtsping (false);
+			Screen.sleepTimeout = _SleepTimeout;
 
             if (msg._Code == -11)
             {
@@ -837,7 +843,7 @@ public class USBCaptureView : UIView, ThumbnailListener
                 Destroy(_PanoTex);
             }
             _PanoTex = localTex;
-            _PreMediaGo.GetComponentInChildren<RawImage>().texture = _PanoTex;
+            _PreMediaGo.GetComponentInChildren<RawImage>(true).texture = _PanoTex;
             _PreMediaGo.SetActive(true);
         }
     }

@@ -161,6 +161,10 @@ public class USBOneDeviceCaptureView : UIView
         // Stop requests run before the UI reset. They only go out if a session has run longer than
         // 3 seconds in the matching mode; SetRecording/SetRtsping then reset the UI regardless of
         // the device reply.
+        if (_Timer != null)
+        {
+            Screen.sleepTimeout = _SleepTimeout;
+        }
         OnRtspStop();
         OnRecordStop();
         SetRecording(false);
@@ -385,6 +389,7 @@ public class USBOneDeviceCaptureView : UIView
         else
         {
             SetRecording(false);
+            Screen.sleepTimeout = _SleepTimeout;
         }
     }
 
@@ -400,7 +405,10 @@ public class USBOneDeviceCaptureView : UIView
         if (msg._Code == 0)
             SetRtsping(true);
         else
+        {
             SetRtsping(false);
+            Screen.sleepTimeout = _SleepTimeout;
+        }
     }
 
     void OnStopRtspRsp(HardwareInterface.RSP_RTSP_STOP_CMD msg)
