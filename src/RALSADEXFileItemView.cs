@@ -91,11 +91,11 @@ public class RALSADEXFileItemView : USBFileItemView
 			OnTranscodeReady (this.mFile, path);
 		}
 		// For photos the conversion is started both here and through OnTranscodeReady, so a photo
-		// can reach ShareToAbroad11 once from each path.
+		// can reach ConvertToVRFile once from each path.
 		if (mFile.getType() == HardwareInterface.RawFile.FileType.TYPE_PHOTO)
 		{
 			this.ControllerInstance<PIFileSystemController>().DoFileItemOperation(this.mFile);
-		   StartCoroutine(HardwareInterface.RalsadexMsg.Instance.ShareToAbroad11(this.mFile,path));
+		   StartCoroutine(HardwareInterface.RalsadexMsg.Instance.ConvertToVRFile(this.mFile,path));
 		}
 
 	}

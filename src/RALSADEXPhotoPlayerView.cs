@@ -28,7 +28,7 @@ public class RALSADEXPhotoPlayerView : PIPhotoPlayerView {
     {
         // CurrentIndex must lie within _Files.
         int CurrentIndex = _PhotoPlayerController._CurrentIndex;
-        StartCoroutine(HardwareInterface.RalsadexMsg.Instance.ShareToAbroad11(_PhotoPlayerController._Files[CurrentIndex], _path));
+        StartCoroutine(HardwareInterface.RalsadexMsg.Instance.ConvertToVRFile(_PhotoPlayerController._Files[CurrentIndex], _path));
     }
 
     public void ZMOpenSelectDirectoryDialog()

@@ -34,7 +34,7 @@ public class RALSADEXVideoPlayerView : PIVideoPlayerView
         this.ControllerInstance<PIVideoPlayerController>().Stop();
         this.ControllerInstance<PIVideoPlayerController>().DeInit();
         int CurrentIndex = _VideoPlayerController._CurrentIndex;
-        yield return StartCoroutine(HardwareInterface.RalsadexMsg.Instance.ShareToAbroad11(_VideoPlayerController._Files[CurrentIndex], _path));
+        yield return StartCoroutine(HardwareInterface.RalsadexMsg.Instance.ConvertToVRFile(_VideoPlayerController._Files[CurrentIndex], _path));
         PIVideoPlayerController playercontroller = this.ControllerInstance<PIVideoPlayerController>();
         playercontroller.InitAndPlay(playercontroller._Files, playercontroller._CurrentIndex, playercontroller._LocationFlags);
         yield return new WaitForSeconds(0.5f);

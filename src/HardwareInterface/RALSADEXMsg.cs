@@ -23,7 +23,7 @@ public class RalsadexMsg : MonoSingleton<RalsadexMsg>
 		RALSADEXFileItemView.OnTranscodeReady -= this.OnTranscodeReady;
 	}
 
-	public IEnumerator ShareToAbroad11(HardwareInterface.RawFile file, string dir)
+	public IEnumerator ConvertToVRFile(HardwareInterface.RawFile file, string dir)
 	{
 		// Waits one second before generating the cached content.
 		yield return new WaitForSeconds(1);
@@ -57,11 +57,11 @@ public class RalsadexMsg : MonoSingleton<RalsadexMsg>
 			}
 			string getNamepath = file.getName();
 			string VrName = "VR_" + getNamepath;
-			string ZMpath1 = dir + "/" + VrName + ".mp4";
-			if (File.Exists (ZMpath1)) {
-				File.Delete (ZMpath1);
+			string ZMpath = dir + "/" + VrName + ".mp4";
+			if (File.Exists (ZMpath)) {
+				File.Delete (ZMpath);
 			}
-			MonoSingleton<PCProcessShareContent>.Instance.InsertVideoSpatMetaInfo(PCProcessShareContent.videoSavePath, ZMpath1);
+			MonoSingleton<PCProcessShareContent>.Instance.InsertVideoSpatMetaInfo(PCProcessShareContent.videoSavePath, ZMpath);
 
 			yield return new WaitForSeconds(1);
 			MonoSingleton<PIZMConfirmMessageViewManager>.Instance.Close();
@@ -75,7 +75,7 @@ public class RalsadexMsg : MonoSingleton<RalsadexMsg>
 	}
 	private void OnTranscodeReady(HardwareInterface.RawFile mFile, string path)
 	{
-          StartCoroutine(MonoSingleton<RalsadexMsg>.Instance.ShareToAbroad11(mFile,path));
+          StartCoroutine(MonoSingleton<RalsadexMsg>.Instance.ConvertToVRFile(mFile,path));
 
 	}
 	/// <summary>
@@ -117,7 +117,7 @@ public class RalsadexMsg : MonoSingleton<RalsadexMsg>
 				if (!Directory.Exists (dstpath)) {
 					Directory.CreateDirectory (dstpath);
 				}
-				yield return StartCoroutine (ShareToAbroad11 (file, dstpath));
+				yield return StartCoroutine (ConvertToVRFile (file, dstpath));
 			}
 		}
 
