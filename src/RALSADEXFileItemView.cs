@@ -143,13 +143,9 @@ public class RALSADEXFileItemView : USBFileItemView
 	{
 
 		if (b) {
-			string DBDBDBFF = "DBDBDBFF";
-			Color touse = hexToColor11 (DBDBDBFF);
-			gameObject.GetComponent<Image> ().color = touse;
+			gameObject.GetComponent<Image> ().color = HexToColor ("DBDBDBFF");
 		} else {
-			string FFFFFFFF = "FFFFFFFF";
-			Color touse1 = hexToColor11 (FFFFFFFF);
-			gameObject.GetComponent<Image> ().color = touse1;
+			gameObject.GetComponent<Image> ().color = HexToColor ("FFFFFFFF");
 		}
 	}
 
@@ -162,10 +158,10 @@ public class RALSADEXFileItemView : USBFileItemView
 
 
 	/// <summary>
-	/// Expects AARRGGBB with an optional "0x" or "#" prefix. Any other length returns black.
+	/// Expects RRGGBBAA with an optional "0x" or "#" prefix. Any other length returns black.
 	/// Invalid hex digits make byte.Parse throw.
 	/// </summary>
-	public Color hexToColor11(string hex)
+	public Color HexToColor(string hex)
 	{
 		hex = hex.Replace("0x", "");//in case the string is formatted 0xFFFFFF
 		hex = hex.Replace("#", "");//in case the string is formatted #FFFFFF
@@ -173,17 +169,15 @@ public class RALSADEXFileItemView : USBFileItemView
 		if(hex.Length!=8){
 			return Color.black;
 		}
-		byte a = byte.Parse(hex.Substring(0, 2), System.Globalization.NumberStyles.HexNumber);
-		byte r = byte.Parse(hex.Substring(2, 2), System.Globalization.NumberStyles.HexNumber);
-		byte g = byte.Parse(hex.Substring(4, 2), System.Globalization.NumberStyles.HexNumber);
-		byte b = byte.Parse(hex.Substring(6, 2), System.Globalization.NumberStyles.HexNumber);
+		byte r = byte.Parse(hex.Substring(0, 2), System.Globalization.NumberStyles.HexNumber);
+		byte g = byte.Parse(hex.Substring(2, 2), System.Globalization.NumberStyles.HexNumber);
+		byte b = byte.Parse(hex.Substring(4, 2), System.Globalization.NumberStyles.HexNumber);
+		byte a = byte.Parse(hex.Substring(6, 2), System.Globalization.NumberStyles.HexNumber);
 		if (hex.Length == 8) {
-			b = byte.Parse(hex.Substring(6, 2), System.Globalization.NumberStyles.HexNumber);
+			a = byte.Parse(hex.Substring(6, 2), System.Globalization.NumberStyles.HexNumber);
 		}
-		// Color32 takes its arguments in the order r, g, b, a, so the parsed alpha lands in the
-		// red channel. With "DBDBDBFF", that gives r=DB, g=DB, b=DB, a=FF.
-		Color color =  new Color32(a, r, g, b);
-		return color;
+		// With "DBDBDBFF", that gives r=DB, g=DB, b=DB, a=FF.
+		return new Color32(r, g, b, a);
 	}
 
 
