@@ -180,11 +180,9 @@ namespace HardwareInterface.TQ
         /// 将文件路径拼接为完整的URL
         /// </summary>
         /// <param name="name">文件路径</param>
-        private string setFileName2Base64(string name)
+        private string ToFileUrl(string name)
         {
-            string path = string.Empty;
-            path = this.baseUrl + name;
-            return path;
+            return this.baseUrl + name;
         }
 
         /// <summary>
@@ -214,7 +212,7 @@ namespace HardwareInterface.TQ
                 for (int i = 0; i < listcount; i++)
                 {
                     RawFile rawfile = list[i];
-                    rawfile.setUrl(this.setFileName2Base64(rawfile.getLocation()));
+                    rawfile.setUrl(this.ToFileUrl(rawfile.getLocation()));
                     if (rawfile.getType() == RawFile.FileType.TYPE_VIDEO)
                     {
                         // Video thumbnails use a fixed hidden-file path built from the name

@@ -68,7 +68,7 @@ namespace HardwareInterface.YJ
                     {
                         newRawFile = fileTemp;
                     }
-                    newRawFile.setUrl(setFileName2Base64(@"/mmc/DCIM/100CVR/Photo/" + item));
+                    newRawFile.setUrl(ToFileUrl(@"/mmc/DCIM/100CVR/Photo/" + item));
                 }
                 else if (item.Contains("mp4"))
                 {
@@ -81,7 +81,7 @@ namespace HardwareInterface.YJ
                     {
                         newRawFile = fileTemp;
                     }
-                    newRawFile.setUrl(setFileName2Base64(@"/mmc/DCIM/100CVR/Video/" + item));
+                    newRawFile.setUrl(ToFileUrl(@"/mmc/DCIM/100CVR/Video/" + item));
                 }
                 else
                 {
@@ -125,13 +125,11 @@ namespace HardwareInterface.YJ
         }
 
         /// <summary>
-        /// Despite the name, only prefixes baseUrl; no Base64 encoding is done.
+        /// Prefixes baseUrl to the file path.
         /// </summary>
-        private string setFileName2Base64(string name)
+        private string ToFileUrl(string name)
         {
-            string newBase = string.Empty;
-            newBase = baseUrl + name;
-            return newBase;
+            return baseUrl + name;
         }
 
         private bool checkListIsEmpty(List<RawFile> list)
