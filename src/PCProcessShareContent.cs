@@ -3,7 +3,7 @@ using HardwareInterface;
 
 /// <summary>
 /// The desktop viewer's share content: like ProcessShareContent, and a video's frame count is read
-/// for the conversion report (PIConverter.GetAllFps).
+/// for the conversion report (PIConverter.GetFrameCount).
 /// </summary>
 public class PCProcessShareContent : MonoSingleton<PCProcessShareContent>
 {

@@ -11,12 +11,12 @@ using System.Text;
 public static class PIConverter
 {
     private static PIVideoStreamInfo _Info = new PIVideoStreamInfo();
-    private static int _AllFps;
+    private static int _FrameCount;
 
     public static void Init(string path)
     {
         _Info = new PIVideoStreamInfo();
-        _AllFps = 0;
+        _FrameCount = 0;
         try
         {
             using (BinaryReader r = new BinaryReader(File.OpenRead(path)))
@@ -50,7 +50,7 @@ public static class PIConverter
                     if (stsz != null)
                     {
                         r.BaseStream.Seek(stsz[0] + 8, SeekOrigin.Begin);
-                        _AllFps = (int)ReadUInt(r, 4);
+                        _FrameCount = (int)ReadUInt(r, 4);
                     }
                     break;
                 }
@@ -70,9 +70,9 @@ public static class PIConverter
     /// <summary>
     /// Frame count of the video last given to Init; Deinit keeps it.
     /// </summary>
-    public static int GetAllFps()
+    public static int GetFrameCount()
     {
-        return _AllFps;
+        return _FrameCount;
     }
 
     public static void Deinit()

@@ -66,7 +66,7 @@ public class RalsadexMsg : MonoSingleton<RalsadexMsg>
 			yield return new WaitForSeconds(1);
 			MonoSingleton<PIZMConfirmMessageViewManager>.Instance.Close();
 			MonoSingleton<PIZMConfirmMessageViewManager>.Instance.Show(Singleton<LocalizationConfig>.Instance.GetStringByName("convertion"), 
-				Singleton<LocalizationConfig>.Instance.GetStringByName("convertion_rate"), string.Format(Singleton<LocalizationConfig>.Instance.GetStringByName("view_warning_transcoding"), PIConverter.GetAllFps()+"/"+PIConverter.GetAllFps()),
+				Singleton<LocalizationConfig>.Instance.GetStringByName("convertion_rate"), string.Format(Singleton<LocalizationConfig>.Instance.GetStringByName("view_warning_transcoding"), PIConverter.GetFrameCount()+"/"+PIConverter.GetFrameCount()),
 				Singleton<LocalizationConfig>.Instance.GetStringByName("convertion_complete"),true,1);
 			Debug.Log ("convertijon_complete");
 		}
