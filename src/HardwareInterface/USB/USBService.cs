@@ -69,14 +69,14 @@ namespace HardwareInterface.USB
         /// </summary>
         protected override void InitDecoder()
         {
-             DecoderManager DM=    MonoSingleton<DecoderManager>.Instance;
-             DecoderBase Raw=null;
-             DecoderBase Decoder2= new USBDeviceStreamDecoder();
-             AVProMediaPlayerCtrl Decoder3 = new USBVideoFileDecoder();
-            DecoderBase Decoder4 = new USBPhotoDecoder();
-             // There is no raw decoder and the third slot is empty. Slot order follows
+             DecoderManager decoderManager=    MonoSingleton<DecoderManager>.Instance;
+             DecoderBase deviceDecoder=null;
+             DecoderBase streamDecoder= new USBDeviceStreamDecoder();
+             AVProMediaPlayerCtrl videoFileDecoder = new USBVideoFileDecoder();
+            DecoderBase photoDecoder = new USBPhotoDecoder();
+             // There is no device decoder and the third slot is empty. Slot order follows
              // DecoderManager.Init.
-             DM.Init(Raw, Decoder2,null,Decoder3, Decoder4); 
+             decoderManager.Init(deviceDecoder, streamDecoder,null,videoFileDecoder, photoDecoder); 
         }
 
         /// <summary>
