@@ -37,10 +37,6 @@ public class IjkMediaPlayer
 
 	public delegate void OnInfoListener(int what, int extra);
 
-	/// <summary>
-	/// These message ids match the literal cases in ProcessNativeMessage. A renumbered id must be
-	/// changed in both places.
-	/// </summary>
 	private const int MEDIA_NOP = 0;
 
 	private const int MEDIA_PREPARED = 1;
@@ -308,54 +304,54 @@ public class IjkMediaPlayer
 	{
 		switch (message)
 		{
-		case 1:
+		case MEDIA_PREPARED:
 			if (mOnPreparedListener != null)
 			{
 				mOnPreparedListener();
 			}
 			break;
-		case 2:
+		case MEDIA_PLAYBACK_COMPLETE:
 			stayAwake(awake: false);
 			if (mOnCompletionListener != null)
 			{
 				mOnCompletionListener();
 			}
 			break;
-		case 3:
+		case MEDIA_BUFFERING_UPDATE:
 		{
 			// arg1 is read in the same unit as getDuration. A negative value counts as 0.
-			long num2 = arg1;
-			if (num2 < 0)
+			long position = arg1;
+			if (position < 0)
 			{
-				num2 = 0L;
+				position = 0L;
 			}
-			long num3 = 0L;
-			long num4 = getDuration();
-			if (num4 > 0)
+			long percent = 0L;
+			long duration = getDuration();
+			if (duration > 0)
 			{
 				// For example, 30000 of 120000 gives 25. When the duration is zero or less, the
 				// result stays 0, and it is capped at 100.
-				num3 = num2 * 100 / num4;
+				percent = position * 100 / duration;
 			}
-			if (num3 >= 100)
+			if (percent >= 100)
 			{
-				num3 = 100L;
+				percent = 100L;
 			}
 			if (mOnBufferingUpdateListener != null)
 			{
-				mOnBufferingUpdateListener((int)num3);
+				mOnBufferingUpdateListener((int)percent);
 			}
 			break;
 		}
-		case 4:
+		case MEDIA_SEEK_COMPLETE:
 			if (mOnSeekCompleteListener != null)
 			{
 				mOnSeekCompleteListener();
 			}
 			break;
-		case 5:
+		case MEDIA_SET_VIDEO_SIZE:
 			break;
-		case 100:
+		case MEDIA_ERROR:
 			Debug.LogError("Error (" + arg1 + "," + arg2 + ")");
 			// The error listener is called only when set. Completion fires when no listener is
 			// set or that listener returns false.
@@ -365,9 +361,8 @@ public class IjkMediaPlayer
 			}
 			stayAwake(awake: false);
 			break;
-		case 200:
-			// 3 is MEDIA_INFO_VIDEO_RENDERING_START.
-			if (arg1 == 3)
+		case MEDIA_INFO:
+			if (arg1 == MEDIA_INFO_VIDEO_RENDERING_START)
 			{
 				Log("Info: MEDIA_INFO_VIDEO_RENDERING_START\n");
 			}
@@ -376,11 +371,11 @@ public class IjkMediaPlayer
 				mOnInfoListener(arg1, arg2);
 			}
 			break;
-		case 99:
+		case MEDIA_TIMED_TEXT:
 			break;
-		case 0:
+		case MEDIA_NOP:
 			break;
-		case 10001:
+		case MEDIA_SET_VIDEO_SAR:
 			break;
 		default:
 			Debug.LogError("Unknown message type " + message);

@@ -378,12 +378,12 @@ public class IjkMediaPlayerCtrl : PlayerDecoderBase
 			if (mp == null)
 				return;
 			
-			float vdec = IjkMediaPlayer.IjkMediaPlayer_getPropertyFloat(10001, 0.0f);
-			float vout = IjkMediaPlayer.IjkMediaPlayer_getPropertyFloat(10002, 0.0f);
-			long vcacheDuration = IjkMediaPlayer.IjkMediaPlayer_getPropertyLong(20005, 0);
-			long acacheDuration = IjkMediaPlayer.IjkMediaPlayer_getPropertyLong(20006, 0);
-			long vcacheBytes = IjkMediaPlayer.IjkMediaPlayer_getPropertyLong(20007, 0);
-			long acacheBytes = IjkMediaPlayer.IjkMediaPlayer_getPropertyLong(20008, 0);
+			float vdec = IjkMediaPlayer.IjkMediaPlayer_getPropertyFloat(IjkMediaPlayer.PROP_FLOAT_VIDEO_DECODE_FRAMES_PER_SECOND, 0.0f);
+			float vout = IjkMediaPlayer.IjkMediaPlayer_getPropertyFloat(IjkMediaPlayer.PROP_FLOAT_VIDEO_OUTPUT_FRAMES_PER_SECOND, 0.0f);
+			long vcacheDuration = IjkMediaPlayer.IjkMediaPlayer_getPropertyLong(IjkMediaPlayer.FFP_PROP_INT64_VIDEO_CACHED_DURATION, 0);
+			long acacheDuration = IjkMediaPlayer.IjkMediaPlayer_getPropertyLong(IjkMediaPlayer.FFP_PROP_INT64_AUDIO_CACHED_DURATION, 0);
+			long vcacheBytes = IjkMediaPlayer.IjkMediaPlayer_getPropertyLong(IjkMediaPlayer.FFP_PROP_INT64_VIDEO_CACHED_BYTES, 0);
+			long acacheBytes = IjkMediaPlayer.IjkMediaPlayer_getPropertyLong(IjkMediaPlayer.FFP_PROP_INT64_AUDIO_CACHED_BYTES, 0);
 
 			string hudText = string.Format ("fps {0:#.00}/{1:#.00}\nv-cache {2}, {3}\na-cache {4}, {5}", vdec, vout, formatedDurationMilli(vcacheDuration), formatedSize(vcacheBytes), formatedDurationMilli(acacheDuration), formatedSize(acacheBytes)).Replace("\\n", "\n");
 		}
