@@ -57,14 +57,14 @@ public class JalvatorVideoPlayerController : PIVideoPlayerController
 	/// </summary>
 	private string stringForTime(int timeMs)
 	{
-		int num = timeMs / 1000;
-		int num2 = num % 60;
-		int num3 = num / 60 % 60;
-		int num4 = num / 3600;
-		if (num4 > 0)
+		int totalSeconds = timeMs / 1000;
+		int seconds = totalSeconds % 60;
+		int minutes = totalSeconds / 60 % 60;
+		int hours = totalSeconds / 3600;
+		if (hours > 0)
 		{
-			return $"{num4}:{num3:D2}:{num2:D2}";
+			return $"{hours}:{minutes:D2}:{seconds:D2}";
 		}
-		return $"{num3:D2}:{num2:D2}";
+		return $"{minutes:D2}:{seconds:D2}";
 	}
 }

@@ -134,11 +134,11 @@ public class MapDownloadView : UIView
 			{
 				_allMapPlaceData = JalvatorService.instance.GetAllCitiesAndProvinces();
 				// Walks backwards so removing an entry does not skip the next one.
-				for (int num = _allMapPlaceData.Count - 1; num >= 0; num--)
+				for (int i = _allMapPlaceData.Count - 1; i >= 0; i--)
 				{
-					if (_allMapPlaceData[num].getIsProvince())
+					if (_allMapPlaceData[i].getIsProvince())
 					{
-						_allMapPlaceData.Remove(_allMapPlaceData[num]);
+						_allMapPlaceData.Remove(_allMapPlaceData[i]);
 					}
 				}
 			}
@@ -162,22 +162,22 @@ public class MapDownloadView : UIView
 			// Old rows are destroyed first so re-showing the page does not stack duplicates.
 			mainRoot.transform.DestroyAllChild();
 		}
-		RectTransform rectTransform = UnityEngine.Object.Instantiate(downloadingGo, mainRoot.transform).transform as RectTransform;
-		rectTransform.anchoredPosition = MapDownloadHelper.GetPosByIndex(mainIndex);
-		rectTransform.offsetMax = new Vector2(0f, rectTransform.offsetMax.y);
-		rectTransform.offsetMin = new Vector2(0f, rectTransform.offsetMin.y);
-		rectTransform.localScale = Vector3.one;
+		RectTransform downloadingHeader = UnityEngine.Object.Instantiate(downloadingGo, mainRoot.transform).transform as RectTransform;
+		downloadingHeader.anchoredPosition = MapDownloadHelper.GetPosByIndex(mainIndex);
+		downloadingHeader.offsetMax = new Vector2(0f, downloadingHeader.offsetMax.y);
+		downloadingHeader.offsetMin = new Vector2(0f, downloadingHeader.offsetMin.y);
+		downloadingHeader.localScale = Vector3.one;
 		mainIndex++;
 		foreach (MapDataItem downloading in downloadingList)
 		{
 			MapDownloadHelper.SetMapDataItemView(downloading, mainRoot, MapDataItem.MapItemStatus.Downloading, MapDownloadHelper.GetPosByIndex(mainIndex));
 			mainIndex++;
 		}
-		RectTransform rectTransform2 = UnityEngine.Object.Instantiate(downloadedGo, mainRoot.transform).transform as RectTransform;
-		rectTransform2.anchoredPosition = MapDownloadHelper.GetPosByIndex(mainIndex);
-		rectTransform2.offsetMax = new Vector2(0f, rectTransform2.offsetMax.y);
-		rectTransform2.offsetMin = new Vector2(0f, rectTransform2.offsetMin.y);
-		rectTransform2.localScale = Vector3.one;
+		RectTransform downloadedHeader = UnityEngine.Object.Instantiate(downloadedGo, mainRoot.transform).transform as RectTransform;
+		downloadedHeader.anchoredPosition = MapDownloadHelper.GetPosByIndex(mainIndex);
+		downloadedHeader.offsetMax = new Vector2(0f, downloadedHeader.offsetMax.y);
+		downloadedHeader.offsetMin = new Vector2(0f, downloadedHeader.offsetMin.y);
+		downloadedHeader.localScale = Vector3.one;
 		mainIndex++;
 		foreach (MapDataItem downloaded in downloadedList)
 		{
@@ -241,8 +241,8 @@ public class MapDownloadView : UIView
 		List<MapDataItem> list = new List<MapDataItem>();
 		foreach (MapDataItem datum in data)
 		{
-			int num = datum.getName().IndexOf(keywords);
-			if (num > -1)
+			int index = datum.getName().IndexOf(keywords);
+			if (index > -1)
 			{
 				Debug.LogFormat("搜索到字符串: {0}", datum.getName());
 				list.Add(datum);
@@ -264,14 +264,13 @@ public class MapDownloadView : UIView
 		{
 			return;
 		}
-		List<MapDataItem> list2 = downloadedList;
 		foreach (MapDataItem item in list)
 		{
 			// An item counts as downloaded only when a downloaded entry has the same name.
 			MapDataItem.MapItemStatus mItemStatus = MapDataItem.MapItemStatus.None;
-			foreach (MapDataItem item2 in list2)
+			foreach (MapDataItem downloaded in downloadedList)
 			{
-				if (item2.getName() == item.getName())
+				if (downloaded.getName() == item.getName())
 				{
 					mItemStatus = MapDataItem.MapItemStatus.Downloaded;
 				}

@@ -133,11 +133,11 @@ public class PIFileListView : CoreFramework.UIView {
 
             // Files with an index below the number of existing views already have views, so the
             // loop starts after them. This lets repeated calls on the same day continue paging.
-            int count2 = onedayfiles._FileItemsDic.GetCount();
+            int builtCount = onedayfiles._FileItemsDic.GetCount();
             int current = 0;
 
             for(int i = 0; i < files.Count; ++i) {
-                if(i < count2) {
+                if(i < builtCount) {
                     continue;
                 }
                 RawFile f = files[i];
@@ -156,9 +156,9 @@ public class PIFileListView : CoreFramework.UIView {
                 _ContentEntityMap.Add(createday, onedayfiles);
             }
 
-            count2 = onedayfiles._FileItemsDic.GetCount();
+            builtCount = onedayfiles._FileItemsDic.GetCount();
             // Move to the next day only when this day is fully built.
-            if(count2 >= files.Count) {
+            if(builtCount >= files.Count) {
                 ++_CurrentLoadedDay;
             }
         } else {

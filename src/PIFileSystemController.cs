@@ -264,9 +264,9 @@ public class PIFileSystemController : CoreFramework.Controller
         
     protected virtual void DeleteLocalFiles(List<RawFile> files)
     {
-        int num = files.Count;
-        Debug.Log("handleDeleteFiles() size = " + num);
-        for (int i = 0; i < num; i++)
+        int count = files.Count;
+        Debug.Log("handleDeleteFiles() size = " + count);
+        for (int i = 0; i < count; i++)
         {
             MonoSingleton<HardwareInterfaceManager>.Instance.DeleteFile(files[i], RawFile.LocationFlags.Local);
         }
@@ -358,7 +358,7 @@ public class PIFileSystemController : CoreFramework.Controller
         _FileDoingDelete.Clear();
         //“正在删除，请稍后”
         PIConfirmMessageViewManager.Instance.Show(Singleton<LocalizationConfig>.Instance.GetStringByName("file_warning_delete_process"), null, null, -1f, PIConfirmMessageViewManager.ENUM_CONFIRM_MESSAGE_VIEW.ECMV_NONE, PIConfirmMessageViewManager.ENUM_SWITCH_PREFAB.ONE);
-        int num = 0;
+        int deletedCount = 0;
         foreach (RawFile file in files)
         {
             // Enqueue before DeleteFile so that a callback arriving during the call still finds an
@@ -372,15 +372,15 @@ public class PIFileSystemController : CoreFramework.Controller
             while (_FileDoingDelete.Count > 0)
                 yield return 0;
 
-            // num is counted before the increment, so for 3 files the dialog reads 0/3, 1/3, 2/3
+            // deletedCount is counted before the increment, so for 3 files the dialog reads 0/3, 1/3, 2/3
             // and never 3/3.
-            string msg = string.Format(Singleton<LocalizationConfig>.Instance.GetStringByName("file_warning_delete_process") + ":{0:D}/{1:D}", num, files.Count);
+            string msg = string.Format(Singleton<LocalizationConfig>.Instance.GetStringByName("file_warning_delete_process") + ":{0:D}/{1:D}", deletedCount, files.Count);
             // Closes the previous dialog before showing the updated count, so only one ECMV_NONE
             // dialog is open at a time.
             PIConfirmMessageViewManager.Instance.Close(PIConfirmMessageViewManager.ENUM_CONFIRM_MESSAGE_VIEW.ECMV_NONE);
             PIConfirmMessageViewManager.Instance.Show(msg, null, null, -1f, PIConfirmMessageViewManager.ENUM_CONFIRM_MESSAGE_VIEW.ECMV_NONE, PIConfirmMessageViewManager.ENUM_SWITCH_PREFAB.ONE);
 
-            num++;
+            deletedCount++;
             // The list row is removed only after the device has answered for this file, whether it
             // succeeded or failed.
             DeleteFileUpdateView(file);

@@ -169,9 +169,9 @@ public class USBCaptureTestView : UIView, ThumbnailListener
             float elapsedTime = _Timer.ElapsedTime;
             // The cast truncates before dividing, so fractional seconds are dropped and not
             // rounded.
-            int num = (int)elapsedTime / 60;
-            int num2 = (int)elapsedTime % 60;
-            _ElapsedTime.text = $"{num:D2}:{num2:D2}";
+            int minutes = (int)elapsedTime / 60;
+            int seconds = (int)elapsedTime % 60;
+            _ElapsedTime.text = $"{minutes:D2}:{seconds:D2}";
         }
     }
 
