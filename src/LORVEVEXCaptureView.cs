@@ -367,29 +367,29 @@ public class LORVEVEXCaptureView : UIView, HardwareInterface.ThumbnailListener
                 return;
             }
 
-            int v = MonoSingleton<HardwareInterface.HardwareInterfaceManager>.Instance.GetUIStateCacheService().GetTimeRecode();
-            int c = MonoSingleton<HardwareInterface.HardwareInterfaceManager>.Instance.GetUIStateCacheService().GetLoopRecord();
-            int a = MonoSingleton<HardwareInterface.HardwareInterfaceManager>.Instance.GetUIStateCacheService().GetLaspeRecord();
-            int s = MonoSingleton<HardwareInterface.HardwareInterfaceManager>.Instance.GetUIStateCacheService().GetSlowRecord();
+            int timeRecord = MonoSingleton<HardwareInterface.HardwareInterfaceManager>.Instance.GetUIStateCacheService().GetTimeRecode();
+            int loopRecord = MonoSingleton<HardwareInterface.HardwareInterfaceManager>.Instance.GetUIStateCacheService().GetLoopRecord();
+            int lapseRecord = MonoSingleton<HardwareInterface.HardwareInterfaceManager>.Instance.GetUIStateCacheService().GetLaspeRecord();
+            int slowRecord = MonoSingleton<HardwareInterface.HardwareInterfaceManager>.Instance.GetUIStateCacheService().GetSlowRecord();
 
             // Only one special record mode is applied, checked in the order slow, timed, loop,
             // lapse. The first non-zero setting wins. When all are zero the cache is set to plain
             // recording.
-            if (s != 0)
+            if (slowRecord != 0)
             {
-                PISettingDeviceParser.SetSlowRecordTime(null, s);
+                PISettingDeviceParser.SetSlowRecordTime(null, slowRecord);
             }
-            else if (v != 0)
+            else if (timeRecord != 0)
             {
-                PISettingDeviceParser.SetTimeRecordTime(null, v);
+                PISettingDeviceParser.SetTimeRecordTime(null, timeRecord);
             }
-            else if (c != 0)
+            else if (loopRecord != 0)
             {
-                PISettingDeviceParser.SetLoopRecordTime(null, c);
+                PISettingDeviceParser.SetLoopRecordTime(null, loopRecord);
             }
-            else if (a != 0)
+            else if (lapseRecord != 0)
             {
-                PISettingDeviceParser.SetLapseRecordTime(null, a);
+                PISettingDeviceParser.SetLapseRecordTime(null, lapseRecord);
             }
             else
             {
@@ -398,9 +398,9 @@ public class LORVEVEXCaptureView : UIView, HardwareInterface.ThumbnailListener
 
             UIStateCacheServiceBase.ENUM_RECORD_MODE mCurrentRecordMode = MonoSingleton<HardwareInterface.HardwareInterfaceManager>.Instance.GetUIStateCacheService().GetCurrentRecordMode();
 
-            Debug.LogError("v: " + v);
-            Debug.LogError("c: " + c);
-            Debug.LogError("a: " + a);
+            Debug.LogError("v: " + timeRecord);
+            Debug.LogError("c: " + loopRecord);
+            Debug.LogError("a: " + lapseRecord);
             Debug.LogError("_CurrentRecordMode: " + mCurrentRecordMode);
 
             Bool_Base_Msg.Send<V2V_Enable_CaptureFunctionBar>(true);

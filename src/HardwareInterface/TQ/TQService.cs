@@ -513,13 +513,13 @@ namespace HardwareInterface.TQ
             {
                 //以下为TQ的相机按键
                 IOMsg msg = IOMsg.CreateRspMsg(data);
-                string a = data[0].ToString();
-                string b = data[1].ToString();
-                string c = data[2].ToString();
+                string head = data[0].ToString();
+                string button = data[1].ToString();
+                string tail = data[2].ToString();
 
                 // n = 0 is a toggle. While recording, it stops the recording and clears IsRecord.
                 // Otherwise it switches to video mode.
-                if (a == "10" && b == "0" && c == "170")
+                if (head == "10" && button == "0" && tail == "170")
                 {
                     if (IsRecord)
                     {
@@ -532,23 +532,23 @@ namespace HardwareInterface.TQ
 
                 // IsRecord is set before the start command goes out, so a following n = 0 event is
                 // taken as a stop.
-                if (a == "10" && b == "1" && c == "170")
+                if (head == "10" && button == "1" && tail == "170")
                 {
                     IsRecord = true;
                     MonoSingleton<HardwareInterfaceManager>.Instance.Req_Command(ENUM_COMMAND_DEF.REQ_RECORD_START);
                 }
-                if (a == "10" && b == "2" && c == "170")
+                if (head == "10" && button == "2" && tail == "170")
                 {
                     MonoSingleton<HardwareInterfaceManager>.Instance.Req_Command(ENUM_COMMAND_DEF.REQ_SET_PHOTO_MODE);
 
                 }
-                if (a == "10" && b == "3" && c == "170")
+                if (head == "10" && button == "3" && tail == "170")
                 {
                     MonoSingleton<HardwareInterfaceManager>.Instance.Req_Command(ENUM_COMMAND_DEF.REQ_TAKE_PHOTO);
                 }
                 // n = 4: the card was removed. Show a toast, re-query the card state, and
                 // broadcast the pull-out message.
-                if (a == "10" && b == "4" && c == "170")
+                if (head == "10" && button == "4" && tail == "170")
                 {
                     //tf_remove
                     CoreFramework.UIViewSingleton<PIToastView>.Instance.Show(
@@ -557,7 +557,7 @@ namespace HardwareInterface.TQ
                     MonoSingleton<HardwareInterfaceManager>.Instance.Req_Command(ENUM_COMMAND_DEF.REQ_CHECK_TF_CARD);
                     CoreFramework.Bool_Base_Msg.Send<C2C_TFCardPullOut>(true);
                 }
-                if (a == "10" && b == "5" && c == "170")
+                if (head == "10" && button == "5" && tail == "170")
                 {
                     //tf_insert
                     CoreFramework.UIViewSingleton<PIToastView>.Instance.Show(
@@ -568,7 +568,7 @@ namespace HardwareInterface.TQ
                 }
                 // n = 6: the camera is shutting down. Go offline and reset the switch bar to index
                 // 0.
-                if (a == "10" && b == "6" && c == "170")
+                if (head == "10" && button == "6" && tail == "170")
                 {
 
                     //shutdown
@@ -581,7 +581,7 @@ namespace HardwareInterface.TQ
                     CoreFramework.Message.Send(new C2C_SetSwitchBar_Index { _Index = 0 });
                 }
                 // n = 7 stops recording without touching IsRecord, unlike n = 0.
-                if (a == "10" && b == "7" && c == "170")
+                if (head == "10" && button == "7" && tail == "170")
                 {
                     MonoSingleton<HardwareInterfaceManager>.Instance.Req_Command(ENUM_COMMAND_DEF.REQ_RECORD_STOP);
                 }
