@@ -150,7 +150,7 @@ public class LORVEVEXCaptureView : UIView, HardwareInterface.ThumbnailListener
         if (MonoSingleton<HardwareInterface.HardwareInterfaceManager>.Instance.IsOnline())
         {
             int isRecordStatus = MonoSingleton<HardwareInterface.HardwareInterfaceManager>.Instance.GetConnectDevice().GetValueByCmd<int>(ENUM_COMMAND_DEF.RSP_RECORD_STATUS);
-            if (isRecordStatus == 1)
+            if (isRecordStatus == (int)HardwareInterface.RSP_RECORD_STATUS_CMD.ENUM_RECORD_STATE.ERSE_PROGRESS)
             {
                 this.ControllerInstance<LORVEVEXCaptureCenterController>().ReqRecordStop();
             }

@@ -40,6 +40,6 @@ public class MapDownloadHelper
 	/// </summary>
 	public static Vector2 GetPosByIndex(int index)
 	{
-		return new Vector2(0f, 75 * -index);
+		return new Vector2(0f, MapDownloadView.ITEM_HEIGHT * -index);
 	}
 }

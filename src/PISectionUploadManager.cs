@@ -146,17 +146,15 @@ public class PISectionUploadManager : MonoSingleton<PISectionUploadManager>
     public string GetType(string fileName)
     {
         string _type = string.Empty;
-        string _1 = "picture";
-        string _2 = "video";
         if (fileName.Contains(".jpg"))
         {
             // 是图片
-            _type = _1;
+            _type = "picture";
         }
         else if (fileName.Contains(".mp4"))
         {
             // 是视频
-            _type = _2;
+            _type = "video";
         }
 
         PanoBoardRenderMaterialManager.ESHOWMODE mode = MonoSingleton<HardwareInterface.HardwareInterfaceManager>.Instance.GetRemoteDeviceService()._FactoryShowMode;

@@ -252,7 +252,7 @@ public class USBCaptureTestView : UIView, ThumbnailListener
         {
             this.ControllerInstance<PICaptureCenterController>().ReqRecordStart();
             _SleepTimeout = Screen.sleepTimeout;
-            Screen.sleepTimeout = -1;
+            Screen.sleepTimeout = SleepTimeout.NeverSleep;
         }
     }
 

@@ -292,10 +292,10 @@ public class USBCaptureView : UIView, ThumbnailListener
 		{
 			ControllerInstance<PICaptureCenterController>().ReqRecordStart();
 
-            // Keep the current sleep timeout so the stop path can put it back; -1 stops the screen
+            // Keep the current sleep timeout so the stop path can put it back; NeverSleep stops the screen
             // from dimming during a recording.
             _SleepTimeout = Screen.sleepTimeout;
-			Screen.sleepTimeout = -1;
+			Screen.sleepTimeout = SleepTimeout.NeverSleep;
 		}
     }
 
@@ -399,7 +399,7 @@ public class USBCaptureView : UIView, ThumbnailListener
                     ControllerInstance<PICaptureCenterController>().ReqRtspStart();
                     Debug.Log("Right RTSP Url,Start RTSP :" + url);
                     _SleepTimeout = Screen.sleepTimeout;
-                    Screen.sleepTimeout = -1;
+                    Screen.sleepTimeout = SleepTimeout.NeverSleep;
                 }
             }
             else

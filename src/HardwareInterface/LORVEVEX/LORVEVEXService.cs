@@ -25,7 +25,7 @@ namespace HardwareInterface.LORVEVEX
         public override void Init()
         {
             //light, screen should always be on within the app
-            Screen.sleepTimeout = -1;
+            Screen.sleepTimeout = SleepTimeout.NeverSleep;
             base.Init();
 
             // Limits the share targets shown for this device; it must be set before the share
