@@ -168,7 +168,7 @@ public class AVProMediaPlayerCtrl : PlayerDecoderBase
 	public override void SetSeekBarValue(float seekTo)
 	{
 		// The fraction is scaled to milliseconds: 0.5 of 120000 ms seeks to 60000.
-		int time = (int)((float)GetDuration() * seekTo);
+		int time = (int)(GetDuration() * seekTo);
 		_mediaPlayer.Control.Seek(time);
 	}
 

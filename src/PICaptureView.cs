@@ -120,7 +120,7 @@ public class PICaptureView:UIView, HardwareInterface.ThumbnailListener {
         // disable. Any other status resets the controls to idle.
         if (MonoSingleton<HardwareInterfaceManager>.Instance.IsOnline())
         {
-            int status = (int)MonoSingleton<HardwareInterfaceManager>.Instance.GetConnectDevice().GetValueByCmd<int>(ENUM_COMMAND_DEF.RSP_RECORD_STATUS);
+            int status = MonoSingleton<HardwareInterfaceManager>.Instance.GetConnectDevice().GetValueByCmd<int>(ENUM_COMMAND_DEF.RSP_RECORD_STATUS);
             if (status == (int)RSP_RECORD_STATUS_CMD.ENUM_RECORD_STATE.ERSE_PROGRESS)
             {
                 this.ControllerInstance<PICaptureCenterController>().ReqRecordStop();
@@ -417,7 +417,7 @@ public class PICaptureView:UIView, HardwareInterface.ThumbnailListener {
 
     private void OnRspRecordStatus(RSP_RECORD_STATUS_CMD msg)
     {
-        int status = (int)MonoSingleton<HardwareInterfaceManager>.Instance.GetConnectDevice().GetValueByCmd<int>(ENUM_COMMAND_DEF.RSP_RECORD_STATUS);
+        int status = MonoSingleton<HardwareInterfaceManager>.Instance.GetConnectDevice().GetValueByCmd<int>(ENUM_COMMAND_DEF.RSP_RECORD_STATUS);
     }
 
     private void OnRspRecordTime(RSP_RECORD_TIME_CMD msg)

@@ -100,7 +100,7 @@ public class PIConfirmMessageViewManager : MonoSingleton<PIConfirmMessageViewMan
 		if (needcreate) {
 			// The new view is stretched to fill this manager's rect, with zero offsets, so it
 			// covers the full parent area.
-			GameObject go = UnityEngine.Object.Instantiate (_Prefab) as GameObject;
+			GameObject go = UnityEngine.Object.Instantiate (_Prefab);
 			go.transform.SetParent (transform);
 			go.transform.localScale = new Vector3 (1, 1, 1);
 			go.transform.localPosition = Vector3.zero;
@@ -132,7 +132,7 @@ public class PIConfirmMessageViewManager : MonoSingleton<PIConfirmMessageViewMan
 		}
 		
 		if (needcreate) {
-			GameObject go = UnityEngine.Object.Instantiate (_Counter) as GameObject;
+			GameObject go = UnityEngine.Object.Instantiate (_Counter);
 			go.transform.SetParent (transform);
 			go.transform.localScale = new Vector3 (1, 1, 1);
 			go.transform.localPosition = Vector3.zero;
@@ -164,7 +164,7 @@ public class PIConfirmMessageViewManager : MonoSingleton<PIConfirmMessageViewMan
             }
 
             // 實體化物件
-            GameObject go = UnityEngine.Object.Instantiate(_DescriptionPrefab) as GameObject;
+            GameObject go = UnityEngine.Object.Instantiate(_DescriptionPrefab);
             go.transform.SetParent(transform);
             go.transform.localScale = new Vector3(1, 1, 1);
             go.transform.localPosition = Vector3.zero;

@@ -121,7 +121,7 @@ public class PIFileListView : CoreFramework.UIView {
                 onedayfiles = _ContentEntityMap.GetValueFromKey(createday);
             } else {
                 onedayfiles = new OneDayFiles();
-                GameObject barView = GameObject.Instantiate(mCreateTimeBarPrefab) as GameObject;
+                GameObject barView = GameObject.Instantiate(mCreateTimeBarPrefab);
                 barView.SetActive(true);
                 SetTransformZero(barView, _ContentTrans.gameObject);
                 Text txt = barView.GetComponentInChildren<Text>(true);
@@ -188,7 +188,7 @@ public class PIFileListView : CoreFramework.UIView {
     }
 
     public PIFileItemView CreateItem() {
-        GameObject f = GameObject.Instantiate(_ItemsTemplate.gameObject) as GameObject;
+        GameObject f = GameObject.Instantiate(_ItemsTemplate.gameObject);
         f.SetActive(true);
         SetTransformZero(f, _ContentTrans.gameObject);
         PIFileItemView view = f.GetComponent<PIFileItemView>();
@@ -223,7 +223,7 @@ public class PIFileListView : CoreFramework.UIView {
 
     void CreateFirstBar() {
         if(mFirstBarPrefab) {
-            mFirstBar = GameObject.Instantiate(mFirstBarPrefab) as GameObject;
+            mFirstBar = GameObject.Instantiate(mFirstBarPrefab);
             mFirstBar.SetActive(true);
             SetTransformZero(mFirstBar, _ContentTrans.gameObject);
         }

@@ -31,7 +31,7 @@ public class PIZMConfirmMessageViewManager : MonoSingleton<PIZMConfirmMessageVie
 
     PIZMConfirmMessageView CreateView()
     {
-        GameObject obj = Instantiate(_Prefab) as GameObject;
+        GameObject obj = Instantiate(_Prefab);
         obj.transform.SetParent(this.transform);
         obj.transform.localScale = Vector3.one;
         obj.transform.localPosition = Vector3.zero;

@@ -41,7 +41,7 @@ public class RZSettingScrollView : UIView
 
 	void CreateOneItem(SettingPageConfig.SettingItem item)
 	{
-		GameObject itemobj = GameObject.Instantiate (_ItemPrefab)as GameObject;
+		GameObject itemobj = GameObject.Instantiate (_ItemPrefab);
 		// The transform parent is set without worldPositionStays=false, so the scale is reset to
 		// one right after.
 		itemobj.transform.parent = _ScrollRect.content.transform;

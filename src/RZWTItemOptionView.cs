@@ -276,7 +276,7 @@ public class RZWTPIItemOptionView : CoreFramework.UIView
             if (mTitle.text == "视频分辨率" || mTitle.text == "图片分辨率" ||mTitle.text =="Video Resolution" ||mTitle.text =="Photo Resolution")
             {
                 // video quality, as quality
-                GameObject GO = GameObject.Instantiate(WTQualityItemPrefab)as GameObject;
+                GameObject GO = GameObject.Instantiate(WTQualityItemPrefab);
                 GO.transform.SetParent( mItemRoot, false);
                 WTQualityItem QualityItem = GO.GetComponent<WTQualityItem>();
                 QualityItem.mParentDeviceInfoItemBaseView = parentbaseview;
@@ -297,7 +297,7 @@ public class RZWTPIItemOptionView : CoreFramework.UIView
             if (mTitle.text == "EV"  || mTitle.text =="曝光")
             {
                 // ev items
-                GameObject GO = GameObject.Instantiate(WTEVItemPrefab)as GameObject;
+                GameObject GO = GameObject.Instantiate(WTEVItemPrefab);
                 GO.transform.SetParent( mItemRoot, false);
                 WTEVItem EVItem = GO.GetComponent<WTEVItem>();
                 EVItem.mParentDeviceInfoItemBaseView = parentbaseview;
@@ -315,7 +315,7 @@ public class RZWTPIItemOptionView : CoreFramework.UIView
             }
             if (mTitle.text == "Record Audio"  || mTitle.text =="录音")
             {
-                GameObject GO = GameObject.Instantiate(WTAudioItemPrefab)as GameObject;
+                GameObject GO = GameObject.Instantiate(WTAudioItemPrefab);
                 GO.transform.SetParent( mItemRoot, false);
                 WTAudioItem AudioItem = GO.GetComponent<WTAudioItem>();
                 AudioItem.mParentDeviceInfoItemBaseView = parentbaseview;

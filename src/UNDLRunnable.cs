@@ -206,7 +206,7 @@ public class UNDLRunnable
 
     void DownloadProgressChangedCallback(object sender, DownloadProgressChangedEventArgs e)
     {
-        dlProgress = (float)e.ProgressPercentage / 100f;
+        dlProgress = e.ProgressPercentage / 100f;
         dlFile.setProgress(dlProgress);
         // A status that is already pending, such as a final one, is never overwritten by a
         // progress update.
@@ -244,7 +244,7 @@ public class UNDLRunnable
 
     public void AndroidDLProgressChangeCallback(float progress)
     {
-        dlProgress = (float)progress;
+        dlProgress = progress;
         dlFile.setProgress(progress);
         System.Threading.Interlocked.CompareExchange(ref mMessage, TAG_DOWNLOAD_PROGRESS, 0);
     }

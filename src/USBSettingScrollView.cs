@@ -41,7 +41,7 @@ public class USBSettingScrollView : UIView {
 
     void CreateOneItem(SettingPageConfig.SettingItem item)
     {
-        GameObject child = Instantiate(_ItemPrefab) as GameObject;
+        GameObject child = Instantiate(_ItemPrefab);
         child.transform.parent = _ScrollRect.content.transform;
         // Resets the scale, because changing the parent keeps world scale and could otherwise
         // shrink or stretch the row.

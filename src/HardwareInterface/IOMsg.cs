@@ -61,7 +61,7 @@ namespace HardwareInterface
         {
             IOMsg msg = new IOMsg();
             // Builds a reply from its template and arguments, with no device data involved.
-            byte[] data = ((string)(CombineCMD(EnumExtension.GetRemarkInfo(ioType), inputparams))).ToByte();
+            byte[] data = CombineCMD(EnumExtension.GetRemarkInfo(ioType), inputparams).ToByte();
             msg.InitRsp(ioType, data);
             return msg;
         }

@@ -603,7 +603,7 @@ namespace HardwareInterface.LORVEVEX
             // The response handler runs here, while the request is still being built, and is
             // passed itself. It is not an IOMsg, so only its timer is started, and the success
             // dialog follows whatever the device answers.
-            RSP_SET_WIFI_PWD_CMD rsp = MonoSingleton<HardwareInterfaceManager>.Instance.GetRemoteDeviceService().GetCmd<RSP_SET_WIFI_PWD_CMD>() as RSP_SET_WIFI_PWD_CMD;
+            RSP_SET_WIFI_PWD_CMD rsp = MonoSingleton<HardwareInterfaceManager>.Instance.GetRemoteDeviceService().GetCmd<RSP_SET_WIFI_PWD_CMD>();
             rsp.ProcessRsp(rsp);
             return msg;
         }

@@ -525,7 +525,7 @@ namespace HardwareInterface.LORVEVEX
                         CoreFramework.Bool_Base_Msg.Send<V2V_Show_ConnectView>(true);
                     }
 
-                    MonoSingleton<HardwareInterfaceManager>.Instance.GetLocalDeviceService().SetConnectDevice((RawDevice)null);
+                    MonoSingleton<HardwareInterfaceManager>.Instance.GetLocalDeviceService().SetConnectDevice(null);
                     MonoSingleton<HardwareInterfaceManager>.Instance.GetUIStateCacheService().SetCountCapture(false);
                     MonoSingleton<HardwareInterfaceManager>.Instance.GetUIStateCacheService().SetRecording(false);
 

@@ -32,7 +32,7 @@ namespace HardwareInterface.RZ
         {
             // Keeps the screen awake for as long as the app runs, since the live stream shows no
             // touch input for long periods.
-            Screen.sleepTimeout = (int)SleepTimeout.NeverSleep;
+            Screen.sleepTimeout = SleepTimeout.NeverSleep;
 
             // The plugin answers from its own side; replies and reports are handled on the main thread.
             RZPlugin.Open(data => Loom.QueueOnMainThread(() => OnReciveResponseData(data)),
