@@ -37,8 +37,7 @@ public class JalvatorVideoPlayerController : PIVideoPlayerController
 		{
 			return null;
 		}
-		string text = stringForTime(_PlayerDecoder.GetSeekPosition());
-		return text;
+		return stringForTime(_PlayerDecoder.GetSeekPosition());
 	}
 
 	public string getEndTime()
@@ -47,8 +46,7 @@ public class JalvatorVideoPlayerController : PIVideoPlayerController
 		{
 			return null;
 		}
-		string text = stringForTime(_PlayerDecoder.GetDuration());
-		return text;
+		return stringForTime(_PlayerDecoder.GetDuration());
 	}
 
 	/// <summary>

@@ -88,8 +88,7 @@ public class MapDownloadView : UIView
 	{
 		get
 		{
-			List<MapDataItem> list = new List<MapDataItem>();
-			return list;
+			return new List<MapDataItem>();
 		}
 	}
 
@@ -97,8 +96,7 @@ public class MapDownloadView : UIView
 	{
 		get
 		{
-			List<MapDataItem> list = new List<MapDataItem>();
-			return list;
+			return new List<MapDataItem>();
 		}
 	}
 

@@ -93,16 +93,13 @@ public class PIItemOptionSliderItemView : PIItemOptionItemBaseView
     {
         // For example, with min 10, max 110 and v 0.5, the result is 60. The result is truncated
         // to int.
-        var r = ((int)((max - min) * v + min)).ToString();
-
-        return r;
+        return ((int)((max - min) * v + min)).ToString();
     }
 
     float GetCurProgress(string s)
     {
         // Throws if s is not a number. If max equals min, the division gives NaN or infinity.
         long cur = Convert.ToInt64(s);
-        float p = (float)(cur - min) / (float)(max - min);
-        return p;
+        return (float)(cur - min) / (float)(max - min);
     }
 }

@@ -602,8 +602,7 @@ public static class PISettingDeviceParser
 
     static int GetTimeConTime()
     {
-        int n = HardwareInterfaceManager.Instance.GetConnectDevice().GetValueByCmd<int>(ENUM_COMMAND_DEF.REQ_NOTION_TAKE_PHOTO, 0);
-        return n;
+        return HardwareInterfaceManager.Instance.GetConnectDevice().GetValueByCmd<int>(ENUM_COMMAND_DEF.REQ_NOTION_TAKE_PHOTO, 0);
     }
 
     public static void SetTimeConTime(PIDeviceInfoItemBaseView baseview, int v)
@@ -964,8 +963,7 @@ public static class PISettingDeviceParser
         }
         if (HardwareInterfaceManager.Instance.GetLocalDeviceService().GetConnectedDevice().ContainsCmd(cmd))
         {
-            int v = HardwareInterfaceManager.Instance.GetLocalDeviceService().GetConnectedDevice().GetValueByCmd<int>(cmd);
-            return v;
+            return HardwareInterfaceManager.Instance.GetLocalDeviceService().GetConnectedDevice().GetValueByCmd<int>(cmd);
         }
 
         return -1;

@@ -49,8 +49,7 @@ namespace HardwareInterface
 
         public virtual ENUM_COMMAND_DEF GetEnumCmdTypeName()
         {
-            ENUM_COMMAND_DEF def = GetEnumCmdTypeName(GetName());
-            return def;
+            return GetEnumCmdTypeName(GetName());
         }
 
         /// <summary>

@@ -38,8 +38,7 @@ namespace HardwareInterface
                 {
                     // A stored value of the wrong type gives default(T) rather than an exception,
                     // which looks the same as a missing key.
-                    var value = (T)_DataStoreDictionary[key];
-                    return value;
+                    return (T)_DataStoreDictionary[key];
                 }
                 catch
                 {

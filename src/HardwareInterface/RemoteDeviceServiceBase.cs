@@ -292,9 +292,7 @@ public class RemoteDeviceServiceBase<RawCmdType, RawIOMsgType> : RemoteServiceIn
         {
             // The parse ignores case and unknown names give NONE. A numeric string also parses,
             // even outside the defined values.
-            ENUM_COMMAND_DEF rtn = (ENUM_COMMAND_DEF)System.Enum.Parse(typeof(ENUM_COMMAND_DEF), s, true);
-
-            return rtn;
+            return (ENUM_COMMAND_DEF)System.Enum.Parse(typeof(ENUM_COMMAND_DEF), s, true);
         }
         catch (Exception)
         {

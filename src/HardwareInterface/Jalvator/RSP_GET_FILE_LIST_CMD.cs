@@ -123,8 +123,7 @@ namespace HardwareInterface.Jalvator
             format = format.Replace(" bytes", string.Empty);
             format = format.Replace("|", "\",\"datetime\":\"");
 
-            string listingFormat = "{\"listing\":" + format;
-            return listingFormat;
+            return "{\"listing\":" + format;
         }
     }
 }

@@ -37,8 +37,7 @@ namespace HardwareInterface {
 			/// Always returns null.
 			/// </summary>
 			public static IOMsg CreateReqMsg(object oIoType, params object[] paras) {
-				IOMsg _msg = null;
-				return _msg;
+				return null;
 			}
 
 			#region get/set

@@ -41,8 +41,7 @@ namespace HardwareInterface.USB
         /// </summary>
         public static int CameraValue2IndexValue( int cv )
         {
-            var ret = cv * SectionLen / 100;
-            return ret;
+            return cv * SectionLen / 100;
         }
 
         /// <summary>
@@ -51,8 +50,7 @@ namespace HardwareInterface.USB
         /// </summary>
         public static int IndexValue2CameraValue(int iv)
         {
-            int ret = iv*100/SectionLen;
-            return ret;
+            return iv*100/SectionLen;
         }
     }
 } 

@@ -45,8 +45,7 @@ namespace HardwareInterface.USB
         public static int IndexValue2CameraValue(int iv)
         {
             iv--;
-            int ret = iv * 100 / SectionLen;
-            return ret;
+            return iv * 100 / SectionLen;
         }
     }
 }
