@@ -46,7 +46,7 @@ public class USBCaptureCenterView : PICaptureCenterView
 
         mUpsideToggle.ChangeValuewithoutNotify(false, OnToggleUpside);
         // Restores the cached camera-down state without invoking OnToggleUpside, so the upside
-        // handler does not run during setup. Line 52 resets the toggle first.
+        // handler does not run during setup. The line above resets the toggle first.
         mUpsideToggle.ChangeValuewithoutNotify(HardwareInterface.HardwareInterfaceManager.Instance.GetUIStateCacheService().GetCamDirDown(), OnToggleUpside);
         // The panorama always starts unflipped and without gravity. The device-orientation check
         // at the end of this method may flip it again.

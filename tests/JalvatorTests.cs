@@ -15,7 +15,7 @@ using Newtonsoft.Json.Linq;
 using UnityEngine;
 using Xunit;
 
-// The Jalvator jobs from the boot: a camera made here answers on 127.0.0.1:7878 (JSON commands) and
+// The Jalvator camera's features from the boot: a camera made here answers on 127.0.0.1:7878 (JSON commands) and
 // 8787 (data) with the replies each test gives by msg_id, and records the requests.
 public class JalvatorTests : EngineTest
 {

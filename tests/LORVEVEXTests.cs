@@ -11,7 +11,7 @@ using UnityEngine;
 using Xunit;
 using LV = HardwareInterface.LORVEVEX;
 
-// The LORVEVEX jobs from the boot on the native ipcamera stand-in: the device's replies are files written
+// The LORVEVEX camera's features from the boot on the native ipcamera stand-in: the device's replies are files written
 // here, its requests are read back from sent.bin (format at the top of stubs/native/ipcamera.c).
 public class LORVEVEXTests : EngineTest
 {

@@ -16,7 +16,7 @@ using Xunit;
 using TQ = HardwareInterface.TQ;
 using FileList = HardwareInterface.TQ.RSP_GET_FILE_LIST_CMD;
 
-// The TQ jobs from the boot, with the test playing the camera on 127.0.0.1 at the ports TQService uses
+// The TQ camera's features from the boot, with the test playing the camera on 127.0.0.1 at the ports TQService uses
 // (TCP 8888 commands and file list, 8866 button events, UDP 18889 search).
 public class TQTests : EngineTest
 {

@@ -30,7 +30,7 @@ public abstract class EngineTest : IDisposable
 
     // Starts the app for a brand as the host does: the brand where DeviceServiceSelector reads it,
     // the boot scene, then frames until the service reports ready. With withScene false the main
-    // scene is not built (the service jobs need only the boot scene).
+    // scene is not built (the brand services need only the boot scene).
     protected static string LoadedScene;
 
     protected static void Boot(string brand, bool withScene = false)

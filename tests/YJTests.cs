@@ -14,7 +14,7 @@ using UnityEngine;
 using Xunit;
 using YJ = HardwareInterface.YJ;
 
-// The YJ jobs through YJService as the program joins them: the camera is a loopback listener on the app's command
+// The YJ camera's features through YJService as the program joins them: the camera is a loopback listener on the app's command
 // port 127.0.0.1:8889 (APP_YJ_CAMERA_IP) answering by cmdseq, its files an HttpListener (APP_YJ_BASE_URL).
 public class YJTests : EngineTest, ThumbnailListener
 {
