@@ -360,7 +360,8 @@ public static partial class Program
         {
             Debug.Log(string.Join("\n", Roots().SelectMany(Tree).Select(t => new string(' ', Depth(t)) + t.name
                 + (t.GetComponent<UnityEngine.UI.Text>() is UnityEngine.UI.Text text && text.text != "" ? " \"" + text.text + "\"" : "")
-                + (t.GetComponent<UnityEngine.UI.RawImage>()?.texture is Texture tex ? " [texture " + tex.width + "x" + tex.height + "]" : ""))));
+                + (t.GetComponent<UnityEngine.UI.RawImage>()?.texture is Texture tex ? " [texture " + tex.width + "x" + tex.height + "]" : "")
+                + (t.GetComponent<UnityEngine.UI.Toggle>() is UnityEngine.UI.Toggle toggle ? (toggle.isOn ? " [on]" : " [off]") : ""))));
             return;
         }
         if (parts.Length < 2)
