@@ -24,7 +24,6 @@ public class TNSocket : MonoBehaviour
     public SocketType mSocketType = SocketType.Stream;
     public ProtocolType mProtocolType = ProtocolType.Tcp;
 
-    private byte[] buffer = new byte[bufferSize];
     private byte[] serverBuffer = new byte[bufferSize];
     private IPEndPoint ipEndPoint;
 
@@ -56,8 +55,8 @@ public class TNSocket : MonoBehaviour
         onAppQuit += () => DeInitService(clientSocket);
         clientSocket.BeginConnect(ipEndPoint, ar =>
         {
+            try { clientSocket.EndConnect(ar); } catch (SocketException ex) { UnityLogError("SocketSend: " + ex.Message); DeInitService(clientSocket); return; }
             UnityLog("[Socketconnected]");
-            clientSocket.EndConnect(ar);
             BeginSend(clientSocket, bytes);
         }, null);
     }
@@ -77,12 +76,13 @@ public class TNSocket : MonoBehaviour
 
     private void BeginReceive(Socket clientSocket)
     {
-        // A single read of up to bufferSize (8192) bytes. The callback closes the socket
-        // afterwards, so each send gets exactly one reply read.
-        clientSocket.BeginReceive(buffer, 0, bufferSize, 0, ReceiveCallBack, clientSocket);
+        // A single read of up to bufferSize (8192) bytes, into a buffer of this send's own. The
+        // callback closes the socket afterwards, so each send gets exactly one reply read.
+        var buffer = new byte[bufferSize];
+        clientSocket.BeginReceive(buffer, 0, bufferSize, 0, ar => ReceiveCallBack(ar, buffer), clientSocket);
     }
 
-    private void ReceiveCallBack(IAsyncResult ar)
+    private void ReceiveCallBack(IAsyncResult ar, byte[] buffer)
     {
         var getSocket = (Socket) ar.AsyncState;
         UnityLog(getSocket.LocalEndPoint + " Receive From:" + getSocket.RemoteEndPoint);
@@ -93,8 +93,8 @@ public class TNSocket : MonoBehaviour
             if (len > 0)
             {
                 var data = new byte[len];
-                // The reply is copied out of the shared buffer so the bytes passed on are not
-                // overwritten by a later read.
+                // The reply is copied out of the buffer so the bytes passed on are a plain array of
+                // the reply's length.
                 Buffer.BlockCopy(buffer, 0, data, 0, len);
                 ProcessData(data);
                 receive = BytesToString(data);
@@ -121,9 +121,11 @@ public class TNSocket : MonoBehaviour
             {
                 UnityLog("UDP Send:" + BytesToString(data));
 
-                var socket = new Socket(AddressFamily.InterNetwork, mSocketType, mProtocolType);
+                using var socket = new Socket(AddressFamily.InterNetwork, mSocketType, mProtocolType);
                 // Broadcast lets ipEndPoint be a broadcast address.
                 socket.EnableBroadcast = true;
+                // With no reply within 2 s, ReceiveFrom throws and the socket is closed.
+                socket.ReceiveTimeout = 2000;
 
                 var endPoindServer = ipEndPoint;
                 EndPoint endPoint = endPoindServer;
@@ -132,15 +134,14 @@ public class TNSocket : MonoBehaviour
                 var dataBufffer = new byte[1024];
                 // This blocks the worker thread until a datagram arrives. endPoint is then
                 // overwritten with the sender's address, which is what gets logged.
-                socket.ReceiveFrom(dataBufffer, ref endPoint);
-                var resultData = BytesToString(dataBufffer);
+                var len = socket.ReceiveFrom(dataBufffer, ref endPoint);
+                var resultData = Encoding.UTF8.GetString(dataBufffer, 0, len);
                 UnityLog("UDP Receive Device IP:" + ((IPEndPoint) endPoint).Address+"\r\n"+ resultData);
                 OnReceiveData(resultData);
             }
             catch (Exception ex)
             {
                 UnityLogError("UDP Error: " + ex);
-                throw;
             }
         });
         thread.Start();
@@ -172,8 +173,8 @@ public class TNSocket : MonoBehaviour
     private static string Receive(Socket socket, int timeout)
     {
         var hexStr = string.Empty;
-        // When the 2000 ms timeout passes, Receive throws. The empty catch then keeps whatever was
-        // already collected.
+        // The reply is read until the device closes the connection. When the 2000 ms timeout
+        // passes first, Receive throws, and the empty catch keeps whatever was already collected.
         socket.ReceiveTimeout = timeout;
         var content = new List<byte>();
         var buff = new byte[1024];
@@ -185,12 +186,6 @@ public class TNSocket : MonoBehaviour
                 for (var i = 0; i < len; i++)
                 {
                     content.Add(buff[i]);
-                }
-                // A chunk shorter than 1024 bytes is taken as the end of the reply. For example,
-                // 2500 bytes arriving as 1024 + 1024 + 452 stops after the third read.
-                if (len < buff.Length)
-                {
-                    break;
                 }
             }
         }

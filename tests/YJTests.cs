@@ -52,7 +52,7 @@ public class YJTests : EngineTest, ThumbnailListener
         new Thread(() => { try { while (true) once(); } catch (Exception e) when (e is SocketException || e is HttpListenerException || e is ObjectDisposedException) { } }) { IsBackground = true }.Start();
     }
 
-    // One request per connection: the reply for its cmdseq (third line), if any, then close.
+    // One request per connection: the reply for its cmdseq (third line), if any, in two segments, then close.
     void AnswerRequest()
     {
         using Socket client = Camera.AcceptSocket();
@@ -61,7 +61,10 @@ public class YJTests : EngineTest, ThumbnailListener
         Requests.Enqueue(request);
         if (Replies.TryGetValue(int.Parse(request.Split("\r\n")[2].Substring(7)), out string reply))
         {
-            client.Send(Encoding.UTF8.GetBytes(reply));
+            byte[] bytes = Encoding.UTF8.GetBytes(reply);
+            client.Send(bytes[..(bytes.Length / 2)]);
+            Thread.Sleep(50);
+            client.Send(bytes[(bytes.Length / 2)..]);
         }
     }
 
