@@ -134,6 +134,14 @@ public class LORVEVEXTests : EngineTest
         Assert.Equal((30000L, 12000L), (tf.GetTotal(), tf.GetRemain()));
         Assert.Equal("secret99", device.GetValueByCmd<Hashtable>(ENUM_COMMAND_DEF.REQ_GET_WIFI_PWD)["pwd"]);
         Assert.Equal(DateTime.Now.Year, BitConverter.ToInt32(Sent()[4].data, 0));
+
+        // A timeout-reconnect reply connects again with the found UID: still online, the config is asked again.
+        Reply(41016, ((int)LV.IOTYPE.AW_IOTYPE_USER_IPCAM_TIMEOUT_RECONNECT_RESP, new byte[0]));
+        ClearSent();
+        Hw.Req_Command(ENUM_COMMAND_DEF.REQ_TAKE_PHOTO, 0);
+        Frames(5);
+        Assert.True(Hw.IsOnline());
+        Assert.Equal(new[] { 41016, 41012 }, Sent().Select(s => s.type).Take(2));
     }
 
     [Fact]

@@ -121,10 +121,9 @@ namespace HardwareInterface.LORVEVEX
 
             Debug.Log("sendConnectDevice() device = " + device);
 
-            String uid = string.Empty;
-            // Empty credentials make the connect request reset and go offline rather than
-            // reconnect.
-            String pwd = string.Empty;
+            // The same UID and password that the search connected with.
+            String uid = (string)device.GetValueByCmd<System.Collections.Hashtable>(ENUM_COMMAND_DEF.REQ_GET_CONFIG)["uid"];
+            String pwd = "12345678";
 
 
 
