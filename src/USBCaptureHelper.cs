@@ -156,24 +156,17 @@ public class USBCaptureHelper : MonoSingleton<USBCaptureHelper>
     /// <param name="msg"></param>
     public void DeleteVideoFile(C2C_Delelte_VideoFile msg)
     {
-        string temPath = string.Empty;
-        string path = string.Empty;
-
-        // Deletes the temp file of the current section, not msg.FilePath, which is only logged.
-        GetSectionName(_CurrentSection, ref temPath, ref path);
-
-        if (temPath != null)
+        // Deletes the file the message names; the section count is advanced by the slice
+        // processing (InvokeDllToSpatialMedia) alone.
+        if (File.Exists(msg.FilePath))
         {
             Debug.LogFormat("exist Delete VideoFile Path = {0}", msg.FilePath);
-            File.Delete(temPath);
+            File.Delete(msg.FilePath);
         }
         else
         {
             Debug.LogFormat("Inexistence Delete VideoFile Path = {0}", msg.FilePath);
         }
-
-        // Moves on to the next section after each delete, so deletes must arrive in slice order.
-        _CurrentSection++;
     }
 
     /// <summary>
