@@ -368,7 +368,7 @@ public class RALSADEXPlayerView : PIPlayerView
         mNextBtn.interactable = false;
 
         this.ControllerInstance<PIPlayerController>()._ActivePlayerController.Stop();
-        StartCoroutine(DelayButton());
+        StartCoroutine(DelayButton(false));
     }
 
     protected override void OnNextBtn()
@@ -377,16 +377,19 @@ public class RALSADEXPlayerView : PIPlayerView
         mNextBtn.interactable = false;
 
         this.ControllerInstance<PIPlayerController>()._ActivePlayerController.Stop();
-        StartCoroutine(DelayButton());
+        StartCoroutine(DelayButton(true));
     }
     /// <summary>
-    /// Both buttons stay disabled for 0.8 s in total, 0.5 s before PlayNext and 0.3 s after, so
-    /// presses cannot overlap a switch.
+    /// Both buttons stay disabled for 0.8 s in total, 0.5 s before the switch (to the next file, or
+    /// the previous one) and 0.3 s after, so presses cannot overlap a switch.
     /// </summary>
-    System.Collections.IEnumerator DelayButton()
+    System.Collections.IEnumerator DelayButton(bool next)
     {
         yield return new WaitForSeconds(0.5f);
-        this.ControllerInstance<PIPlayerController>()._ActivePlayerController.PlayNext();
+        if (next)
+            this.ControllerInstance<PIPlayerController>()._ActivePlayerController.PlayNext();
+        else
+            this.ControllerInstance<PIPlayerController>()._ActivePlayerController.PlayPre();
         yield return new WaitForSeconds(0.3f);
         mNextBtn.interactable = true;
         mPreBtn.interactable = true;
