@@ -397,6 +397,9 @@ public class PISectionUploadManager : MonoSingleton<PISectionUploadManager>
                 {
                     Debug.LogFormat("Share Success not complete : postResponse:{0}",
                         uploadwww.downloadHandler.text);
+                    // The resource is not ready yet: the share is asked again a second later.
+                    yield return new WaitForSeconds(1f);
+                    StartCoroutine(DoShare(type, title, desc, resource, thumb, channel, version, token));
                 }
                 else if (postResponse.status == 0 && postResponse.ready == "true")
                 {

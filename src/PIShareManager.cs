@@ -131,8 +131,8 @@ public class PIShareManager : MonoSingleton<PIShareManager>, HardwareInterface.T
     private void ShowShareViewWrapper()
     {
         // Videos need a thumbnail before sharing. Whichever arrives first, the thumbnail callback
-        // or the 10 s prompt timeout, starts ShowShareView; hasThumb keeps the timeout from
-        // starting a second one.
+        // or the 10 s prompt timeout, starts ShowShareView and sets hasThumb, which keeps the other
+        // from starting a second one.
         if (file.getType() == RawFile.FileType.TYPE_VIDEO)
         {
             hasThumb = false;
@@ -142,6 +142,7 @@ public class PIShareManager : MonoSingleton<PIShareManager>, HardwareInterface.T
                 {
                     if (!hasThumb)
                     {
+                        hasThumb = true;
                         // On timeout the share goes ahead with an empty thumbnail path rather than
                         // one left over from an earlier file.
                         thumbLocalPathname = string.Empty;
@@ -177,6 +178,8 @@ public class PIShareManager : MonoSingleton<PIShareManager>, HardwareInterface.T
     public void OnThumbnailFileReady(string thumbLocalPathname)
     {
         Debug.LogFormat("thumbLocalPathname:{0}", thumbLocalPathname);
+        if (hasThumb)
+            return;
         this.thumbLocalPathname = thumbLocalPathname;
         hasThumb = true;
         StartCoroutine(ShowShareView());

@@ -199,6 +199,10 @@ public class ShareTests : EngineTest
         DecoderManager.Instance.GetCurrentPlayerDecoder().Load(video.getLocation());
         PIShareManager.Instance.Share(video);
         Assert.True(Until(() => PIShareManager.Instance.IsShow(), 60, 0.5f));
+        // A thumbnail that comes after the wait starts no second internet check.
+        PIShareManager.Instance.OnThumbnailFileReady(Path.Combine(Root, "late.jpg"));
+        Frames(30);
+        Assert.Single(server.Posted("/online"));
         Panel().wxCircleBtn.onClick.Invoke();
         Assert.True(Until(() => toast.text != ""));
         Assert.Equal(Text("view_warning_share_succeed"), toast.text);
@@ -282,10 +286,13 @@ public class ShareTests : EngineTest
         server.Answer = (p, f) => p == "/api/pano/share" ? "{\"status\":2,\"msg\":\"no\"}" : server.Normal(p, f);
         upload.StartCoroutine(upload.StartUpload(path, "abc", (r, url, pic) => results.Add(r)));
         Assert.True(Until(() => results.Count == 1));
-        server.Answer = server.Normal;
+        // The share of the next file is first answered "not ready": it is asked again.
+        int shares = 0;
+        server.Answer = (p, f) => p == "/api/pano/share" && shares++ == 0 ? "{\"status\":0,\"ready\":\"false\"}" : server.Normal(p, f);
         upload.StartCoroutine(upload.StartUpload(path, "def", (r, url, pic) => results.Add(r)));
         Assert.True(Until(() => results.Count == 2));
         Assert.Equal(new[] { UploadRet.fail, UploadRet.success }, results);
+        Assert.Equal(2, shares);
         Assert.Equal(new[] { "0", "1", "2" }, server.Posted("/api/pano/upload").Where(c => Field(c, "hash") == "def").Select(c => Field(c, "chunk")));
     }
 
@@ -376,6 +383,35 @@ public class ShareTests : EngineTest
         Assert.EndsWith("/help_CN.html", opened());
         view.vesionBtn.onClick.Invoke();
         Assert.Equal(Text("setting_version") + " " + Application.version, view.vesionTex.text);
+        Assert.Empty(_Exceptions);
+    }
+}
+
+public class RalsadexPlayerTests : EngineTest
+{
+    // The viewer's player steps through the chosen folder's photos: the previous button goes back, the next one on.
+    [Fact]
+    public void ThePreviousAndNextButtonsOpenThePreviousAndTheNextPhoto()
+    {
+        string media = Directory.CreateDirectory(Path.Combine(Root, "media")).FullName;
+        foreach (string name in new[] { "2024-01-02-03-04-05.jpg", "2024-01-02-03-04-06.jpg", "2024-01-02-03-04-07.jpg" })
+            File.WriteAllBytes(Path.Combine(media, name), new Texture2D(8, 4).EncodeToJPG());
+        Boot("USB");
+        Program.LoadScene("AppMain_RALSADEX");
+        Frames(2);
+        setenv("IPCAMERA_SELECT_DIR", media, 1);
+        Program.Deliver("Folder OpenSelectDirectoryDialog");
+        Frames(2);
+        string[] titles = new string[3];
+        foreach (int i in new[] { 0, 1, 2 })
+        {
+            Program.Deliver(new[] { "mMainButton#2", "mPreBtn", "mNextBtn" }[i] + " OnPointerClick");
+            for (int f = 0; f < 60; f++, System.Threading.Thread.Sleep(1))
+                Engine.Step(1f / 30);
+            titles[i] = UnityEngine.Object.FindObjectOfType<RALSADEXPlayerView>().mTitle.text;
+        }
+        setenv("IPCAMERA_SELECT_DIR", "", 1);
+        Assert.Equal(new[] { "2024-01-02-03-04-06.jpg", "2024-01-02-03-04-07.jpg", "2024-01-02-03-04-06.jpg" }, titles);
         Assert.Empty(_Exceptions);
     }
 }
