@@ -114,9 +114,11 @@ public class RZUSBTests : EngineTest
         GameObject rz = Launch("RZ");
         var config = Caught<RSP_GET_CONFIG_CMD>();
         rz.SendMessage("OnRZConnect", "");
-        rz.SendMessage("OnReciveResponseData", Encoding.UTF8.GetBytes("model_infotm\r\ncurrent.mode:Photo\r\n"));
+        rz.SendMessage("OnReciveResponseData", Encoding.UTF8.GetBytes("model_infotm\r\ncurrent.mode:Photo\r\nvideo.timelapsedimage:10s\r\n"));
         Assert.IsType<HardwareInterface.RZ.RSP_GET_CONFIG_CMD>(config.Single());
         Assert.Equal(1, Manager.GetConnectDevice().GetValueByCmd<int>(ENUM_COMMAND_DEF.REQ_SET_PHOTO_MODE));
+        // Off, 1s, 2s, 3s, 5s, 10s are 0..5.
+        Assert.Equal(5, Manager.GetConnectDevice().GetValueByCmd<int>(ENUM_COMMAND_DEF.REQ_SET_SLOW_GRAPHY));
         // A reply that names no command is skipped.
         rz.SendMessage("OnReciveResponseData", Encoding.UTF8.GetBytes("hello\r\n"));
         Assert.Empty(_Exceptions);

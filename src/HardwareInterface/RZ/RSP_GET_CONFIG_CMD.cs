@@ -118,8 +118,7 @@ namespace HardwareInterface.RZ
         }
 
         /// <summary>
-        /// "5s" and "10s" map to 2 and 3, the same indexes as "2s" and "3s", so the device value
-        /// cannot tell them apart.
+        /// Off, 1s, 2s, 3s, 5s and 10s become 0..5; unknown values become -1.
         /// </summary>
         private void SetDeviceVideoTimeLapsed(string itemValue)
         {
@@ -139,10 +138,10 @@ namespace HardwareInterface.RZ
                     itemValueInt = 3;
                     break;
                 case "5s":
-                    itemValueInt = 2;
+                    itemValueInt = 4;
                     break;
                 case "10s":
-                    itemValueInt = 3;
+                    itemValueInt = 5;
                     break;
             }
             Debug.LogWarning("videoTimeLapsed: " + itemValueInt + itemValue);
