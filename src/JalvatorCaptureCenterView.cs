@@ -54,6 +54,7 @@ public class JalvatorCaptureCenterView : PICaptureCenterView
         CoreFramework.Message.AddListener<HardwareInterface.Jalvator.RSP_GET_CONFIG_CMD>(OnGetConfig);
 
         UnityAndroidProxy.OnSpeedChanged += RefreshSpeed;
+        settingLock = false;
         // Called with null to sync the audio toggle at once; OnGetConfig ignores its argument and
         // reads the connected device.
         OnGetConfig(null);
@@ -140,8 +141,8 @@ public class JalvatorCaptureCenterView : PICaptureCenterView
     }
 
     /// <summary>
-    /// Blocks further mute requests until a settings response arrives; if no response comes, the
-    /// toggle stops sending requests.
+    /// Blocks further mute requests until a settings response arrives, or the view is enabled
+    /// again; a blocked flip is put back, so the toggle keeps showing what was sent.
     /// </summary>
     bool settingLock = false;
     void OnToggleAudioRecord(bool isOn)
@@ -152,6 +153,10 @@ public class JalvatorCaptureCenterView : PICaptureCenterView
             HardwareInterfaceManager.Instance.Req_Command(
                 ENUM_COMMAND_DEF.REQ_SET_MUTE,
                 isOn ? "off" : "on");
+        }
+        else
+        {
+            toggle_recordAudio.SetIsOnWithoutNotify(!isOn);
         }
     }
     void OnRecordAudioChange(RSP_SET_SINGLE_SETTING_CMD msg)

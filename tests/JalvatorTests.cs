@@ -341,6 +341,22 @@ public class JalvatorTests : EngineTest
         }
     }
 
+    // The capture view's audio toggle: while its mute request is unanswered, a tap sends nothing and the toggle
+    // keeps showing what was sent.
+    [Fact]
+    public void ATapWhileTheMuteRequestIsUnansweredIsPutBack()
+    {
+        Connect(withScene: true);
+        Wait(() => cam.Sent(2).Length == 1);
+        var toggle = UnityEngine.Object.FindObjectOfType<JalvatorCaptureCenterView>().toggle_recordAudio;
+        bool sent = (string)cam.Sent(2)[0]["param"] == "off";
+        Assert.Equal(sent, toggle.isOn);
+        Program.Deliver("toggle_recordAudio OnPointerClick");
+        Frames(3);
+        Assert.Equal(sent, toggle.isOn);
+        Assert.Single(cam.Sent(2));
+    }
+
     // An event clip is offered, not fetched: RSP_MEDIA_INFO_CMD downloads only the fixed-time clip.
     [Fact]
     public void EventClipNotificationAsksItsMediaInfoAndMarksItUnread()
