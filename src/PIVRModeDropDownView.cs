@@ -66,16 +66,20 @@ public class PIVRModeDropDownView : UIView{
 			_Dropdonw.value = 5;
 			break;
 		case VRView.ENUM_SHOWMESH_MODE.SMT_SINGLE_Left:
+			// UpdateView advances the count before it picks a side: from 1 it comes to left.
+			_LeftRightNum = 1;
 			_Dropdonw.value = 6;
 			break;
+		// Both single-eye modes share option 6, so the options after it are one lower than
+		// their modes.
 		case VRView.ENUM_SHOWMESH_MODE.SMT_SINGLE_Right:
-			_Dropdonw.value = 7;
+			_Dropdonw.value = 6;
 			break;
 		case VRView.ENUM_SHOWMESH_MODE.SMT_VR:
-			_Dropdonw.value = 8;
+			_Dropdonw.value = 7;
 			break;
 		case VRView.ENUM_SHOWMESH_MODE.SMT_ONE_EYE_PANO:
-			_Dropdonw.value = 9;
+			_Dropdonw.value = 8;
 			break;
 		}
 	}
@@ -90,8 +94,16 @@ public class PIVRModeDropDownView : UIView{
 		}
 	}
 
+	// The modes in the order of the numbers UpdateView returns.
+	static readonly VRView.ENUM_SHOWMESH_MODE[] _Modes = {
+		VRView.ENUM_SHOWMESH_MODE.SMT_ONED, VRView.ENUM_SHOWMESH_MODE.SMT_TWOD, VRView.ENUM_SHOWMESH_MODE.SMT_SPHERE_OUT,
+		VRView.ENUM_SHOWMESH_MODE.SMT_SPHERE_IN, VRView.ENUM_SHOWMESH_MODE.SMT_CYLINDER_OUT, VRView.ENUM_SHOWMESH_MODE.SMT_NORMAL,
+		VRView.ENUM_SHOWMESH_MODE.SMT_SINGLE_Left, VRView.ENUM_SHOWMESH_MODE.SMT_SINGLE_Right, VRView.ENUM_SHOWMESH_MODE.SMT_VR,
+		VRView.ENUM_SHOWMESH_MODE.SMT_ONE_EYE_PANO };
+
 	private void OnDropdownValueChanged(int v){
 		int mode = UpdateView (v);
+		Message.Send (new C2C_Change_VRMode () { _Mode = _Modes [mode] });
 	}
 
 	private int UpdateView(int v){
