@@ -104,11 +104,13 @@ public class RALSADEXFileSystemView : PIFileSystemView
 			Application.OpenURL(AppSettings.Get("HelpHost", "http://helpdesk.example") + "/help.html");
 		}
 	}
+	static GameObject imageName;
 	public static void ShowImage(bool isbool)
 	{
-		// Finds the first active object named "Image". When that object is inactive Find returns
-		// null, and the following SetActive call throws.
-		GameObject imageName = GameObject.Find("Image");
+		// Finds the first active object named "Image" and keeps it, since Find cannot see it
+		// once it has been hidden.
+		if (imageName == null)
+			imageName = GameObject.Find("Image");
 
 		if (isbool == true)
 		{
